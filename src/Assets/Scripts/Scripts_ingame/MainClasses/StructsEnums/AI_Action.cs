@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum AI_Action
+{
+	AA_Attack = 1,
+	AA_Defend = 2,
+}

@@ -1,0 +1,5 @@
+public enum GENDER
+{
+	MALE = 1,
+	FEMALE = 2,
+}

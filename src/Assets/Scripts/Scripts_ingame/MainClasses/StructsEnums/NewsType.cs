@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum NewsType
+{
+	NT_News = 1,
+	NT_Event= 2,
+}

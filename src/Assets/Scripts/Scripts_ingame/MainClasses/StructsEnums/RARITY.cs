@@ -1,0 +1,6 @@
+public enum RARITY
+{
+	COMMON = 1,
+	RARE = 2,
+	SUPER_RARE = 3,
+}

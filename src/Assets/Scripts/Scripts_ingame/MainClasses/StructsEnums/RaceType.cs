@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum RaceType
+{
+	RT_ELF = 1,
+	RT_DWARF = 2,
+	RT_HUMAN = 3,
+	RT_ENEMY = 4,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum SimpleButtonState
+{
+	Selected = 1,
+	Unselected = 2,
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+
+public class Tier {
+
+	private ArrayList maps;
+	public Tier()
+	{
+		maps = new ArrayList();
+	}
+	
+	public void AddMap(Map map)
+	{
+		maps.Add(map);	
+	}
+	
+	public int GetNofMaps()
+	{
+		return maps.Count;
+	}
+	
+	public Map GetMap(int index)
+	{
+		if (index >= 0 && index < maps.Count) {
+			Map ret = (Map)maps[index];
+			return ret;
+		} else {
+			return null;	
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class Equipment_Rarity_Sprite_Names {
+    public static string[] Names = {
+        "null",
+        "RarityCommon",
+        "RarityRare",
+        "RaritySuperRare",
+    };
+    public static string GetName(int _elementType) {
+        return Names[_elementType];
+    }
+}

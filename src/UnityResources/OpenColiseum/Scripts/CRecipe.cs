@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CRecipe {
+	
+	public string playerID;
+	public int baseEquipmentID;
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class RotateZ : MonoBehaviour {
+	
+	public float speed=33;
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		Vector3 relz = transform.localEulerAngles;
+		relz.z -= speed * Time.deltaTime;
+		transform.localEulerAngles = relz;
+	}
+}
