@@ -142,12 +142,12 @@ public class FuseMaskMenu_Manager : MonoBehaviour {
 		{
 			Equipment equipment = (Equipment) equipments[i];
 			//IGNORE CUTE MASKS
-			if (equipment.cEquipment.equipmentType == EquipmentType.cute)
+			if (equipment.cEquipment.equipmentType == (int)EquipmentType.ET_EXTRA)
 			{
 				continue;
 			}
 			//ENABLE ONLY MASKS
-			if ( equipment.cBaseEquipment.equipmentType == EquipmentType.mask ) 
+			if ( equipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_MASK ) 
 			{
 				if (equipment.skill == null)
 				{

@@ -101,13 +101,13 @@ public class Char_Ally : Char {
 
         GameObject skillActivate = null;
 
-        if (unit.cUnit.race == (int)Tribe_Type.RT_DWARF) {
+        if (unit.cUnit.race == (int)RaceType.RT_DWARF) {
             skillActivate = Instantiate(Resources.Load("Prefabs/Effects/Activate/Status_General_DWARF01_Activate_L00" + unit.mask.cBaseEquipment.rarity), position, Quaternion.identity) as GameObject;
         }
-        if (unit.cUnit.race == (int)Tribe_Type.RT_ELF) {
+        if (unit.cUnit.race == (int)RaceType.RT_ELF) {
             skillActivate = Instantiate(Resources.Load("Prefabs/Effects/Activate/Status_General_ELF01_Activate_L00" + unit.mask.cBaseEquipment.rarity), position, Quaternion.identity) as GameObject;
         }
-        if (unit.cUnit.race == (int)Tribe_Type.RT_HUMAN) {
+        if (unit.cUnit.race == (int)RaceType.RT_HUMAN) {
             skillActivate = Instantiate(Resources.Load("Prefabs/Effects/Activate/Status_General_HUMAN01_Activate_L00" + unit.mask.cBaseEquipment.rarity), position, Quaternion.identity) as GameObject;
         }
 
@@ -151,26 +151,26 @@ public class Char_Ally : Char {
 
             string racestr = string.Empty;
             Unit enemy_unit = GetUnit();
-            if (enemy_unit.cUnit.race == (int)Tribe_Type.RT_DWARF) {
+            if (enemy_unit.cUnit.race == (int)RaceType.RT_DWARF) {
                 racestr = "DWARF01";
             }
-            if (enemy_unit.cUnit.race == (int)Tribe_Type.RT_ELF) {
+            if (enemy_unit.cUnit.race == (int)RaceType.RT_ELF) {
                 racestr = "ELF01";
             }
-            if (enemy_unit.cUnit.race == (int)Tribe_Type.RT_HUMAN) {
+            if (enemy_unit.cUnit.race == (int)RaceType.RT_HUMAN) {
                 racestr = "HUMAN01";
             }
 
-            if (enemyChar.GetUnit().mask.cBaseEquipment.element == (int)Element_Type.ET_FIRE) {
+            if (enemyChar.GetUnit().mask.cBaseEquipment.element == (int)ElementType.ET_FIRE) {
                 Instantiate(Resources.Load("Prefabs/Effects/Elemental/Fire/Elemental_Fire_" + racestr + "_Recieve_L00" + enemyChar.GetUnit().mask.cBaseEquipment.rarity), position, Quaternion.identity);
             }
-            else if (enemyChar.GetUnit().mask.cBaseEquipment.element == (int)Element_Type.ET_WATER) {
+            else if (enemyChar.GetUnit().mask.cBaseEquipment.element == (int)ElementType.ET_WATER) {
                 Instantiate(Resources.Load("Prefabs/Effects/Elemental/Water/Elemental_Water_" + racestr + "_Recieve_L00" + enemyChar.GetUnit().mask.cBaseEquipment.rarity), position, Quaternion.identity);
             }
-            else if (enemyChar.GetUnit().mask.cBaseEquipment.element == (int)Element_Type.ET_NATURE) {
+            else if (enemyChar.GetUnit().mask.cBaseEquipment.element == (int)ElementType.ET_LIFE) {
                 Instantiate(Resources.Load("Prefabs/Effects/Elemental/Life/Elemental_Life_" + racestr + "_Recieve_L00" + enemyChar.GetUnit().mask.cBaseEquipment.rarity), position, Quaternion.identity);
             }
-            else if (enemyChar.GetUnit().mask.cBaseEquipment.element == (int)Element_Type.ET_EARTH) {
+            else if (enemyChar.GetUnit().mask.cBaseEquipment.element == (int)ElementType.ET_STONE) {
                 Instantiate(Resources.Load("Prefabs/Effects/Elemental/Stone/Elemental_Stone_" + racestr + "_Recieve_L00" + enemyChar.GetUnit().mask.cBaseEquipment.rarity), position, Quaternion.identity);
             }
         }
@@ -206,57 +206,57 @@ public class Char_Ally : Char {
 
             int opElementType = opponent.GetComponent<Char>().GetUnit().mask.cBaseEquipment.element;
 
-            if (myElementType == (int)Element_Type.ET_FIRE && opElementType == (int)Element_Type.ET_NATURE) {
+            if (myElementType == (int)ElementType.ET_FIRE && opElementType == (int)ElementType.ET_LIFE) {
                 target = opponent;
                 break;
             }
-            else if (myElementType == (int)Element_Type.ET_WATER && opElementType == (int)Element_Type.ET_FIRE) {
+            else if (myElementType == (int)ElementType.ET_WATER && opElementType == (int)ElementType.ET_FIRE) {
                 target = opponent;
                 break;
             }
-            else if (myElementType == (int)Element_Type.ET_NATURE && opElementType == (int)Element_Type.ET_EARTH) {
+            else if (myElementType == (int)ElementType.ET_LIFE && opElementType == (int)ElementType.ET_STONE) {
                 target = opponent;
                 break;
             }
-            else if (myElementType == (int)Element_Type.ET_EARTH && opElementType == (int)Element_Type.ET_WATER) {
+            else if (myElementType == (int)ElementType.ET_STONE && opElementType == (int)ElementType.ET_WATER) {
                 target = opponent;
                 break;
             }
-            else if (myElementType == (int)Element_Type.ET_FIRE) {
-                if (opElementType == (int)Element_Type.ET_FIRE || opElementType == (int)Element_Type.ET_EARTH) {
+            else if (myElementType == (int)ElementType.ET_FIRE) {
+                if (opElementType == (int)ElementType.ET_FIRE || opElementType == (int)ElementType.ET_STONE) {
                     target = opponent;
                     break;
                 }
             }
-            else if (myElementType == (int)Element_Type.ET_WATER) {
-                if (opElementType == (int)Element_Type.ET_WATER || opElementType == (int)Element_Type.ET_NATURE) {
+            else if (myElementType == (int)ElementType.ET_WATER) {
+                if (opElementType == (int)ElementType.ET_WATER || opElementType == (int)ElementType.ET_LIFE) {
                     target = opponent;
                     break;
                 }
             }
-            else if (myElementType == (int)Element_Type.ET_NATURE) {
-                if (opElementType == (int)Element_Type.ET_NATURE || opElementType == (int)Element_Type.ET_WATER) {
+            else if (myElementType == (int)ElementType.ET_LIFE) {
+                if (opElementType == (int)ElementType.ET_LIFE || opElementType == (int)ElementType.ET_WATER) {
                     target = opponent;
                     break;
                 }
             }
-            if (myElementType == (int)Element_Type.ET_EARTH) {
-                if (opElementType == (int)Element_Type.ET_EARTH || opElementType == (int)Element_Type.ET_FIRE) {
+            if (myElementType == (int)ElementType.ET_STONE) {
+                if (opElementType == (int)ElementType.ET_STONE || opElementType == (int)ElementType.ET_FIRE) {
                     target = opponent;
                     break;
                 }
             }
 
-            if (myElementType == (int)Element_Type.ET_FIRE && opElementType == (int)Element_Type.ET_WATER) {
+            if (myElementType == (int)ElementType.ET_FIRE && opElementType == (int)ElementType.ET_WATER) {
                 target = opponent;
             }
-            else if (myElementType == (int)Element_Type.ET_WATER && opElementType == (int)Element_Type.ET_EARTH) {
+            else if (myElementType == (int)ElementType.ET_WATER && opElementType == (int)ElementType.ET_STONE) {
                 target = opponent;
             }
-            else if (myElementType == (int)Element_Type.ET_NATURE && opElementType == (int)Element_Type.ET_FIRE) {
+            else if (myElementType == (int)ElementType.ET_LIFE && opElementType == (int)ElementType.ET_FIRE) {
                 target = opponent;
             }
-            else if (myElementType == (int)Element_Type.ET_EARTH && opElementType == (int)Element_Type.ET_NATURE) {
+            else if (myElementType == (int)ElementType.ET_STONE && opElementType == (int)ElementType.ET_LIFE) {
                 target = opponent;
             }
         }

@@ -19,7 +19,7 @@ public class MsgBox : MonoBehaviour {
 		purchaseBox.transform.FindChild("ButtonOK").FindChild("Label").GetComponent<UILabel>().text = str;
 	}
 	
-	public void ShowMessageBox(string caption, string message, MessageButtons button, GameObject SendResponse, string ResponseMessage)
+	public void ShowMessageBox(string caption, string message, MessageButtons button, GameObject SendResponse = null, string ResponseMessage = null)
 	{
 		responseTo = SendResponse; 
 		responseMessage = ResponseMessage;

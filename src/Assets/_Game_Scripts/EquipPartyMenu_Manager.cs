@@ -1986,13 +1986,13 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
 
     public void SelectFilter(FilterTypes filterType)
     {
-        if (filterType == FilterTypes.FT_None || filterType == FilterTypes.FT_Element || filterType == FilterTypes.FT_Level)
+        if (filterType == FilterTypes.FT_Rarity || filterType == FilterTypes.FT_Element || filterType == FilterTypes.FT_Level)
         {
             equipmentFilters[0].transform.FindChild("Mask_Filter_1").transform.FindChild("Sprite_Filter_Checked").gameObject.SetActive(false);
             equipmentFilters[0].transform.FindChild("Mask_Filter_2").transform.FindChild("Sprite_Filter_Checked").gameObject.SetActive(false);
             equipmentFilters[0].transform.FindChild("Mask_Filter_3").transform.FindChild("Sprite_Filter_Checked").gameObject.SetActive(false);
 
-            if (filterType == FilterTypes.FT_None)
+            if (filterType == FilterTypes.FT_Rarity)
                 equipmentFilters[0].transform.FindChild("Mask_Filter_1").transform.FindChild("Sprite_Filter_Checked").gameObject.SetActive(true);
             else if (filterType == FilterTypes.FT_Element)
                 equipmentFilters[0].transform.FindChild("Mask_Filter_2").transform.FindChild("Sprite_Filter_Checked").gameObject.SetActive(true);
@@ -2050,7 +2050,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
 
 
                 //it checks the rarity
-                if (filterType == FilterTypes.FT_None)
+                if (filterType == FilterTypes.FT_Rarity)
                 {
                     if (tempEquipment.cBaseEquipment.rarity > comparingEquipment.cBaseEquipment.rarity)
                     {

@@ -66,7 +66,7 @@ public class ListAndSell_Manager : MonoBehaviour
 		{
 			Equipment equipment = ((Equipment)playerEquipments[i]);
 
-			if (equipment.cEquipment.equipmentType == EquipmentType.ET_Item ||
+			if (equipment.cEquipment.equipmentType == (int)EquipmentType.ET_EXTRA ||
 				equipment.cEquipment.isAvailable == 0)
 			{
 				continue;
@@ -74,7 +74,7 @@ public class ListAndSell_Manager : MonoBehaviour
 
 			switch (equipment.cBaseEquipment.equipmentType)
 			{
-				case EquipmentType.ET_Mask:
+				case (int)EquipmentType.ET_MASK:
 					{
 						GameObject maskListItem = (GameObject)Instantiate(Resources.Load("Prefabs/ListAndSell/Sprite_Mask_ListItem"), Vector3.zero, Quaternion.identity);
 						maskListItem.GetComponent<ListAndSell_Buttons_Pressed>().equipmentID = equipment.cEquipment.equipmentID;
@@ -111,7 +111,7 @@ public class ListAndSell_Manager : MonoBehaviour
 					}
 					break;
 
-				case EquipmentType.ET_Weapon:
+				case (int)EquipmentType.ET_WEAPON:
 					{
 						GameObject weaponListItem = (GameObject)Instantiate(Resources.Load("Prefabs/ListAndSell/Sprite_Weapon_ListItem"), Vector3.zero, Quaternion.identity);
 						weaponListItem.GetComponent<ListAndSell_Buttons_Pressed>().equipmentID = equipment.cEquipment.equipmentID;
@@ -141,7 +141,7 @@ public class ListAndSell_Manager : MonoBehaviour
 					}
 					break;
 
-				case EquipmentType.ET_Shield:
+				case (int)EquipmentType.ET_SHIELD:
 					{
 						GameObject shieldListItem = (GameObject)Instantiate(Resources.Load("Prefabs/ListAndSell/Sprite_Shield_ListItem"), Vector3.zero, Quaternion.identity);
 						shieldListItem.GetComponent<ListAndSell_Buttons_Pressed>().equipmentID = equipment.cEquipment.equipmentID;
@@ -706,7 +706,7 @@ public class ListAndSell_Manager : MonoBehaviour
 	{
 		Equipment equipment = newEquipment;
 	
-		if (newEquipment.cEquipment.equipmentType == EquipmentType.ET_Mask)
+		if (newEquipment.cEquipment.equipmentType == (int)EquipmentType.ET_MASK)
 		{
 			GameObject maskListItem = (GameObject)Instantiate(Resources.Load("Prefabs/ListAndSell/Sprite_Mask_ListItem"), Vector3.zero, Quaternion.identity);
 			maskListItem.GetComponent<ListAndSell_Buttons_Pressed>().equipmentID = equipment.cEquipment.equipmentID;
@@ -724,7 +724,7 @@ public class ListAndSell_Manager : MonoBehaviour
 			maskListItem.transform.FindChild("Sprite_Rarity").GetComponent<UISprite>().spriteName = Equipment_Rarity_Sprite_Names.GetName(equipment.cBaseEquipment.rarity);
 			equipmentGrids[0].GetComponent<UIGrid>().Reposition();
 		}
-		else if (newEquipment.cEquipment.equipmentType == EquipmentType.ET_Weapon)
+		else if (newEquipment.cEquipment.equipmentType == (int)EquipmentType.ET_WEAPON)
 		{
 			GameObject weaponListItem = (GameObject)Instantiate(Resources.Load("Prefabs/ListAndSell/Sprite_Weapon_ListItem"), Vector3.zero, Quaternion.identity);
 			
@@ -740,7 +740,7 @@ public class ListAndSell_Manager : MonoBehaviour
 
 			equipmentGrids[1].GetComponent<UIGrid>().Reposition();
 		}
-		else if (newEquipment.cEquipment.equipmentType == EquipmentType.ET_Shield)
+		else if (newEquipment.cEquipment.equipmentType == (int)EquipmentType.ET_SHIELD)
 		{
 			GameObject shieldListItem = (GameObject)Instantiate(Resources.Load("Prefabs/ListAndSell/Sprite_Shield_ListItem"), Vector3.zero, Quaternion.identity);
 			shieldListItem.GetComponent<ListAndSell_Buttons_Pressed>().equipmentID = equipment.cEquipment.equipmentID;
@@ -759,7 +759,7 @@ public class ListAndSell_Manager : MonoBehaviour
 
 	public void UpdateEquipedItems(Equipment changedEquipment)
 	{
-		if (changedEquipment.cBaseEquipment.equipmentType == EquipmentType.ET_Mask)
+		if (changedEquipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_MASK)
 		{
 			for (int i = 0; i < equipmentGrids[0].transform.childCount; i++)
 			{
@@ -799,7 +799,7 @@ public class ListAndSell_Manager : MonoBehaviour
 				}
 			}
 		}
-		else if (changedEquipment.cBaseEquipment.equipmentType == EquipmentType.ET_Weapon)
+		else if (changedEquipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_WEAPON)
 		{
 			for (int i = 0; i < equipmentGrids[1].transform.childCount; i++)
 			{
@@ -830,7 +830,7 @@ public class ListAndSell_Manager : MonoBehaviour
 				}
 			}
 		}
-		else if (changedEquipment.cBaseEquipment.equipmentType == EquipmentType.ET_Shield)
+		else if (changedEquipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_SHIELD)
 		{
 			for (int i = 0; i < equipmentGrids[2].transform.childCount; i++)
 			{

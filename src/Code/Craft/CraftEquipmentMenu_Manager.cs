@@ -3,9 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using UnityTimer;
 using GARNOREN.MotM;
-using GARNOREN.MotM.Rpc.Response;
 
 
 
@@ -186,8 +184,8 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 					equipmentButton.transform.FindChild("Sprite_EquipedTextBack").gameObject.SetActive(false);
 					equipmentButton.transform.FindChild("Label_EquipmentName").GetComponent<UILabel>().text = player.localizationManager.GetName(recipe.targetEquipment.equipmentSubType.ToString());
 					
-					equipmentButton.transform.FindChild("Sprite_Element").GetComponent<UISprite>().spriteName = Equipment_Element_Sprite_Names.GetName((ElementType)recipe.targetEquipment.element);
-					equipmentButton.transform.FindChild("Sprite_Rarity").GetComponent<UISprite>().spriteName = Equipment_Rarity_Sprite_Names.GetName((RarityType)recipe.targetEquipment.rarity);
+					equipmentButton.transform.FindChild("Sprite_Element").GetComponent<UISprite>().spriteName = Equipment_Element_Sprite_Names.GetName((int)(ElementType)recipe.targetEquipment.element);
+					equipmentButton.transform.FindChild("Sprite_Rarity").GetComponent<UISprite>().spriteName = Equipment_Rarity_Sprite_Names.GetName((int)(RarityType)recipe.targetEquipment.rarity);
 					equipmentButton.transform.FindChild("Sprite_RecipeIcon").GetComponent<UISprite>().spriteName = Equipment_Recipe_Sprite.GetName((RarityType)recipe.targetEquipment.rarity);
 					
 					this.grid_MaskRecipeList.GetComponent<UIGrid>().Reposition();
@@ -245,8 +243,8 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 				crafting = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/CraftEquipment/Sprite_CraftEquipment_Crafting"),Vector3.zero,Quaternion.identity);	
 				GameObject equipment = crafting.transform.FindChild("Sprite_Equipment").gameObject;
 				
-				string elementSprite = Equipment_Element_Sprite_Names.GetName((ElementType)equipmentCrafting.cBaseEquipment.element);
-				string raritySprite = Equipment_Rarity_Sprite_Names.GetName((RarityType)equipmentCrafting.cBaseEquipment.rarity);
+				string elementSprite = Equipment_Element_Sprite_Names.GetName((int)(ElementType)equipmentCrafting.cBaseEquipment.element);
+				string raritySprite = Equipment_Rarity_Sprite_Names.GetName((int)(RarityType)equipmentCrafting.cBaseEquipment.rarity);
 				
 				equipment.transform.FindChild("Sprite_Element").GetComponent<UISprite>().spriteName = elementSprite;
 				equipment.transform.FindChild("Sprite_Rarity").GetComponent<UISprite>().spriteName = raritySprite;
@@ -270,8 +268,8 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 				
 				GameObject equipment = crafting.transform.FindChild("Sprite_Equipment").gameObject;
 				
-				string elementSprite = Equipment_Element_Sprite_Names.GetName((ElementType)equipmentCrafting.cBaseEquipment.element);
-				string raritySprite = Equipment_Rarity_Sprite_Names.GetName((RarityType)equipmentCrafting.cBaseEquipment.rarity);
+				string elementSprite = Equipment_Element_Sprite_Names.GetName((int)(ElementType)equipmentCrafting.cBaseEquipment.element);
+				string raritySprite = Equipment_Rarity_Sprite_Names.GetName((int)(RarityType)equipmentCrafting.cBaseEquipment.rarity);
 				
 				equipment.transform.FindChild("Sprite_Element").GetComponent<UISprite>().spriteName = elementSprite;
 				equipment.transform.FindChild("Sprite_Rarity").GetComponent<UISprite>().spriteName = raritySprite;
@@ -293,8 +291,8 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 				
 				GameObject equipment = crafting.transform.FindChild("Sprite_Equipment").gameObject;
 				
-				string elementSprite = Equipment_Element_Sprite_Names.GetName((ElementType)equipment_Created.cBaseEquipment.element);
-				string raritySprite = Equipment_Rarity_Sprite_Names.GetName((RarityType)equipment_Created.cBaseEquipment.rarity);
+				string elementSprite = Equipment_Element_Sprite_Names.GetName((int)(ElementType)equipment_Created.cBaseEquipment.element);
+				string raritySprite = Equipment_Rarity_Sprite_Names.GetName((int)(RarityType)equipment_Created.cBaseEquipment.rarity);
 				
 				equipment.transform.FindChild("Sprite_Element").GetComponent<UISprite>().spriteName = elementSprite;
 				equipment.transform.FindChild("Sprite_Rarity").GetComponent<UISprite>().spriteName = raritySprite;

@@ -230,13 +230,13 @@ public class Char : MonoBehaviour {
     
         Vector3 Pos = transform.position;  
         
-        if (unit.cUnit.race == (int)RaceType.RT_TIER2) {
+        if (unit.cUnit.race == (int)RaceType.RT_DWARF) {
             GameObject go = (GameObject)Instantiate(Resources.Load("Prefabs/Effects/GroundMovement/Ground_General_DWARF01_Activate"),Pos, Quaternion.identity);
         }
-        if (unit.cUnit.race == (int)RaceType.RT_TIER1) {
+        if (unit.cUnit.race == (int)RaceType.RT_ELF) {
             GameObject go = (GameObject)Instantiate(Resources.Load("Prefabs/Effects/GroundMovement/Ground_General_ELF01_Activate"),Pos, Quaternion.identity);
         }
-        if (unit.cUnit.race == (int)RaceType.RT_TIER3) {
+        if (unit.cUnit.race == (int)RaceType.RT_HUMAN) {
             GameObject go = (GameObject)Instantiate(Resources.Load("Prefabs/Effects/GroundMovement/Ground_General_HUMAN01_Activate"),Pos, Quaternion.identity);
         }
 
@@ -2662,13 +2662,13 @@ public class Char : MonoBehaviour {
         }
         else {
             if(CharType==Char_Types.CT_ALLY) {
-                if(unit.cUnit.race==(int)RaceType.RT_TIER2) {
+                if(unit.cUnit.race==(int)RaceType.RT_DWARF) {
                     managerBattle.player.GetSoundManager().PlaySound("Sound/Sfx/SE_27_Dmg_BigShld.akb");
                 }
-                if(unit.cUnit.race==(int)RaceType.RT_TIER3) {
+                if(unit.cUnit.race==(int)RaceType.RT_HUMAN) {
                     managerBattle.player.GetSoundManager().PlaySound("Sound/Sfx/SE_28_Dmg_RondShld.akb");
                 }
-                if(unit.cUnit.race==(int)RaceType.RT_TIER1) {
+                if(unit.cUnit.race==(int)RaceType.RT_ELF) {
                     managerBattle.player.GetSoundManager().PlaySound("Sound/Sfx/SE_29_Dmg_Dagg.akb");
                 }
             }            
@@ -3487,13 +3487,13 @@ public class Char : MonoBehaviour {
         
         if(chr.CharType==Char_Types.CT_ALLY) {
             icon_val = chr.GetUnit().mask.cBaseEquipment.rarity;
-            if(chr.GetUnit().cUnit.race==(int)RaceType.RT_TIER2) {
+            if(chr.GetUnit().cUnit.race==(int)RaceType.RT_DWARF) {
                 icon_name = "HUMAN01";
             }
-            if(chr.GetUnit().cUnit.race==(int)RaceType.RT_TIER1) {
+            if(chr.GetUnit().cUnit.race==(int)RaceType.RT_ELF) {
                 icon_name = "ELF01";
             }
-            if(chr.GetUnit().cUnit.race==(int)RaceType.RT_TIER3) {
+            if(chr.GetUnit().cUnit.race==(int)RaceType.RT_HUMAN) {
                 icon_name = "DWARF01";
             }            
         }

@@ -1,13 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum Enemy_AI
-{
-    EA_FRIENDLY,
-    EA_RANDOMIZER,
-    EA_WISE
-}
-
 public class Char_Enemy : Char
 {
 	public int weaponsType;

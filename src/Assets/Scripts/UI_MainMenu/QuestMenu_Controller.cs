@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Manager;
 using GARNOREN.MotM;
 
 public class QuestMenu_Controller : MonoBehaviour {

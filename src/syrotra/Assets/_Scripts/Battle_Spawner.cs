@@ -107,7 +107,7 @@ public class Battle_Spawner : MonoBehaviour {
 		if(player.tutorialManager.bTutorial3_Battle2){
 
 
-			allyUnit.mask.cBaseEquipment.element = (int)TypeElement.E_STONE;
+			allyUnit.mask.cBaseEquipment.element = (int)ElementType.ET_STONE;
 			allyUnit.mask.skill.subType = 2;
 		}
 		if ( allyUnit != null ) {
@@ -420,19 +420,19 @@ public class Battle_Spawner : MonoBehaviour {
 			
 			
 			
-			if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_FIRE){
+			if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_FIRE){
 				skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeFireFrame";
 			}
 			
-			if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_WATER){
+			if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_WATER){
 				skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeWaterFrame";
 			}
 			
-			if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_STONE){
+			if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_STONE){
 				skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeStoneFrame";
 			}
 			
-			if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_LIFE){
+			if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_LIFE){
 				skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeLifeFrame";
 			}
 			
@@ -488,19 +488,19 @@ public class Battle_Spawner : MonoBehaviour {
 			
 			
 			
-			if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_FIRE){
+			if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_FIRE){
 				skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeFireFrame";
 			}
 			
-			if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_WATER){
+			if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_WATER){
 				skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeWaterFrame";
 			}
 			
-			if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_STONE){
+			if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_STONE){
 				skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeStoneFrame";
 			}
 			
-			if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_LIFE){
+			if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_LIFE){
 				skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeLifeFrame";
 			}
 			
@@ -600,19 +600,19 @@ public class Battle_Spawner : MonoBehaviour {
 			
 			
 			
-			if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_FIRE){
+			if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_FIRE){
 				skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeFireFrame";
 			}
 			
-			if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_WATER){
+			if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_WATER){
 				skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeWaterFrame";
 			}
 			
-			if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_STONE){
+			if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_STONE){
 				skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeStoneFrame";
 			}
 			
-			if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_LIFE){
+			if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_LIFE){
 				skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeLifeFrame";
 			}
 			
@@ -1074,19 +1074,19 @@ public class Battle_Spawner : MonoBehaviour {
 		skillUI.transform.localScale = skillUIScale;
 		
 		prefabCharacter.transform.localEulerAngles = new Vector3(0,-90,0);
-		if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_FIRE){
+		if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_FIRE){
 			skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeFireFrame";
 		}
 		
-		if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_WATER){
+		if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_WATER){
 			skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeWaterFrame";
 		}
 		
-		if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_STONE){
+		if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_STONE){
 			skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeStoneFrame";
 		}
 		
-		if(unit.mask.cBaseEquipment.element == (int)TypeElement.E_LIFE){
+		if(unit.mask.cBaseEquipment.element == (int)ElementType.ET_LIFE){
 			skillUI.transform.FindChild("SpriteBack").GetComponent<UISprite>().spriteName = "SkillLargeLifeFrame";
 		}
 		prefabCharacter.transform.localScale = new Vector3(0.9f,0.9f,0.9f);
@@ -1583,10 +1583,10 @@ public class Battle_Spawner : MonoBehaviour {
 				if(player.tutorialManager.bTutorial3_Battle2){
 					
 					if(i==0){
-						unit.mask.cBaseEquipment.element = (int)TypeElement.E_WATER;
+						unit.mask.cBaseEquipment.element = (int)ElementType.ET_WATER;
 					}
 					if(i==1){
-						unit.mask.cBaseEquipment.element = (int)TypeElement.E_LIFE;
+						unit.mask.cBaseEquipment.element = (int)ElementType.ET_LIFE;
 					}
 				}
 				GameObject tempObj = AddEnemy(Vector3.zero,tempWaveEnemy,unit);

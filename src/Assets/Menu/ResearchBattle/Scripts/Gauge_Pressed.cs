@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using GARNOREN.MotM;
-using Language.Lua;	
 
 public class Gauge_Pressed : MonoBehaviour
 {

@@ -60,7 +60,7 @@ public class Interpreter_Battle : MonoBehaviour
 
 		if (currentUnit != null)
         {
-            if (currentUnit.GetComponent<Char>().CharType == Char_Types.CA_PLAYER)
+            if (currentUnit.GetComponent<Char>().CharType == Char_Types.CT_ALLY)
             {
         		circleBlue =  currentUnit.GetComponent<Char>().GetCircleWidget();
         		circleBlue.SetActive(true);
@@ -452,7 +452,7 @@ public class Interpreter_Battle : MonoBehaviour
 	public void StartNextUnit()
     {
         isPlaying = true;
-        if(currentUnit.GetComponent<Char>().CharType == Char_Types.CA_PLAYER)
+        if(currentUnit.GetComponent<Char>().CharType == Char_Types.CT_ALLY)
         {
 			isAllyPlaying = true;
         }
@@ -672,7 +672,7 @@ public class Interpreter_Battle : MonoBehaviour
     	{
 			StartNextUnit();
     	}
-        if(unitType == Char_Types.CA_PLAYER && bAutoAttack)
+        if(unitType == Char_Types.CT_ALLY && bAutoAttack)
 		{
 			StartNextUnit();
 			
@@ -682,7 +682,7 @@ public class Interpreter_Battle : MonoBehaviour
 				EnableGauge(true);
 			}
 		}
-    	if(unitType == Char_Types.CA_PLAYER && !bAutoAttack)
+    	if(unitType == Char_Types.CT_ALLY && !bAutoAttack)
 		{
 			currentUnit.GetComponent<Char>().SetSelectable(true);
 			StartCoroutine("ShowArrows", 0);
@@ -732,11 +732,11 @@ public class Interpreter_Battle : MonoBehaviour
     	{
 			StartNextUnit();
     	}
-        if(unitType == Char_Types.CA_PLAYER && bAutoAttack)
+        if(unitType == Char_Types.CT_ALLY && bAutoAttack)
 		{
 			StartNextUnit();
 		}
-    	if(unitType == Char_Types.CA_PLAYER && !bAutoAttack)
+    	if(unitType == Char_Types.CT_ALLY && !bAutoAttack)
 		{
 			currentUnit.GetComponent<Char>().SetSelectable(true);
 			bool enemyAlive = false;

@@ -7,4 +7,5 @@ public enum EquipmentType
 	ET_SHIELD = 3,
 	
 	ET_RECIPE = 4,
+	ET_EXTRA = 5,
 }

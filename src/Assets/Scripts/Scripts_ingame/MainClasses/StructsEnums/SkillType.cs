@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum SkillType
+{
+	ST_MASK = 1,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum SoundType
+{
+	Sfx = 1,
+	Music = 2,
+}
