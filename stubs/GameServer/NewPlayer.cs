@@ -58,6 +58,8 @@ public partial class GameServer
 
 		// A spare mask in the inventory.
 		NewEquipment(player, Equipment_SubType.ES_HUMAN01_MaskWater001_CC001, (int)SkillMaskType.SMT_MASK_INC_ATK_CC);
+		SetUpNewPlayerPresents(player);
+		SetUpNewPlayerRecipes(player);
 	}
 
 	private string NewUnit(ServerPlayer player, RaceType race, Equipment_SubType mask, SkillMaskType maskSkill, Equipment_SubType weapon, Equipment_SubType shield)

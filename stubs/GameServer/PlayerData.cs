@@ -26,6 +26,9 @@ public partial class GameServer
 		player.cPlayer.session_id = player.sessionID;
 		player.cPlayer.loginTime = new DateTimeOffset(Now).ToUnixTimeSeconds();
 		Hashtable answer = new Hashtable();
+		AddHomeData(player, answer);
+		AddShopData(player, answer);
+		AddCraftData(player, answer);
 		answer["player"] = Record(player.cPlayer);
 		ArrayList units = new ArrayList();
 		foreach (CUnit unit in player.units)
@@ -88,7 +91,7 @@ public partial class GameServer
 		foreach (KeyValuePair<int, int> counter in counters)
 			entries.Add(counter.Key + "," + counter.Value);
 		player.cPlayer.achievements = string.Join("|", entries);
-		return new Hashtable();
+		return RewardAchievements(player);
 	}
 
 	// A record's public fields (strings, numbers, enums as numbers) as a JSON object.

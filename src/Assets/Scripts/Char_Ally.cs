@@ -356,9 +356,17 @@ public class Char_Ally : Char {
 
     public override void Attack(GameObject enemy, bool bAttackbyUser) {
         base.Attack(enemy, bAttackbyUser);
+        if (bRanged) {
+            StartCoroutine("StartHit", 0.0f);
+        }
+        else {
+            RunToEnemy();
+        }
     }
 
     public override void Die() {
+        managerBattle.GetComponent<Interpreter_Battle>().AllyDied(gameObject);
+        spawner.AllyKilled(unit);
         base.Die();
     }
 

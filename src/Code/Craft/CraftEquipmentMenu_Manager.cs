@@ -1000,7 +1000,7 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 		if(craftingManager.craftingMaskItems.Count < 4)
 		{
 			this.player.Send_CraftNewEquipment(equipment.targetEquipment.equipmentID);
-			Equipment newEquip = this.player.GetEquipment(equipment.targetEquipment.equipmentID.ToString());
+			Equipment newEquip = equipment;
 			this.player.pushNotificationManager.SetCraftingPushNotification(newEquip, maxRemainTime+equipment.targetEquipment.productionTime);
 		}
 	}
@@ -1237,7 +1237,6 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 		player.RequestSetEquipmentSkill(_equipment.cEquipment.equipmentID, skillSubType);
 
 		_equipment.cEquipment.isAvailable = 1;
-		player.GetEquipments().Add(_equipment);
 
 		list.Remove(createItem);
 		

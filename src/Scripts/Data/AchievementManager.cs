@@ -68,6 +68,7 @@ public class AchievementManager : MonoBehaviour
 		Hashtable json = NGUIJson.jsonDecode(jsonData) as Hashtable;
 		if (json != null && json["error"].ToString() == string.Empty)
 		{
+			GameObject.Find("Player").GetComponent<GARNOREN.MotM.Player>().ReadAchievementRewards(json);
 			return;
 		}
 		// Not stored: send every counter again with the next change.

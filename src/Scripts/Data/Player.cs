@@ -248,6 +248,9 @@ namespace GARNOREN.MotM
 
 			ingredients = new Ingredients(cPlayer.ingredients);
 			achievementManager.LoadAchievements(cPlayer.achievements);
+			ReadHomeData(json);
+			ReadShopData(json);
+			ReadCraftData(json);
 
 			bLoggingIn = false;
 			Application.LoadLevel("HomeMenu");

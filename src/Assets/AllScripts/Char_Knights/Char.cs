@@ -286,6 +286,60 @@ public class Char : MonoBehaviour {
 
     public virtual void Move(Vector3 position) {
         bMoveArrived = false;
+        TweenPosition tP = GetComponent<TweenPosition>();
+        tP.enabled = false;
+        tP.from = transform.position;
+        tP.to = position;
+        tP.ResetToBeginning();
+        tP.enabled = true;
+        animation.CrossFade("run");
+        StartGroundSmoke(0.2f);
+    }
+    // A melee attacker runs to a free attack position beside its target (kept for it there), then hits.
+    protected void RunToEnemy() {
+        Char chr = enemy.GetComponent<Char>();
+        int index = -1;
+        Vector3 attackPosition = chr.GetAvailableAttackPosition(transform.position, ref index, unitID);
+        chr.UnitLocked(index, unitID);
+        Move(attackPosition);
+        TweenPosition tP = GetComponent<TweenPosition>();
+        StartCoroutine("StartHit", tP.delay + tP.duration);
+    }
+    // The hit of an attack, once the attacker stands at its target (or at once, from its place): the damage with the
+    // skill behaviours at hit, a killed target out of the battle, back to the start position, and the turn handed on.
+    private IEnumerator StartHit(float waitTime) {
+        yield return new WaitForSeconds(waitTime);
+        bMoveArrived = true;
+        StopGroundSmoke();
+        TurnToUnit(enemy);
+        animation.CrossFade("attack");
+        yield return new WaitForSeconds(animation["attack"].length * 0.5f);
+
+        if(enemy!=null) {
+            Char chr = enemy.GetComponent<Char>();
+            float updatedDamage = ComputeDamage(enemy);
+            ApplySkillBehavioursAtHit(enemy, ref updatedDamage);
+            chr.TakeDamage(gameObject, updatedDamage);
+            chr.PlayDefendAnimation(0.0f);
+            chr.UnitUnLocked(unitID);
+            if(chr!=this && !chr.bDyingState && chr.GetUnit().mask.cEquipment.health < 0.000001f) {
+                chr.Die();
+            }
+        }
+        yield return new WaitForSeconds(animation["attack"].length * 0.5f);
+
+        if(Vector3.Distance(transform.position, startPosition) > 0.01f) {
+            Move(startPosition);
+            TweenPosition tP = GetComponent<TweenPosition>();
+            yield return new WaitForSeconds(tP.delay + tP.duration);
+            StopGroundSmoke();
+        }
+        if(CharType==Char_Types.CT_ALLY) {
+            Ally_Returned();
+        }
+        else {
+            Enemy_Returned();
+        }
     }
     public virtual void SkillUsed(CBaseSkill cBaseSkill, GameObject selectedEnemy) {
     }
@@ -3684,6 +3738,7 @@ public class Char : MonoBehaviour {
         UnityEngine.Object.Destroy(this.gameObject);
     }
     public virtual void Die() {
+        bDyingState = true;
         Destroy();
     }
     public void SetCurrentAction(Character_ACTIONS actions) {

@@ -438,6 +438,10 @@ public class Char_Enemy : Char
     
 	public override void Die()
     {
+        Interpreter_Battle interpreter = managerBattle.GetComponent<Interpreter_Battle>();
+        spawner.EnemyDieAnimStarted(gameObject, interpreter.GetCurrentUnit());
+        interpreter.EnemyDied(gameObject);
+        spawner.EnemyKilled(unit);
         base.Die();
     }
 }

@@ -34,7 +34,7 @@ public class ArenaMenu_Buttons_Pressed: MonoBehaviour {
 					break;
 				case "Sprite_BattleConfirm":
 					arenaMenuManager.LightBattleConfirmButtonBackColors(transform, false);
-					arenaMenuManager.StartBattle(index);
+					arenaMenuManager.StartBattle(arenaMenuManager.selectedOpponentIndex);
 					break;
 				case "Sprite_Rules":
 					arenaMenuManager.LightArenaTopRuleRewardButtonsBackColors(transform, false);

@@ -25,6 +25,7 @@ public class ArenaMenu_Manager : MonoBehaviour {
 	private ArenaGroupTypes selectedArenaGroup;
 	private GameObject currenctActivePanel;
 	public GameObject scrollViewArenas;
+	public int selectedOpponentIndex = 0;
 
 	// Use this for initialization
 	void Start () {
@@ -97,6 +98,7 @@ public class ArenaMenu_Manager : MonoBehaviour {
 
 		ArrayList opponentArray = player.GetRandomPlayersArray();
 		PlayerShortDesc currentOpponent = (PlayerShortDesc)opponentArray[_index];
+		selectedOpponentIndex = _index;
 
 		opponent_Information.transform.FindChild("Label_PlayerName").GetComponent<UILabel>().text = currentOpponent.UserName;
 		opponent_Information.transform.FindChild("Label_PlayerLevel").GetComponent<UILabel>().text = "LEVEL " + currentOpponent.Level;

@@ -636,6 +636,19 @@ public class Interpreter_Battle : MonoBehaviour
         StartNextUnit();
     }
 	
+	// Before the next turn, the units that the action left without health die (Char.Die takes them out of the sequence).
+	void RemoveDeadUnits()
+	{
+		foreach (GameObject unit in alliesEnemies.ToArray(typeof(GameObject)))
+		{
+			Char chr = unit ? unit.GetComponent<Char>() : null;
+			if (chr != null && !chr.bDyingState && chr.GetUnit().mask.cEquipment.health < 0.000001f)
+			{
+				chr.Die();
+			}
+		}
+	}
+	
 	public void EnemyDied(GameObject gameObject)
 	{
 		alliesEnemies.Remove(gameObject);
@@ -654,6 +667,7 @@ public class Interpreter_Battle : MonoBehaviour
 	
     public void Enemy_Returned(GameObject enemy)
     {
+		RemoveDeadUnits();
     	isPlaying = false;
     	if (currentUnit != null)
     	{
@@ -703,6 +717,7 @@ public class Interpreter_Battle : MonoBehaviour
     
 	public void Ally_Returned(GameObject ally)
     {
+		RemoveDeadUnits();
     	GameObject[] enemies;
         enemies = GameObject.FindGameObjectsWithTag("Enemy");
         if (enemies.Length == 0 || waveCompleted)

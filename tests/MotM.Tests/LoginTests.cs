@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityPlayer;
+using Xunit;
+
+// The login as the start runs it: a name typed on PlayerLogin, Button_Login, and the home header from the server's data.
+[Collection("PlayerLoop")]
+public class LoginTests : IDisposable
+{
+	readonly string dir = Path.Combine(Path.GetTempPath(), "motm-login-" + Guid.NewGuid().ToString("N"));
+	readonly Game game = new Game();
+
+	public LoginTests()
+	{
+		Environment.SetEnvironmentVariable("MOTM_DATA_PATH", Path.Combine(dir, "device"));
+		game.Start(Path.Combine(dir, "server"));
+	}
+
+	public void Dispose()
+	{
+		game.Stop();
+		Directory.Delete(dir, true);
+	}
+
+	string Run(params string[] lines)
+	{
+		string output = string.Empty;
+		foreach (string line in lines)
+		{
+			output += game.Command(line);
+		}
+		Assert.Empty(PlayerLoop.Exceptions);
+		return output;
+	}
+
+	List<ServerPlayer> StoredPlayers()
+	{
+		return new List<ServerPlayer>(new GameServer(Path.Combine(dir, "server")).AllPlayers());
+	}
+
+	[Fact]
+	public void TypedNameRegistersAndHomeHeaderShowsTheServersData()
+	{
+		string output = Run("type Input_LoginName Alice", "press Button_Login Login_Buttons_Pressed", "wait 3",
+			"show Panel_LevelAndExperience", "show TopUIIcons_Currencies");
+
+		CPlayer stored = Assert.Single(StoredPlayers()).cPlayer;
+		Assert.Equal("HomeMenu", Application.loadedLevelName);
+		Assert.Contains("/Label_PlayerName: Alice\n", output);
+		Assert.Contains("/Label_PlayerLevel: " + stored.level + "\n", output);
+		Assert.Contains("/Label_Energy: " + stored.energy + " / " + stored.maxEnergy + "\n", output);
+		Assert.Contains("/Label_HardCurrency: " + stored.hardCurrency + "\n", output);
+		Assert.Contains("/Label_SoftCurrency: " + stored.resource + "\n", output);
+	}
+
+	[Fact]
+	public void EmptyNameRegistersNothing()
+	{
+		Run("type Input_LoginName   ", "press Button_Login Login_Buttons_Pressed", "wait 3");
+
+		Assert.Empty(StoredPlayers());
+		Assert.Equal("PlayerLogin", Application.loadedLevelName);
+	}
+}
