@@ -151,8 +151,15 @@ public partial class GameServer
 		data.boostTime = EPBoostTime;
 		data.lastBoostTime = now;
 		Hashtable answer = new Hashtable();
-		answer["player"] = Record(data);
+		answer["player"] = PlayerRecord(player);
 		return answer;
+	}
+
+	// The player record of an answer, its energy brought up to the server's clock (the client takes every field of it).
+	private Hashtable PlayerRecord(ServerPlayer player)
+	{
+		RegenerateEnergy(player);
+		return Record(player.cPlayer);
 	}
 
 	// Gold coins spent: the free ones (given) first, then the paid ones.
@@ -171,7 +178,7 @@ public partial class GameServer
 	{
 		Hashtable answer = new Hashtable();
 		answer["product_id"] = (int)product;
-		answer["player"] = Record(player.cPlayer);
+		answer["player"] = PlayerRecord(player);
 		return answer;
 	}
 
@@ -199,7 +206,7 @@ public partial class GameServer
 		}
 		Hashtable answer = new Hashtable();
 		answer["collected"] = string.Join(",", collected);
-		answer["player"] = Record(player.cPlayer);
+		answer["player"] = PlayerRecord(player);
 		return answer;
 	}
 
@@ -285,7 +292,7 @@ public partial class GameServer
 		}
 		Hashtable answer = new Hashtable();
 		answer["rewards"] = rewards;
-		answer["player"] = Record(player.cPlayer);
+		answer["player"] = PlayerRecord(player);
 		return answer;
 	}
 

@@ -45,6 +45,12 @@ namespace UnityEngine
 		// One frame of dt unscaled seconds.
 		public static void Step(float dt = 1f / 30f)
 		{
+			Step(dt, null);
+		}
+
+		// One frame in which the touch messages of events are delivered before Update, as NGUI's and Unity's input does.
+		public static void Step(float dt, Action events)
+		{
 			if (s_InFrame)
 			{
 				throw new InvalidOperationException("PlayerLoop.Step called from inside a frame.");
@@ -60,6 +66,10 @@ namespace UnityEngine
 					{
 						Scene.CallStart(mb);
 					}
+				}
+				if (events != null)
+				{
+					events();
 				}
 				foreach (MonoBehaviour mb in Scene.behaviours.ToArray())
 				{

@@ -429,6 +429,13 @@ namespace UnityEngine
 					return;
 				}
 			}
+			if (t.m_Parent == (object)parent && parent != null)
+			{
+				// Unity 4 puts a re-parented child last, also under the parent it had: the game's sorts rely on it.
+				parent.m_Children.Remove(t);
+				parent.m_Children.Add(t);
+				return;
+			}
 			if (t.m_Parent == (object)parent)
 			{
 				return;

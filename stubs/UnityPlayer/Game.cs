@@ -142,6 +142,12 @@ namespace UnityPlayer
 
 		// ---- commands ----
 
+		// The frame in which a touch's messages are delivered, inside the frame as Unity's input is.
+		const float Frame = 1f / 30f;
+
+		// The drag's pointer moves in pixels: a world unit is this many.
+		const float PixelsPerUnit = 100f;
+
 		// NGUI's touch on a button: OnPress(true), a frame, OnPress(false), OnClick.
 		void Press(string args, StringBuilder output)
 		{
@@ -150,10 +156,8 @@ namespace UnityPlayer
 			{
 				return;
 			}
-			go.SendMessage("OnPress", true);
-			PlayerLoop.Step();
-			go.SendMessage("OnPress", false);
-			go.SendMessage("OnClick");
+			PlayerLoop.Step(Frame, delegate { go.SendMessage("OnPress", true); });
+			PlayerLoop.Step(Frame, delegate { go.SendMessage("OnPress", false); go.SendMessage("OnClick"); });
 		}
 
 		// A touch on a 3D object with a collider: OnMouseDown, a frame, OnMouseUp, OnMouseUpAsButton.
@@ -164,10 +168,8 @@ namespace UnityPlayer
 			{
 				return;
 			}
-			go.SendMessage("OnMouseDown");
-			PlayerLoop.Step();
-			go.SendMessage("OnMouseUp");
-			go.SendMessage("OnMouseUpAsButton");
+			PlayerLoop.Step(Frame, delegate { go.SendMessage("OnMouseDown"); });
+			PlayerLoop.Step(Frame, delegate { go.SendMessage("OnMouseUp"); go.SendMessage("OnMouseUpAsButton"); });
 		}
 
 		// The pointer goes down on FROM, moves over a few frames (first over FROM, then over TO) and is released on TO:
@@ -191,31 +193,32 @@ namespace UnityPlayer
 			{
 				return;
 			}
-			// Nothing is drawn: an object's screen position is its world x, y (kept apart, so that the pointer moves).
-			Vector3 start = new Vector3(from.transform.position.x, from.transform.position.y, 0f);
-			Vector3 end = new Vector3(to.transform.position.x, to.transform.position.y, 0f);
+			// Nothing is drawn: an object's screen position is its world x, y in pixels (kept apart, so that the pointer moves).
+			Vector3 start = new Vector3(from.transform.position.x, from.transform.position.y, 0f) * PixelsPerUnit;
+			Vector3 end = new Vector3(to.transform.position.x, to.transform.position.y, 0f) * PixelsPerUnit;
 			if (Vector3.Distance(start, end) < 1f)
 			{
 				end.x += 10f;
 			}
 			Input.SetPointer(start, from);
 			Input.SetButton(true);
-			from.SendMessage("OnPress", true);
-			PlayerLoop.Step();
+			PlayerLoop.Step(Frame, delegate { from.SendMessage("OnPress", true); });
 			Vector3 last = start;
 			for (int i = 1; i <= DragFrames; i++)
 			{
 				Vector3 position = Vector3.Lerp(start, end, (float)i / (DragFrames + 1));
 				Input.SetPointer(position, i <= DragFrames / 2 ? from : to);
-				from.SendMessage("OnDrag", new Vector2(position.x - last.x, position.y - last.y));
+				Vector2 delta = new Vector2(position.x - last.x, position.y - last.y);
 				last = position;
-				PlayerLoop.Step();
+				PlayerLoop.Step(Frame, delegate { from.SendMessage("OnDrag", delta); });
 			}
 			Input.SetPointer(end, to);
-			from.SendMessage("OnDrag", new Vector2(end.x - last.x, end.y - last.y));
+			Vector2 rest = new Vector2(end.x - last.x, end.y - last.y);
+			PlayerLoop.Step(Frame, delegate { from.SendMessage("OnDrag", rest); });
+			// The button goes up in a frame of its own, which the scripts' Update sees before NGUI's release messages.
 			Input.SetButton(false);
-			to.SendMessage("OnDrop", from);
-			from.SendMessage("OnPress", false);
+			PlayerLoop.Step(Frame);
+			PlayerLoop.Step(Frame, delegate { to.SendMessage("OnDrop", from); from.SendMessage("OnPress", false); });
 		}
 
 		// Puts TEXT (the rest of the line) in the UIInput on NAME (or the first one under it).
@@ -323,7 +326,7 @@ namespace UnityPlayer
 			}
 			if (go == null)
 			{
-				output.Append(command).Append(": no active object ").Append(args.Trim()).Append('\n');
+				output.Append(command).Append(": no active object ").Append(string.Join(" ", Tokens(args).ToArray())).Append('\n');
 				return null;
 			}
 			if (script != null)
@@ -351,6 +354,17 @@ namespace UnityPlayer
 		// Unlike GameObject.Find, it makes nothing.
 		public static GameObject FindActive(string name)
 		{
+			// NAME#N is the Nth of several active objects of that name or path (the clones of a list), in scene order.
+			int nth;
+			int mark = name.LastIndexOf('#');
+			if (mark > 0 && int.TryParse(name.Substring(mark + 1), out nth))
+			{
+				name = name.Substring(0, mark);
+			}
+			else
+			{
+				nth = 1;
+			}
 			string[] parts = name.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 			if (parts.Length == 0)
 			{
@@ -360,34 +374,35 @@ namespace UnityPlayer
 			{
 				if (go.name == parts[0] && go.activeInHierarchy && (!name.StartsWith("/") || go.transform.parent == null))
 				{
-					GameObject found = Walk(go, parts, 1);
-					if (found != null)
+					foreach (GameObject found in Walk(go, parts, 1))
 					{
-						return found;
+						if (--nth == 0)
+						{
+							return found;
+						}
 					}
 				}
 			}
 			return null;
 		}
 
-		static GameObject Walk(GameObject go, string[] parts, int index)
+		static IEnumerable<GameObject> Walk(GameObject go, string[] parts, int index)
 		{
 			if (index == parts.Length)
 			{
-				return go;
+				yield return go;
+				yield break;
 			}
 			foreach (Transform child in go.transform)
 			{
 				if (child.name == parts[index] && child.gameObject.activeInHierarchy)
 				{
-					GameObject found = Walk(child.gameObject, parts, index + 1);
-					if (found != null)
+					foreach (GameObject found in Walk(child.gameObject, parts, index + 1))
 					{
-						return found;
+						yield return found;
 					}
 				}
 			}
-			return null;
 		}
 
 		// Every object, the roots in the order they were made, each followed by its children (depth first).

@@ -127,7 +127,32 @@ namespace UnityPlayer
 			GameObject uiRoot = UIRoot(level);
 			MsgBox(level, uiRoot);
 			level.Root("Timers", "Timers");
-			level.Root("Menu_Controller", "Menu_Controller");
+			GameObject menu = level.Root("Menu_Controller", "Menu_Controller");
+
+			// The PvP log (Menu_Controller.panel_PvPLog), opened by no script: PvPLog_Controller fills its grid with five log items
+			// when it shows; each item has Button_Replay and Button_Revenge, the panel Button_BackToHomeScreen (PvPLog_Buttons_Pressed).
+			GameObject pvpLog = level.Hidden(uiRoot, "Panel_PvPLog", "UIPanel", "TweenAlpha", "PvPLog_Controller");
+			GameObject logItem = (GameObject)Resources.Load("Prefabs/pvpLogItem_PreFab");
+			level.Child(logItem, "Button_Replay", "BoxCollider", "PvPLog_Buttons_Pressed");
+			level.Child(logItem, "Button_Revenge", "BoxCollider", "PvPLog_Buttons_Pressed");
+			level.Set(pvpLog, "pvpLogItem_PreFab", logItem);
+			level.Set(pvpLog, "pvpLog_Grid", level.Child(pvpLog, "Scroll View/Grid", "UIGrid"));
+			level.Child(pvpLog, "Button_BackToHomeScreen", "BoxCollider", "PvPLog_Buttons_Pressed");
+			level.Set(menu, "panel_PvPLog", pvpLog);
+
+			// The home panel shown first, with MainMenu_Equipment_Button (MainMenu_Home_Buttons_Pressed), which opens
+			// Panel_MainMenu_Equipment: edit party, equipment list, sell (Panel_Equipment) and back (MainMenu_Equpment_Buttons_Pressed).
+			GameObject home = level.Child(uiRoot, "Panel_MainMenu_Home", "UIPanel", "TweenAlpha");
+			level.Child(home, "MainMenu_Equipment_Button", "BoxCollider", "MainMenu_Home_Buttons_Pressed");
+			GameObject equipment = level.Hidden(uiRoot, "Panel_MainMenu_Equipment", "UIPanel", "TweenAlpha");
+			foreach (string name in new string[] { "Button_Edit_Equipment", "Button_Equipment_List", "Button_Sell_Equipment", "Button_BackToHomeScreen" })
+			{
+				level.Child(equipment, name, "BoxCollider", "MainMenu_Equpment_Buttons_Pressed");
+			}
+			level.Set(menu, "panel_MainMenu_Home", home);
+			level.Set(menu, "panel_MainMenu_Equipment", equipment);
+			level.Set(menu, "panel_Equipment", level.Hidden(uiRoot, "Panel_Equipment", "UIPanel", "TweenAlpha"));
+			level.Set(menu, "panel_Units_Edit_Party", level.Hidden(uiRoot, "Panel_Units_Edit_Party", "UIPanel", "TweenAlpha"));
 			level.Finish();
 		}
 
@@ -287,6 +312,11 @@ namespace UnityPlayer
 
 			GameObject battle = level.Root("Battle_Manager", "Battle_Controller");
 			level.Set(battle, "panel_Battle", battlePanel);
+			// Prefabs/LoadingPanel, shown while a battle is asked for (Battle_Controller.LoadMap): its full-screen picture for
+			// 4:3 or 16:9 (TextureLoading) and a turning spinner (RotateZ).
+			GameObject loading = (GameObject)Resources.Load("Prefabs/LoadingPanel");
+			level.Child(loading, "Texture_Loading", "UITexture", "TextureLoading");
+			level.Child(loading, "Sprite_Spinner", "UISprite", "RotateZ");
 
 			EquipPartyScreen(level, equipPartyPanel, home);
 
@@ -303,7 +333,7 @@ namespace UnityPlayer
 			ShopScreen(level, shopPanel);
 			AchievementScreen(level, uiRoot);
 			OptionsScreen(level, optionsPanel, buttonOptions);
-			DialoguePrefabs(level);
+			TutorialPrefabs(level);
 
 			// One object for each of the names under which the scripts hold the shared panels.
 			level.Share("scene", scene3D);
@@ -424,8 +454,9 @@ namespace UnityPlayer
 		}
 
 		// The dialogue prefabs that DialogueManager (Container_Dialogue) and TutorialManager (Container_DialogueTutorial) add under
-		// UI Root: a Next Dialogue Button, and the Dialogue Background whose DialogueSkipManager clicks it on a touch.
-		static void DialoguePrefabs(LevelBuilder level)
+		// UI Root: a Next Dialogue Button, and the Dialogue Background whose DialogueSkipManager clicks it on a touch; and the
+		// tutorial's PanelTutorialItems: the arrow that CreateArrow copies (ArrowParent's child), the focus frame, hand and circle.
+		static void TutorialPrefabs(LevelBuilder level)
 		{
 			foreach (string path in new string[] { "Prefabs/Tutorial/Container_Dialogue", "Prefabs/Tutorial/Container_DialogueTutorial" })
 			{
@@ -435,6 +466,11 @@ namespace UnityPlayer
 				level.Child(next, "Background", "UISprite");
 				level.Child(panel, "Dialogue Background", "BoxCollider", "DialogueSkipManager");
 			}
+			GameObject items = (GameObject)Resources.Load("Prefabs/Tutorial/PanelTutorialItems");
+			level.Child(level.Hidden(items, "ArrowParent"), "Sprite_Arrow", "UISprite");
+			level.Child(level.Hidden(items, "Container_Focus"), "Focus", "UITexture");
+			level.Hidden(items, "Texture_Hand", "UITexture");
+			level.Hidden(items, "Texture_Circle", "UITexture");
 		}
 
 		// The equip party screen on "EquipPartyMenu_Manager", in Panel_EquipParty: the unit's profile on the left, the selected item's
@@ -1277,6 +1313,11 @@ namespace UnityPlayer
 
 			GameObject manager = level.Root("Manager", "Manager_Battle", "Interpreter_Battle", "Manager_Gauge", "DebugTool_Manager", "ShakeCamera");
 			GameObject spawner = level.Root("Spawner", "Battle_Spawner");
+			// The attack effects that Battle_Spawner.init plays once off screen: particle prefabs that remove themselves when done.
+			foreach (string effect in new string[] { "HUMAN01_Activate_Slash", "DWARF01_Activate_Slash", "Activate_Stab", "Enemy_Tier2_Activate_Slash", "ELF01_Activate_Shoot" })
+			{
+				level.Add((GameObject)Resources.Load("Prefabs/Effects/AttackRegular/Attack_Regular_" + effect), "ParticleSystem", "CFX_AutoDestructShuriken");
+			}
 			GameObject controls = level.Root("Controls", "LineRenderer", "Controls_Battle");
 
 			GameObject gauge = level.Child(uiRoot, "Container_Gauge");
@@ -1311,7 +1352,7 @@ namespace UnityPlayer
 			// the enemy formations for waves of 1..5 enemies.
 			level.Set(spawner, "Enemy_Points", level.Items(spawner, "Enemy_Point{0}", 1, 5));
 			level.Set(controls, "Battle_Manager", manager);
-			DialoguePrefabs(level);
+			TutorialPrefabs(level);
 			BattleScreen(level, manager, spawner, controls, uiRoot);
 			ResultScreen(level, manager, uiRoot);
 			ArenaPoints(level, manager, spawner, uiRoot);
@@ -1393,6 +1434,8 @@ namespace UnityPlayer
 				level.Set(button, "BattleControl", controls);
 				level.Set(button, "interpreter_Battle", manager);
 			}
+			// Auto attack is offered once the allies stand in their places (Battle_Spawner.Allies_Placed shows it).
+			uiRoot.transform.FindChild("Button_AutoAttack").gameObject.SetActive(false);
 			foreach (string input in new string[] { "inputSoft", "inputHard", "inputTempo" })
 			{
 				level.Set(manager, input, level.Child(menu, input, "BoxCollider", "UIInput"));

@@ -254,6 +254,7 @@ public class EquipTests : IDisposable
 		Run("press Button_ResetToBack", "wait 1");
 		Assert.Null(ThePlayer().GetEquipment(ingredient));
 		Assert.Equal(3, ThePlayer().GetEquipment(human.maskID).cEquipment.skillLevel);
+		Assert.Equal(ThePlayer().GetEquipment(human.maskID).cBaseEquipment.health, ThePlayer().GetEquipment(human.maskID).cEquipment.health);
 	}
 
 	[Fact]
@@ -358,15 +359,19 @@ public class EquipTests : IDisposable
 	public void SellingMaterialsPaysTheirPriceAndLeavesTheRest()
 	{
 		CPlayer before = Stored().cPlayer;
+		Run("press Button_ListAndSell", "wait 1", "press Sprite_MaterialTab");
+		Ingredient first = Game.FindActive("Sprite_Material_ListItem(Clone)").GetComponent<ListAndSell_Buttons_Pressed>().ingredient;
+		SozaiType type = first.type;
+		int count = first.count;
 
-		string output = Run("press Button_ListAndSell", "wait 1", "press Sprite_MaterialTab", "press Sprite_Material_ListItem(Clone)",
-			"press Sprite_MinusBar", "press Sprite_Sell_Button", "wait 1", "show Container_Material");
+		string output = Run("press Sprite_Material_ListItem(Clone)", "press Sprite_MinusBar", "press Sprite_Sell_Button", "wait 1",
+			"show Container_Material");
 
-		// Two of the three Crystal 1 at RecipeSozaiSprite_Names.GetSellPrice 75.
+		// All but one of the first material, at RecipeSozaiSprite_Names.GetSellPrice each.
 		CPlayer after = Stored().cPlayer;
-		Assert.Equal(before.resource + 2 * RecipeSozaiSprite_Names.GetSellPrice(SozaiType.ST_CRYSTAL1), after.resource);
-		Assert.StartsWith("1,1|", after.ingredients);
-		Assert.Equal(1, ThePlayer().GetIngrediant(SozaiType.ST_CRYSTAL1).count);
+		Assert.Equal(before.resource + (count - 1) * RecipeSozaiSprite_Names.GetSellPrice(type), after.resource);
+		Assert.Contains((int)type + ",1", after.ingredients.Split('|'));
+		Assert.Equal(1, ThePlayer().GetIngrediant(type).count);
 		Assert.Contains("/Label_Count: 1\n", output);
 	}
 }

@@ -89,10 +89,10 @@ public class HomeTests : IDisposable
 	[Fact]
 	public void CountdownReachingZeroGivesAPointAndCountsTheNextInterval()
 	{
-		ChangeStoredAndLogIn(p => { p.energy = 15; p.lastEnergyTime = Now() - GameServer.EnergyInterval + 4; });
+		ChangeStoredAndLogIn(p => { p.energy = 15; p.lastEnergyTime = Now() - GameServer.EnergyInterval + 10; });
 		Assert.Contains("/Label_Energy: 15 / 20\n", Run("show Sprite_EnergyBarBack"));
 
-		string output = Run("wait 5", "show Sprite_EnergyBarBack");
+		string output = Run("wait 11", "show Sprite_EnergyBarBack");
 
 		Assert.Equal(16, ThePlayer().GetEnergy());
 		Assert.Contains("/Label_Energy: 16 / 20\n", output);
@@ -147,6 +147,7 @@ public class HomeTests : IDisposable
 	public void OptionsSetTheVolumesShowTheNewsAndGenerateATransferCode()
 	{
 		Run("press Button_Options", "wait 1");
+		// A drag on a slider sets its value, as NGUI's UISlider does (the stand-in's slider takes no touch).
 		GameObject.Find("Slider_Sound").GetComponent<UISlider>().value = 0.25f;
 		GameObject.Find("Slider_BGM").GetComponent<UISlider>().value = 0.5f;
 
@@ -162,7 +163,7 @@ public class HomeTests : IDisposable
 		Assert.Contains("/Sprite_Notification_News(Clone)/Label_Title: WELCOME TO MASTERS OF THE MASKS\n", output);
 		Assert.Contains("/Sprite_Notification_Event(Clone)/Label_Title: FIRE FESTIVAL\n", output);
 		Assert.Contains("/Label_GeneratedKey: " + Stored().transferCode + "\n", output);
-		Assert.False(GameObject.Find("Panel_Options").activeSelf);
+		Assert.Null(Game.FindActive("Panel_Options"));
 	}
 
 	[Fact]

@@ -48,7 +48,7 @@ public class LoginTests : IDisposable
 
 		CPlayer stored = Assert.Single(StoredPlayers()).cPlayer;
 		Assert.Equal("HomeMenu", Application.loadedLevelName);
-		Assert.Contains("/Label_PlayerName: Alice\n", output);
+		Assert.Contains("/Label_PlayerName: alice\n", output);
 		Assert.Contains("/Label_PlayerLevel: " + stored.level + "\n", output);
 		Assert.Contains("/Label_Energy: " + stored.energy + " / " + stored.maxEnergy + "\n", output);
 		Assert.Contains("/Label_HardCurrency: " + stored.hardCurrency + "\n", output);

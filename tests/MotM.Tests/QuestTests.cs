@@ -161,20 +161,39 @@ public class QuestTests : IDisposable
 		Assert.Null(Stored("Alice").battleMapID);
 	}
 
-	[Fact]
-	public void AllyListOffersTheOtherStoredPlayers()
+	// Bob plays on one device, then Alice on another: each is a stored player the other can meet.
+	void LoginBobThenAlice()
 	{
 		Login("Bob");
-		// Another device: a second player.
 		game.Stop();
 		Environment.SetEnvironmentVariable("MOTM_DATA_PATH", Path.Combine(dir, "device2"));
 		game.Start(Path.Combine(dir, "server"));
 		Login("Alice");
+	}
+
+	[Fact]
+	public void AllyListOffersTheOtherStoredPlayers()
+	{
+		LoginBobThenAlice();
 
 		string allies = OpenAllyList();
 
-		Assert.Contains("/FriendInfoButtonItem(Clone)/PlayerName: bob\n", allies);
+		Assert.Contains("/FriendInfoButtonItem(Clone)/PlayerName: " + Stored("Bob").userName + "\n", allies);
 		Assert.Single(Player().GetRandomPlayersArray());
+	}
+
+	[Fact]
+	public void FriendRequestGoesToTheHelperWhoIsNoFriend()
+	{
+		LoginBobThenAlice();
+		WinFirstMap();
+		string card = Run("show FriendRequestPanel");
+		Assert.Contains("/FriendButtonItem/PlayerName: " + Stored("Bob").userName + "\n", card);
+
+		Run("press FriendRequestButton", "wait 1");
+
+		Assert.Contains(Stored("Alice").playerID, Stored("Bob").friendRequestsReceived);
+		Assert.Null(Game.FindActive("FriendRequestPanel"));
 	}
 
 	[Fact]

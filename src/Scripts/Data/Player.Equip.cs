@@ -85,6 +85,7 @@ namespace GARNOREN.MotM
 			Hashtable data = (Hashtable)json["equipment"];
 			Equipment source = GetEquipment(data["equipmentID"].ToString());
 			ReadFields(source.cEquipment, data);
+			source.UpdateParams();
 
 			GameObject.Find("HomeMenu_Manager").GetComponent<MainMenu_Controller>().UpdateCurrencyLabels();
 			FuseMaskMenu_Manager fuseMaskMenu = GameObject.Find("FuseMaskMenu_Manager").GetComponent<FuseMaskMenu_Manager>();

@@ -184,7 +184,7 @@ namespace GARNOREN.MotM
 		}
 
 		// Collects the won battle: the server gives the roulette's ingredients, the map's currency, experience and recipe and
-		// opens the next map; it answers {"player": CPlayer, "equipments": [the CEquipment it changed or added]}. Then home.
+		// opens the next map; it answers the player's data as GetPlayerData does, which is read in again and brings the player home.
 		public void Send_EndBattle(string mapID, string stars)
 		{
 			wwwRequest.PushRequestToQueue(OnSend_EndBattle, Methods.Send_EndBattle, true, new CParam("map_id", mapID), new CParam("stars", stars));
@@ -192,28 +192,12 @@ namespace GARNOREN.MotM
 
 		private void OnSend_EndBattle(string jsonData)
 		{
-			Hashtable json = DecodeAnswer(jsonData);
-			if (json != null)
+			if (DecodeAnswer(jsonData) == null)
 			{
-				ReadFields(cPlayer, (Hashtable)json["player"]);
-				ingredients = new Ingredients(cPlayer.ingredients);
-				foreach (Hashtable data in (ArrayList)json["equipments"])
-				{
-					Equipment equipment = GetEquipment(data["equipmentID"].ToString());
-					if (equipment == null)
-					{
-						CEquipment cEquipment = new CEquipment();
-						ReadFields(cEquipment, data);
-						equipments.Add(CreateEquipment(cEquipment));
-					}
-					else
-					{
-						ReadFields(equipment.cEquipment, data);
-						equipment.UpdateParams();
-					}
-				}
+				Application.LoadLevel("HomeMenu");
+				return;
 			}
-			Application.LoadLevel("HomeMenu");
+			OnGetPlayerData(jsonData);
 		}
 		#endregion
 	}

@@ -103,9 +103,7 @@ public class MainMenu_Controller : MonoBehaviour {
 		}
 	}
 	public void Dialogue_Finished() {
-		if(player.bWorld3Quests_Finished) {
-			EnableCampfireColliders(true);
-		}
+		EnableCampfireColliders(true);
 	}
 	public void PositionFocusForFireElement() {
 		GameObject FocusFrame = containerTutorial.transform.FindChild ("Panel_Tutorial").FindChild ("Container_Focus").FindChild ("Focus").gameObject;

@@ -179,7 +179,7 @@ public class DialogueManager : MonoBehaviour {
 			bDialogueFinished = true;
 		}
 		Time.timeScale = 1;
-		GameObject managerObj = GameObject.Find("Manager");
+		GameObject managerObj = Application.loadedLevelName != "HomeMenu" ? GameObject.Find("Manager") : null;
 		if(managerObj != null && !player.tutorialManager.bTutorial1_Battle && !player.tutorialManager.bTutorial3_Battle2
 		   && managerObj.GetComponent<Manager_Battle>().pauseButton != null){
 			managerObj.GetComponent<Manager_Battle>().pauseButton.SetActive(true);
@@ -207,11 +207,11 @@ public class DialogueManager : MonoBehaviour {
 		}
 		else if (bDialogueFinished) {
 			container_Dialogue.SetActive (false);
-			GameObject managerObj = GameObject.Find("Manager");
+			GameObject managerObj = Application.loadedLevelName != "HomeMenu" ? GameObject.Find("Manager") : null;
 			if(managerObj!=null){
 				managerObj.GetComponent<Manager_Battle>().Dialogue_Finished();
 			}
-			GameObject homemenuObj = GameObject.Find("HomeMenu_Manager");
+			GameObject homemenuObj = Application.loadedLevelName == "HomeMenu" ? GameObject.Find("HomeMenu_Manager") : null;
 			if(homemenuObj != null){
 				homemenuObj.GetComponent<MainMenu_Controller>().Dialogue_Finished();
 			}

@@ -301,19 +301,21 @@ public class Char : MonoBehaviour {
         int index = -1;
         Vector3 attackPosition = chr.GetAvailableAttackPosition(transform.position, ref index, unitID);
         chr.UnitLocked(index, unitID);
-        Move(attackPosition);
         TweenPosition tP = GetComponent<TweenPosition>();
+        tP.duration = managerDebugTool.movSpeedFront;
+        Move(attackPosition);
         StartCoroutine("StartHit", tP.delay + tP.duration);
     }
     // The hit of an attack, once the attacker stands at its target (or at once, from its place): the damage with the
-    // skill behaviours at hit, a killed target out of the battle, back to the start position, and the turn handed on.
+    // skill behaviours at hit (a skill's hit shakes the camera), a killed target out of the battle, back to the start
+    // position, and the turn handed on. The debug tool's timings pace it.
     private IEnumerator StartHit(float waitTime) {
         yield return new WaitForSeconds(waitTime);
         bMoveArrived = true;
         StopGroundSmoke();
         TurnToUnit(enemy);
         animation.CrossFade("attack");
-        yield return new WaitForSeconds(animation["attack"].length * 0.5f);
+        yield return new WaitForSeconds(managerDebugTool.preAttackWait);
 
         if(enemy!=null) {
             Char chr = enemy.GetComponent<Char>();
@@ -322,15 +324,19 @@ public class Char : MonoBehaviour {
             chr.TakeDamage(gameObject, updatedDamage);
             chr.PlayDefendAnimation(0.0f);
             chr.UnitUnLocked(unitID);
+            if(bGaugeSkill_Used) {
+                managerBattle.ShakeCamera(0.2f, 0.3f);
+            }
             if(chr!=this && !chr.bDyingState && chr.GetUnit().mask.cEquipment.health < 0.000001f) {
                 chr.Die();
             }
         }
-        yield return new WaitForSeconds(animation["attack"].length * 0.5f);
+        yield return new WaitForSeconds(managerDebugTool.postAttackWait);
 
         if(Vector3.Distance(transform.position, startPosition) > 0.01f) {
-            Move(startPosition);
             TweenPosition tP = GetComponent<TweenPosition>();
+            tP.duration = managerDebugTool.movSpeedBack;
+            Move(startPosition);
             yield return new WaitForSeconds(tP.delay + tP.duration);
             StopGroundSmoke();
         }
@@ -2759,7 +2765,7 @@ public class Char : MonoBehaviour {
                 Char charEffect=asb.caster.GetComponent<Char>();
                 ArrayList tempSkAl = charEffect.castedSkillBehaviours;
                 foreach(ActiveSkillBehaviour tempSkill in tempSkAl) {
-                    if(tempSkill.skillBehaviour==asb.skillBehaviour) {
+                    if(tempSkill==asb) {
                         removeLater.Add(tempSkill);
                     }
                 }

@@ -180,7 +180,9 @@ public class Battle_Spawner : MonoBehaviour {
 		}
 		
 		
-		StartCoroutine("SendEnemiesToPosition",0.4f);
+		if ( !bPVP_Match ) {
+			StartCoroutine("SendEnemiesToPosition",0.4f);
+		}
 		StartCoroutine("SendAlliesToPosition",0.4f);
 
 
