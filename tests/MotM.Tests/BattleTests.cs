@@ -1,55 +1,21 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using GARNOREN.MotM;
 using UnityEngine;
-using UnityPlayer;
 using Xunit;
 
 // The battle as the start runs it: a new player logs in, opens the maps with the debug tool, starts a map's battle with a
 // helper as the quest screen does (InitiliaseMap loads the map's battle level) and plays it: auto attack to the win screen,
 // an ally dragged onto an enemy, a gauge skill dragged onto the enemies, pause, the lose screen and its paid continue.
 [Collection("PlayerLoop")]
-public class BattleTests : IDisposable
+public class BattleTests : GameTest
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "motm-battle-" + Guid.NewGuid().ToString("N"));
-	readonly Game game = new Game();
 	readonly Player player;
 
 	public BattleTests()
+		: base("motm-battle-")
 	{
-		Environment.SetEnvironmentVariable("MOTM_DATA_PATH", Path.Combine(dir, "device"));
-		game.Start(Path.Combine(dir, "server"));
-		Run("type Input_LoginName Alice", "press Button_Login Login_Buttons_Pressed", "wait 3");
-		Assert.Equal("HomeMenu", Application.loadedLevelName);
+		Login();
 		player = GameObject.Find("Player").GetComponent<Player>();
-	}
-
-	public void Dispose()
-	{
-		game.Stop();
-		Directory.Delete(dir, true);
-	}
-
-	string Run(params string[] lines)
-	{
-		string output = string.Empty;
-		foreach (string line in lines)
-		{
-			output += game.Command(line);
-		}
-		Assert.Empty(PlayerLoop.Exceptions);
-		return output;
-	}
-
-	GameServer Server()
-	{
-		return new GameServer(Path.Combine(dir, "server"));
-	}
-
-	ServerPlayer Stored()
-	{
-		return Assert.Single(new List<ServerPlayer>(Server().AllPlayers()));
 	}
 
 	// Opens every map (the debug tool's unlock levels), then starts the map's battle with a helper, as the quest screen does.

@@ -9,48 +9,16 @@ using Xunit;
 // buys the materials a recipe lacks, crafts, waits for the slot or completes it for gold, and gives the item its skill on the
 // roulette; the server's records follow.
 [Collection("PlayerLoop")]
-public class CraftTests : IDisposable
+public class CraftTests : GameTest
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "motm-craft-" + Guid.NewGuid().ToString("N"));
-	Game game = new Game();
-
 	// The first weapon recipe of a new player (elf bow 1): materials 41, 51, 61, 71 two each; it has three of 41 and 51.
 	const string WeaponPanel = "Panel_CraftWeaponAndShield";
 	const string WeaponSlots = "Panel_CraftWeaponAndShield/Container_Slots";
 
 	public CraftTests()
+		: base("motm-craft-")
 	{
-		Environment.SetEnvironmentVariable("MOTM_DATA_PATH", Path.Combine(dir, "device"));
-		game.Start(Path.Combine(dir, "server"));
-		Run("type Input_LoginName Alice", "press Button_Login Login_Buttons_Pressed", "wait 3");
-		Assert.Equal("HomeMenu", Application.loadedLevelName);
-	}
-
-	public void Dispose()
-	{
-		game.Stop();
-		Directory.Delete(dir, true);
-	}
-
-	string Run(params string[] lines)
-	{
-		string output = string.Empty;
-		foreach (string line in lines)
-		{
-			output += game.Command(line);
-		}
-		Assert.Empty(PlayerLoop.Exceptions);
-		return output;
-	}
-
-	GameServer Server()
-	{
-		return new GameServer(Path.Combine(dir, "server"));
-	}
-
-	ServerPlayer Stored()
-	{
-		return Assert.Single(new List<ServerPlayer>(Server().AllPlayers()));
+		Login();
 	}
 
 	// The crafts the server keeps (equipment not available yet).

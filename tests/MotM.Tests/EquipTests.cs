@@ -9,39 +9,12 @@ using Xunit;
 // Equip party, the skill information, fuse mask and list and sell as the start runs them: a new player at home equips, makes a
 // leader, sorts, fuses and sells, and the server keeps what the screens show.
 [Collection("PlayerLoop")]
-public class EquipTests : IDisposable
+public class EquipTests : GameTest
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "motm-equip-" + Guid.NewGuid().ToString("N"));
-	readonly Game game = new Game();
-
 	public EquipTests()
+		: base("motm-equip-")
 	{
-		Environment.SetEnvironmentVariable("MOTM_DATA_PATH", Path.Combine(dir, "device"));
-		game.Start(Path.Combine(dir, "server"));
-		Run("type Input_LoginName Alice", "press Button_Login Login_Buttons_Pressed", "wait 3");
-		Assert.Equal("HomeMenu", Application.loadedLevelName);
-	}
-
-	public void Dispose()
-	{
-		game.Stop();
-		Directory.Delete(dir, true);
-	}
-
-	string Run(params string[] lines)
-	{
-		string output = string.Empty;
-		foreach (string line in lines)
-		{
-			output += game.Command(line);
-		}
-		Assert.Empty(PlayerLoop.Exceptions);
-		return output;
-	}
-
-	ServerPlayer Stored()
-	{
-		return Assert.Single(new List<ServerPlayer>(new GameServer(Path.Combine(dir, "server")).AllPlayers()));
+		Login();
 	}
 
 	Player ThePlayer()

@@ -10,31 +10,17 @@ using Xunit;
 // other by ID on the friend screen, send, accept and deny requests; the arena lists the other players, and the opponent
 // chosen there is fought in the battle level.
 [Collection("PlayerLoop")]
-public class FriendsTests : IDisposable
+public class FriendsTests : GameTest
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "motm-friends-" + Guid.NewGuid().ToString("N"));
-	readonly Game game = new Game();
-
-	public void Dispose()
+	// Each test starts the game itself, on the device of the player it plays.
+	public FriendsTests()
+		: base("motm-friends-", false)
 	{
-		game.Stop();
-		Directory.Delete(dir, true);
 	}
 
 	string ServerDir
 	{
 		get { return Path.Combine(dir, "server"); }
-	}
-
-	string Run(params string[] lines)
-	{
-		string output = string.Empty;
-		foreach (string line in lines)
-		{
-			output += game.Command(line);
-		}
-		Assert.Empty(PlayerLoop.Exceptions);
-		return output;
 	}
 
 	// Starts the game on that device's folder; a device without a player registers one of that name, one with a player logs in.

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using GARNOREN.MotM;
 using UnityEngine;
 using UnityPlayer;
@@ -9,44 +7,12 @@ using Xunit;
 // The home menu as the start runs it: the header and its energy countdown on the server's clock, the material alert and its
 // expansion, the options, a story dialogue and a tutorial step.
 [Collection("PlayerLoop")]
-public class HomeTests : IDisposable
+public class HomeTests : GameTest
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "motm-home-" + Guid.NewGuid().ToString("N"));
-	readonly Game game = new Game();
-
 	public HomeTests()
+		: base("motm-home-")
 	{
-		Environment.SetEnvironmentVariable("MOTM_DATA_PATH", Path.Combine(dir, "device"));
-		game.Start(Path.Combine(dir, "server"));
-		Run("type Input_LoginName Alice", "press Button_Login Login_Buttons_Pressed", "wait 3");
-		Assert.Equal("HomeMenu", Application.loadedLevelName);
-	}
-
-	public void Dispose()
-	{
-		game.Stop();
-		Directory.Delete(dir, true);
-	}
-
-	string Run(params string[] lines)
-	{
-		string output = string.Empty;
-		foreach (string line in lines)
-		{
-			output += game.Command(line);
-		}
-		Assert.Empty(PlayerLoop.Exceptions);
-		return output;
-	}
-
-	GameServer Server()
-	{
-		return new GameServer(Path.Combine(dir, "server"));
-	}
-
-	ServerPlayer Stored()
-	{
-		return Assert.Single(new List<ServerPlayer>(Server().AllPlayers()));
+		Login();
 	}
 
 	// Changes the stored player, then logs in again (the login level logs the stored ids in) to reach home on that data.

@@ -1,43 +1,13 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
-using UnityPlayer;
 using Xunit;
 
 // The login as the start runs it: a name typed on PlayerLogin, Button_Login, and the home header from the server's data.
 [Collection("PlayerLoop")]
-public class LoginTests : IDisposable
+public class LoginTests : GameTest
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "motm-login-" + Guid.NewGuid().ToString("N"));
-	readonly Game game = new Game();
-
 	public LoginTests()
+		: base("motm-login-")
 	{
-		Environment.SetEnvironmentVariable("MOTM_DATA_PATH", Path.Combine(dir, "device"));
-		game.Start(Path.Combine(dir, "server"));
-	}
-
-	public void Dispose()
-	{
-		game.Stop();
-		Directory.Delete(dir, true);
-	}
-
-	string Run(params string[] lines)
-	{
-		string output = string.Empty;
-		foreach (string line in lines)
-		{
-			output += game.Command(line);
-		}
-		Assert.Empty(PlayerLoop.Exceptions);
-		return output;
-	}
-
-	List<ServerPlayer> StoredPlayers()
-	{
-		return new List<ServerPlayer>(new GameServer(Path.Combine(dir, "server")).AllPlayers());
 	}
 
 	[Fact]

@@ -10,37 +10,11 @@ using Xunit;
 // battle (InitiliaseMap loads its battle level); after the win, the result screen, the reward roulette and its collection
 // end the battle on the server and bring the player home.
 [Collection("PlayerLoop")]
-public class QuestTests : IDisposable
+public class QuestTests : GameTest
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "motm-quest-" + Guid.NewGuid().ToString("N"));
-	readonly Game game = new Game();
-
 	public QuestTests()
+		: base("motm-quest-")
 	{
-		Environment.SetEnvironmentVariable("MOTM_DATA_PATH", Path.Combine(dir, "device"));
-		game.Start(Path.Combine(dir, "server"));
-	}
-
-	public void Dispose()
-	{
-		game.Stop();
-		Directory.Delete(dir, true);
-	}
-
-	string Run(params string[] lines)
-	{
-		string output = string.Empty;
-		foreach (string line in lines)
-		{
-			output += game.Command(line);
-		}
-		Assert.Empty(PlayerLoop.Exceptions);
-		return output;
-	}
-
-	GameServer Server()
-	{
-		return new GameServer(Path.Combine(dir, "server"));
 	}
 
 	ServerPlayer Stored(string name)
@@ -58,12 +32,6 @@ public class QuestTests : IDisposable
 	static Player Player()
 	{
 		return GameObject.Find("Player").GetComponent<Player>();
-	}
-
-	void Login(string name)
-	{
-		Run("type Input_LoginName " + name, "press Button_Login Login_Buttons_Pressed", "wait 3");
-		Assert.Equal("HomeMenu", Application.loadedLevelName);
 	}
 
 	// From home: the quest map, the first element (fire of world 1, area 1), its first map and the battle button; the ally list.

@@ -1,51 +1,17 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 using UnityPlayer;
 using Xunit;
 
 // The shop, the present box and the achievements as the start runs them: a new player at home buys, claims and is rewarded,
 // and the server's figures follow in the home header.
 [Collection("PlayerLoop")]
-public class ShopTests : IDisposable
+public class ShopTests : GameTest
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "motm-shop-" + Guid.NewGuid().ToString("N"));
-	readonly Game game = new Game();
-
 	public ShopTests()
+		: base("motm-shop-")
 	{
-		Environment.SetEnvironmentVariable("MOTM_DATA_PATH", Path.Combine(dir, "device"));
-		game.Start(Path.Combine(dir, "server"));
-		Run("type Input_LoginName Alice", "press Button_Login Login_Buttons_Pressed", "wait 3");
-		Assert.Equal("HomeMenu", Application.loadedLevelName);
-	}
-
-	public void Dispose()
-	{
-		game.Stop();
-		Directory.Delete(dir, true);
-	}
-
-	string Run(params string[] lines)
-	{
-		string output = string.Empty;
-		foreach (string line in lines)
-		{
-			output += game.Command(line);
-		}
-		Assert.Empty(PlayerLoop.Exceptions);
-		return output;
-	}
-
-	GameServer Server()
-	{
-		return new GameServer(Path.Combine(dir, "server"));
-	}
-
-	ServerPlayer Stored()
-	{
-		return Assert.Single(new List<ServerPlayer>(Server().AllPlayers()));
+		Login();
 	}
 
 	// The header's currency labels, once back home.
