@@ -229,18 +229,6 @@ public partial class GameServer
 		return string.Join(",", roulette);
 	}
 
-	// Takes hard currency, the free part first.
-	private static void PayHardCurrency(ServerPlayer player, int price)
-	{
-		CPlayer data = player.cPlayer;
-		if (data.hardCurrency < price)
-			throw new ServerError("not_enough_hard_currency");
-		int free = Math.Min(price, data.hardCurrencyFree);
-		data.hardCurrencyFree -= free;
-		data.hardCurrencyPaid -= price - free;
-		data.hardCurrency -= price;
-	}
-
 	private static Hashtable HardCurrencyRecord(ServerPlayer player)
 	{
 		Hashtable changed = new Hashtable();

@@ -98,7 +98,7 @@ public partial class GameServer
 			|| (product == ProductType.PT_ExpandShieldInventory && data.maxShieldLimit >= MaxInventoryLimit)
 			|| (product == ProductType.PT_ExpandIngredientInventory && data.maxIngredientLimit >= MaxInventoryLimit))
 			throw new ServerError("max_limit");
-		TakeHardCurrency(player, price);
+		PayHardCurrency(player, price);
 
 		switch (product)
 		{
@@ -146,7 +146,7 @@ public partial class GameServer
 		long now = new DateTimeOffset(Now).ToUnixTimeSeconds();
 		if (data.lastBoostTime + data.boostTime > now)
 			throw new ServerError("boost_active");
-		TakeHardCurrency(player, EPBoostPrice);
+		PayHardCurrency(player, EPBoostPrice);
 		data.boostPrice = EPBoostPrice;
 		data.boostTime = EPBoostTime;
 		data.lastBoostTime = now;
@@ -163,7 +163,7 @@ public partial class GameServer
 	}
 
 	// Gold coins spent: the free ones (given) first, then the paid ones.
-	private static void TakeHardCurrency(ServerPlayer player, int price)
+	private static void PayHardCurrency(ServerPlayer player, int price)
 	{
 		CPlayer data = player.cPlayer;
 		if (data.hardCurrency < price)
