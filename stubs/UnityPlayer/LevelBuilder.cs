@@ -75,6 +75,14 @@ namespace UnityPlayer
 			return go;
 		}
 
+		// A button child (collider and SimpleButton) that sends its presses to target, as the scene's button would.
+		public GameObject Button(GameObject parent, string path, GameObject target)
+		{
+			GameObject button = Child(parent, path, "BoxCollider", "SimpleButton");
+			Set(button, "SendMyNameTo", target);
+			return button;
+		}
+
 		// Children named by format with {0} = first..last, each holding the scripts; for the arrays that scripts index.
 		public GameObject[] Items(GameObject parent, string format, int first, int last, params string[] scripts)
 		{

@@ -250,7 +250,7 @@ namespace UnityPlayer
 			level.Set(mapButton, "spriteClearedWhite", level.Hidden(mapButton, "SpriteClearedWhite", "UISprite"));
 			level.Set(mapButton, "spriteBackWhite", level.Hidden(mapButton, "SpriteBackWhite", "UISprite"));
 			level.Hidden(mapButton, "SpriteBack_Black", "UISprite");
-			level.Set(level.Hidden(mapButton, "SpriteBattle", "BoxCollider", "SimpleButton"), "SendMyNameTo", mapButton);
+			level.Button(mapButton, "SpriteBattle", mapButton).SetActive(false);
 
 			// The ally list (MainMenu_Controller.PopulateFriendsList fills Scroll View/Grid with Prefabs/FriendInfoButtonItem).
 			GameObject friendsPanel = level.Hidden(uiRoot, "Panel_Friends", "UIPanel");
@@ -261,14 +261,11 @@ namespace UnityPlayer
 			GameObject blackPanel = level.Hidden(uiRoot, "Panel_Black", "UIPanel");
 			GameObject materialAlert = level.Hidden(uiRoot, "Container_MaterialAlert");
 			level.Child(materialAlert, "Label_NofCurrentMaterial", "UILabel");
-			GameObject[] alertButtons =
-			{
-				level.Child(materialAlert, "Sprite_Button_ExpandMaterialSlots", "BoxCollider", "SimpleButton"),
-				level.Child(materialAlert, "Sprite_Button_CreateMask", "BoxCollider", "SimpleButton"),
-				level.Child(materialAlert, "Sprite_Button_CreateWeaponAndShield", "BoxCollider", "SimpleButton"),
-				level.Child(materialAlert, "Sprite_Button_SellMaterials", "BoxCollider", "SimpleButton"),
-				level.Child(materialAlert, "Sprite_Button_MaterialAlertClose", "BoxCollider", "SimpleButton"),
-			};
+			level.Button(materialAlert, "Sprite_Button_ExpandMaterialSlots", home);
+			level.Button(materialAlert, "Sprite_Button_CreateMask", home);
+			level.Button(materialAlert, "Sprite_Button_CreateWeaponAndShield", home);
+			level.Button(materialAlert, "Sprite_Button_SellMaterials", home);
+			level.Button(materialAlert, "Sprite_Button_MaterialAlertClose", home);
 			GameObject tutorialContainer = level.Hidden(uiRoot, "Container_Tutorial", "UIWidget", "TweenAlpha");
 			GameObject arenaPanel = level.Hidden(uiRoot, "Panel_ArenaMenu", "UIPanel");
 			GameObject battlePanel = level.Hidden(uiRoot, "Panel_Battle", "UIPanel");
@@ -299,10 +296,6 @@ namespace UnityPlayer
 			level.Set(home, "panel_Craft", craftPanel);
 			level.Set(home, "panel_Party", partyPanel);
 			level.Set(home, "panel_EquipParty", equipPartyPanel);
-			foreach (GameObject button in alertButtons)
-			{
-				level.Set(button, "SendMyNameTo", home);
-			}
 
 			GameObject quest = level.Root("QuestMenu_Manager", "QuestMenu_Controller");
 			level.Set(quest, "Elements", elements);
@@ -370,12 +363,11 @@ namespace UnityPlayer
 			GameObject options = level.Root("OptionsMenu_Manager", "OptionsMenu_Manager");
 			level.Set(options, "panelOptions", optionsPanel);
 			GameObject container = level.Child(optionsPanel, "Anchor_Right/ContainerOptions", "TweenPosition");
-			List<GameObject> buttons = new List<GameObject>();
-			buttons.Add(buttonOptions);
+			level.Set(buttonOptions, "SendMyNameTo", options);
 			foreach (string name in new string[] { "Button_Settings", "Button_Notifications", "Button_DeviceChange", "Button_ULA",
 				"Button_PrivacyPolicy", "Button_Help", "Button_Credits", "BackButton" })
 			{
-				buttons.Add(level.Child(container, name, "BoxCollider", "SimpleButton"));
+				level.Button(container, name, options);
 			}
 
 			GameObject settings = level.Child(container, "Container_Settings");
@@ -413,12 +405,12 @@ namespace UnityPlayer
 			level.Set(options, "container_DeviceChangeLearnMore", level.Hidden(deviceChange, "Container_DeviceChangeLearnMore"));
 			foreach (string name in new string[] { "Button_LearnMore", "Button_GenerateKey", "Button_Transfer" })
 			{
-				buttons.Add(level.Child(top, name, "BoxCollider", "SimpleButton"));
+				level.Button(top, name, options);
 			}
 			GameObject generate = level.Hidden(deviceChange, "Container_DeviceChangeGenerateKey");
 			level.Set(options, "container_DeviceChangeGenerateKey", generate);
 			level.Set(options, "label_Generatedkey", level.Child(generate, "Label_GeneratedKey", "UILabel"));
-			buttons.Add(level.Child(generate, "Button_Generate", "BoxCollider", "SimpleButton"));
+			level.Button(generate, "Button_Generate", options);
 			GameObject transfer = level.Hidden(deviceChange, "Container_DeviceChangeTransferData");
 			level.Set(options, "container_DeviceChangeTransferData", transfer);
 			GameObject input = level.Child(transfer, "Input_TransferCode", "BoxCollider", "UIInput");
@@ -426,18 +418,18 @@ namespace UnityPlayer
 			inputLabel.GetComponent<UILabel>().text = "ENTER PLAYER NAME HERE....";
 			level.Set(input, "label", inputLabel);
 			level.Set(options, "transferCodeInput", input);
-			buttons.Add(level.Child(transfer, "Button_Transfer_Confirm", "BoxCollider", "SimpleButton"));
+			level.Button(transfer, "Button_Transfer_Confirm", options);
 
 			level.Set(options, "container_ULA", level.Hidden(container, "Container_ULA"));
 			GameObject privacy = level.Hidden(container, "Container_PrivacyPolicy");
 			level.Set(options, "container_PrivacyPolicy", privacy);
-			buttons.Add(level.Child(privacy, "LabelJapaneeseLink", "BoxCollider", "SimpleButton"));
-			buttons.Add(level.Child(privacy, "LabelEnglishLink", "BoxCollider", "SimpleButton"));
+			level.Button(privacy, "LabelJapaneeseLink", options);
+			level.Button(privacy, "LabelEnglishLink", options);
 			GameObject help = level.Hidden(container, "Container_Help");
 			level.Set(options, "container_Help", help);
 			foreach (string name in new string[] { "Button_HelpLink", "Button_ContactUs_NA", "Button_ContactUs_EU" })
 			{
-				buttons.Add(level.Child(help, name, "BoxCollider", "SimpleButton"));
+				level.Button(help, name, options);
 			}
 			GameObject credits = level.Hidden(container, "Container_Credits");
 			level.Set(options, "container_Credits", credits);
@@ -446,10 +438,6 @@ namespace UnityPlayer
 			for (int i = 1; i <= 5; i++)
 			{
 				level.Set(options, "copyRight_" + i, level.Hidden(credits, "ScrollView_Credits/Label_CopyRight" + i, "UILabel"));
-			}
-			foreach (GameObject button in buttons)
-			{
-				level.Set(button, "SendMyNameTo", options);
 			}
 		}
 
@@ -879,21 +867,14 @@ namespace UnityPlayer
 			PlayerCard(level, level.Child(remove, "FriendInfoButtonItem"), "PlayerUnit/RenderToTexture", false);
 			level.Set(friends, "panelRemoveFriend", remove);
 
-			GameObject[] buttons =
-			{
-				level.Child(search, "FriendSearchButton", "BoxCollider", "SimpleButton"),
-				level.Child(found, "FriendRequestButton", "BoxCollider", "SimpleButton"),
-				// ButtonClose closes its parent's parent.
-				level.Child(found, "Buttons/ButtonClose", "BoxCollider", "SimpleButton"),
-				level.Child(cancel, "Sprite_CancelRequest", "BoxCollider", "SimpleButton"),
-				level.Child(cancel, "Sprite_Close", "BoxCollider", "SimpleButton"),
-				level.Child(remove, "Sprite_RemoveFriend", "BoxCollider", "SimpleButton"),
-				level.Child(remove, "Sprite_CloseFriend", "BoxCollider", "SimpleButton"),
-			};
-			foreach (GameObject button in buttons)
-			{
-				level.Set(button, "SendMyNameTo", friends);
-			}
+			level.Button(search, "FriendSearchButton", friends);
+			level.Button(found, "FriendRequestButton", friends);
+			// ButtonClose closes its parent's parent.
+			level.Button(found, "Buttons/ButtonClose", friends);
+			level.Button(cancel, "Sprite_CancelRequest", friends);
+			level.Button(cancel, "Sprite_Close", friends);
+			level.Button(remove, "Sprite_RemoveFriend", friends);
+			level.Button(remove, "Sprite_CloseFriend", friends);
 			GameObject home = level.Child(panel, "HomeMenuButton", "BoxCollider", "FriendsPanelTabButtonPressed");
 			level.Hidden(home, "ButtonPressed");
 			level.Set(home, "tabManager", friends);
@@ -1044,26 +1025,19 @@ namespace UnityPlayer
 			level.Child(recieved, "Label_PresentBox_Desc", "UILabel").GetComponent<UILabel>().text = "WOULD YOU LIKE TO CLAIM THIS PRESENT?";
 			level.Hidden(recieved, "Label_PresentBox_Title_Recieved", "UILabel").GetComponent<UILabel>().text = "PRESENT RECEIVED!";
 			level.Child(recieved, "Label_PresentBox_Desc2", "UILabel");
-			GameObject[] buttons =
-			{
-				level.Child(top, "Sprite_ClaimAll", "BoxCollider", "SimpleButton"),
-				level.Child(top, "Button_Present_Close", "BoxCollider", "SimpleButton"),
-				level.Child(empty, "Button_Empty_Close", "BoxCollider", "SimpleButton"),
-				level.Child(recieved, "Sprite_Claim", "BoxCollider", "SimpleButton"),
-				level.Child(recieved, "Sprite_Cancel", "BoxCollider", "SimpleButton"),
-				level.Hidden(recieved, "Sprite_OK", "BoxCollider", "SimpleButton"),
-			};
-			foreach (GameObject button in buttons)
-			{
-				level.Set(button, "SendMyNameTo", presentBox);
-			}
+			GameObject claimAll = level.Button(top, "Sprite_ClaimAll", presentBox);
+			level.Button(top, "Button_Present_Close", presentBox);
+			level.Button(empty, "Button_Empty_Close", presentBox);
+			level.Button(recieved, "Sprite_Claim", presentBox);
+			level.Button(recieved, "Sprite_Cancel", presentBox);
+			level.Button(recieved, "Sprite_OK", presentBox).SetActive(false);
 			level.Set(presentBox, "panel_presentBox", panel);
 			level.Set(presentBox, "presentBoxTop", top);
 			level.Set(presentBox, "presentBoxGiftsRecieved", gifts);
 			level.Set(presentBox, "presentBoxEmpty", empty);
 			level.Set(presentBox, "gridPresents", level.Child(top, "Grid_Presents", "UIGrid"));
 			level.Set(presentBox, "gridPresentItems", level.Child(recieved, "Grid_PresentItems", "UIGrid"));
-			level.Set(presentBox, "claimAllButton", buttons[0]);
+			level.Set(presentBox, "claimAllButton", claimAll);
 		}
 
 		// The achievement panel on "Achievement_Manager" (Achievement_Controller fills its grid from Prefabs/Achievement/Sprite_AchievementItem).
@@ -1073,7 +1047,7 @@ namespace UnityPlayer
 			GameObject panel = level.Hidden(uiRoot, "Panel_Achievement", "UIPanel");
 			level.Set(achievements, "panel_Achievement", panel);
 			level.Set(achievements, "gridAchievements", level.Child(panel, "Grid_Achievements", "UIGrid"));
-			level.Set(level.Child(panel, "Button_Achievement_Close", "BoxCollider", "SimpleButton"), "SendMyNameTo", achievements);
+			level.Button(panel, "Button_Achievement_Close", achievements);
 		}
 
 		// The craft screens on "CraftEquipmentMenu_Manager" (with CraftRolette_Manager): Panel_CraftMask and Panel_CraftWeaponAndShield
@@ -1175,8 +1149,7 @@ namespace UnityPlayer
 				{
 					level.Child(material, "Sprite", "UISprite");
 					level.Child(material, "Label_Amount", "UILabel");
-					GameObject buy = level.Child(material, "Sprite_BuyButton", "BoxCollider", "SimpleButton");
-					level.Set(buy, "SendMyNameTo", craft);
+					GameObject buy = level.Button(material, "Sprite_BuyButton", craft);
 					level.Child(buy, "Sprite_Back", "UISprite");
 					level.Child(buy, "Label", "UILabel").GetComponent<UILabel>().text = "BUY";
 					level.Child(buy, "Label_Cost", "UILabel");
@@ -1327,8 +1300,7 @@ namespace UnityPlayer
 			level.Child(rulet, "Anchor_Right/Rulet/Rulet", "BoxCollider", "Rulet_Pressed");
 			level.Child(uiRoot, "Button_Menu", "BoxCollider", "Battle_ButtonMenu_Pressed");
 			GameObject autoAttack = level.Child(uiRoot, "Button_AutoAttack", "BoxCollider", "Battle_ButtonMenu_Pressed");
-			GameObject pause = level.Child(uiRoot, "PauseSprite", "BoxCollider", "SimpleButton");
-			level.Set(pause, "SendMyNameTo", manager);
+			GameObject pause = level.Button(uiRoot, "PauseSprite", manager);
 
 			level.Set(manager, "player", player);
 			level.Set(manager, "UIRoot", uiRoot);
@@ -1470,9 +1442,8 @@ namespace UnityPlayer
 				GameObject boxObject = level.Child(uiRoot, box[0]);
 				for (int i = 1; i < box.Length; i += 2)
 				{
-					GameObject button = level.Child(boxObject, box[i], "BoxCollider", "SimpleButton");
+					GameObject button = level.Button(boxObject, box[i], manager);
 					level.Child(button, "Label", "UILabel").GetComponent<UILabel>().text = box[i + 1];
-					level.Set(button, "SendMyNameTo", manager);
 				}
 			}
 
@@ -1581,7 +1552,7 @@ namespace UnityPlayer
 			PlayerCard(level, level.Child(friendRequest, "Parent/FriendButtonItem"), "RenderToTexture", true);
 			foreach (string name in new string[] { "FriendRequestButton", "ButtonClose" })
 			{
-				level.Set(level.Child(friendRequest, name, "BoxCollider", "SimpleButton"), "SendMyNameTo", manager);
+				level.Button(friendRequest, name, manager);
 			}
 
 			foreach (GameObject container in new GameObject[] { win, score, rulet })
