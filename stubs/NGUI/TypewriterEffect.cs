@@ -10,6 +10,7 @@ public class TypewriterEffect : MonoBehaviour
 
 	UILabel mLabel;
 	string mFullText = "";
+	string mStartText;
 	int mCurrentOffset;
 	float mTime;
 	float mNextChar;
@@ -23,9 +24,10 @@ public class TypewriterEffect : MonoBehaviour
 		mActive = true;
 	}
 
-	// The project's entry point: types this text on the label from the start.
+	// The project's entry point: types this text on the label from the start (kept, whatever else writes the label meanwhile).
 	public void StartTypeWriter(string text)
 	{
+		mStartText = text;
 		GetComponent<UILabel>().text = text;
 		mReset = true;
 		mActive = true;
@@ -61,7 +63,7 @@ public class TypewriterEffect : MonoBehaviour
 			mTime = 0f;
 			mNextChar = 0f;
 			mLabel = GetComponent<UILabel>();
-			mFullText = mLabel.text;
+			mFullText = mStartText ?? mLabel.text;
 		}
 		else
 		{

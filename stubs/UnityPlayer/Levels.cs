@@ -235,6 +235,11 @@ namespace UnityPlayer
 			level.Child(mapScrollView, "Grid_Maps", "UIGrid");
 			level.Child(mapPanel, "Anchor_LeftDown/Text", "TweenPosition");
 			level.Child(mapPanel, "Anchor_LeftDown/Text/SpriteText/Label", "UILabel");
+			// Its slide-ins wait for OpenMapPanel to play them.
+			foreach (UITweener tween in mapPanel.GetComponentsInChildren<UITweener>(true))
+			{
+				tween.enabled = false;
+			}
 			// Prefabs/SpriteMapButton, one map of the list (QuestMenu_Map_Pressed): its labels, the roulette's 8 material sprites,
 			// the new/cleared marks, and SpriteBattle, whose SimpleButton reports to the map button.
 			GameObject mapButton = level.Add((GameObject)Resources.Load("Prefabs/SpriteMapButton"), "BoxCollider", "QuestMenu_Map_Pressed");

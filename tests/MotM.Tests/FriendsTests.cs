@@ -27,10 +27,8 @@ public class FriendsTests : GameTest
 	Player Device(string name)
 	{
 		game.Stop();
-		string device = Path.Combine(dir, name);
-		bool registered = File.Exists(Path.Combine(device, "PlayerPrefs.json"));
-		Environment.SetEnvironmentVariable("MOTM_DATA_PATH", device);
-		game.Start(ServerDir);
+		bool registered = File.Exists(Path.Combine(dir, name, "PlayerPrefs.json"));
+		StartOn(name);
 		if (registered)
 		{
 			Run("wait 3");

@@ -17,9 +17,26 @@ public abstract class GameTest : IDisposable
 		dir = Path.Combine(Path.GetTempPath(), prefix + Guid.NewGuid().ToString("N"));
 		if (start)
 		{
-			Environment.SetEnvironmentVariable("MOTM_DATA_PATH", Path.Combine(dir, "device"));
-			game.Start(Path.Combine(dir, "server"));
+			StartOn("device");
 		}
+	}
+
+	// Starts the game on that device folder and the server; unless the tutorial is to be played, the device is one that
+	// finished it (TutorialManager's file of each step reads "Finished"), so that a login goes home.
+	protected void StartOn(string device, bool playTutorial = false)
+	{
+		device = Path.Combine(dir, device);
+		if (!playTutorial)
+		{
+			Directory.CreateDirectory(device);
+			foreach (string step in new string[] { "bTutorial1_Battle", "bTutorial2_Quest", "bTutorial3_Battle2", "bTutorial4_MaskCreation",
+				"bTutorial5_MaskEquip", "bTutorial6_MaskCompose", "bTutorial7_CampfireOrientation" })
+			{
+				File.WriteAllText(Path.Combine(device, step), "Finished");
+			}
+		}
+		Environment.SetEnvironmentVariable("MOTM_DATA_PATH", device);
+		game.Start(Path.Combine(dir, "server"));
 	}
 
 	public void Dispose()

@@ -134,8 +134,7 @@ public class QuestTests : GameTest
 	{
 		Login("Bob");
 		game.Stop();
-		Environment.SetEnvironmentVariable("MOTM_DATA_PATH", Path.Combine(dir, "device2"));
-		game.Start(Path.Combine(dir, "server"));
+		StartOn("device2");
 		Login("Alice");
 	}
 

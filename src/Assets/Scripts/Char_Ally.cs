@@ -332,6 +332,7 @@ public class Char_Ally : Char {
         animation.CrossFade("idle");
 
         base.Ally_Returned();
+        managerBattle.player.tutorialManager.Ally_Returned();
 
         if (bGaugeSkill_Used) {
             bGaugeSkill_Used = false;

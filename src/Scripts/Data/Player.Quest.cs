@@ -150,6 +150,17 @@ namespace GARNOREN.MotM
 			LoadBattleLevel();
 		}
 
+		// The first battle's tutorial, on the first map without the server: Battle_Spawner builds its wave, the roulette shows the
+		// map's slices, and Finish_Tutorial1_Battle brings the player home with nothing taken or given.
+		private void StartTutorialBattle()
+		{
+			bPressedQUESTorPVP = BattleType.BT_Quest;
+			Map map = SetMap((CBaseMap)GetBaseMaps()[0]);
+			map.SetBattle(new Battle());
+			map.roulette.PopulateSlices(map.cBaseMap.roulette);
+			LoadBattleLevel();
+		}
+
 		// Each world and area of the quest has its battle level ("Battle_<world>_<area>", build indices 6 to 17);
 		// an arena battle has the plain "Battle" level.
 		private void LoadBattleLevel()

@@ -49,6 +49,7 @@ namespace GARNOREN.MotM
 			tutorialManager.player = this;
 			dialogueManager.player = this;
 			localizationManager.init(null);
+			ReadTutorialProgress();
 
 			TextAsset baseEquipmentTable = (TextAsset)Resources.Load("BaseEquipments");
 			foreach (Hashtable data in (ArrayList)NGUIJson.jsonDecode(baseEquipmentTable.text))
@@ -171,6 +172,20 @@ namespace GARNOREN.MotM
 			Application.LoadLevel("PlayerLogin");
 		}
 
+		// The tutorial's steps in their order, each named as its flag and as the file that TutorialManager writes "Finished" into
+		// when the step is done: on this device, the first step not finished is the one on.
+		private void ReadTutorialProgress()
+		{
+			bool before = true;
+			foreach (string step in new string[] { "bTutorial1_Battle", "bTutorial2_Quest", "bTutorial3_Battle2", "bTutorial4_MaskCreation",
+				"bTutorial5_MaskEquip", "bTutorial6_MaskCompose", "bTutorial7_CampfireOrientation" })
+			{
+				bool finished = Tools.General.ReadFile(step) == "Finished";
+				typeof(TutorialManager).GetField(step).SetValue(tutorialManager, before && !finished);
+				before &= finished;
+			}
+		}
+
 		private void KeepAccountIds(Hashtable json)
 		{
 			wwwRequest.UpdateParams(json["player_id"].ToString(), json["session_id"].ToString(), json["auth_token"].ToString());
@@ -253,7 +268,14 @@ namespace GARNOREN.MotM
 			ReadCraftData(json);
 
 			bLoggingIn = false;
-			Application.LoadLevel("HomeMenu");
+			if (tutorialManager.bTutorial1_Battle)
+			{
+				StartTutorialBattle();
+			}
+			else
+			{
+				Application.LoadLevel("HomeMenu");
+			}
 		}
 
 		// A mask, weapon or shield of the player's, from its server record and its base equipment.

@@ -501,8 +501,8 @@ public class TutorialManager : MonoBehaviour {
 	}//StartDialogue1_1_Fire_6_Roulette1
 	public void StartDialogue1_1_Fire_5_ClearScore1(){
 		player.GetSoundManager().PlaySound( "Upbeat.akb" );
-		FocusObject( dialogueButton.transform.FindChild( "Background" ).gameObject );
 		ShowDialogue( "Asadra", "Right" );
+		FocusObject( dialogueButton.transform.FindChild( "Background" ).gameObject );
 		UpdateLabelText( "Dialogue1_1_Fire_5_ClearScore1" );
 	}
 	public void StartDialogue_HitPointBar1( GameObject healthBarObj ){
