@@ -29,8 +29,7 @@ public abstract class GameTest : IDisposable
 		if (!playTutorial)
 		{
 			Directory.CreateDirectory(device);
-			foreach (string step in new string[] { "bTutorial1_Battle", "bTutorial2_Quest", "bTutorial3_Battle2", "bTutorial4_MaskCreation",
-				"bTutorial5_MaskEquip", "bTutorial6_MaskCompose", "bTutorial7_CampfireOrientation" })
+			foreach (string step in GARNOREN.MotM.Player.TutorialSteps)
 			{
 				File.WriteAllText(Path.Combine(device, step), "Finished");
 			}

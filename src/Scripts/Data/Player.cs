@@ -173,12 +173,15 @@ namespace GARNOREN.MotM
 		}
 
 		// The tutorial's steps in their order, each named as its flag and as the file that TutorialManager writes "Finished" into
-		// when the step is done: on this device, the first step not finished is the one on.
+		// when the step is done.
+		public static readonly string[] TutorialSteps = { "bTutorial1_Battle", "bTutorial2_Quest", "bTutorial3_Battle2",
+			"bTutorial4_MaskCreation", "bTutorial5_MaskEquip", "bTutorial6_MaskCompose", "bTutorial7_CampfireOrientation" };
+
+		// On this device, the first step not finished is the one on.
 		private void ReadTutorialProgress()
 		{
 			bool before = true;
-			foreach (string step in new string[] { "bTutorial1_Battle", "bTutorial2_Quest", "bTutorial3_Battle2", "bTutorial4_MaskCreation",
-				"bTutorial5_MaskEquip", "bTutorial6_MaskCompose", "bTutorial7_CampfireOrientation" })
+			foreach (string step in TutorialSteps)
 			{
 				bool finished = Tools.General.ReadFile(step) == "Finished";
 				typeof(TutorialManager).GetField(step).SetValue(tutorialManager, before && !finished);
