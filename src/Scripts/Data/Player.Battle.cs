@@ -46,8 +46,8 @@ namespace GARNOREN.MotM
 			return (CBaseEnemy)baseEnemies[baseEnemyID];
 		}
 
-		// A wave's enemy at that level: its mask carries the base enemy's stats with its class's factors (an element at random),
-		// its weapon and shield carry the given skills.
+		// A wave's enemy at that level: its mask carries the base enemy's stats with its class's factors and the map's element
+		// (a map of all elements draws one at random), its weapon and shield carry the given skills.
 		public Enemy CreateEnemy(int rarity, EnemyClassType enemyClassType, EnemyType enemyType, int level,
 			SkillMaskType maskType, SkillWeaponType weaponType, SkillShieldType shieldType)
 		{
@@ -56,7 +56,11 @@ namespace GARNOREN.MotM
 			enemy.enemyClassType = enemyClassType;
 			enemy.enemyType = enemyType;
 			enemy.cUnit.race = (int)RaceType.RT_ENEMY;
-			int element = Random.Range((int)ElementType.ET_FIRE, (int)ElementType.ET_STONE + 1);
+			int element = currentMap.cBaseMap.elementType;
+			if (element == 5)
+			{
+				element = Random.Range((int)ElementType.ET_FIRE, (int)ElementType.ET_STONE + 1);
+			}
 
 			CBaseEquipment maskBase = CreateEnemyBaseEquipment(EquipmentType.ET_MASK, rarity, element);
 			CBaseEnemy stats = enemy.cbaseEnemy;
