@@ -159,27 +159,23 @@ public class BattleTests : GameTest
 		Assert.NotEqual(ally, Manager().GetComponent<Interpreter_Battle>().GetCurrentUnit());
 	}
 
-	[Fact]
-	public void AGaugeSkillDraggedOntoTheEnemiesSpendsTheGaugeAndTauntsThem()
+	// Every hit and every damage taken fills the gauge: the unit attacks until it holds a skill and its turn comes.
+	void FillTheGaugeFor(GameObject unit)
 	{
-		StartBattle("1,1,1,2");
 		Manager_Gauge gauge = Manager().GetComponent<Manager_Gauge>();
-		Interpreter_Battle interpreter = Manager().GetComponent<Interpreter_Battle>();
-		// Every hit and every damage taken fills the gauge: the dwarf (taunt, a common mask) attacks until it holds a skill.
-		GameObject dwarf = GameObject.Find("DWARF01_Character01(Clone)");
-		for (int i = 0; i < 30 && !(AllyWaitingForTheDrag() == dwarf && gauge.isSkillAvailable(1)); i++)
+		for (int i = 0; i < 30 && !(AllyWaitingForTheDrag() == unit && gauge.isSkillAvailable(1)); i++)
 		{
 			Drag(AllyWaitingForTheDrag(), Units("Enemy")[0].gameObject);
 			Run("wait 2");
 		}
 		Assert.True(gauge.isSkillAvailable(1));
-		Assert.Equal(dwarf, AllyWaitingForTheDrag());
-		TweenWidth fill = gauge.gaugeSprite.GetComponent<TweenWidth>();
-		int points = fill.to;
+		Assert.Equal(unit, AllyWaitingForTheDrag());
+	}
 
-		// The first icon is dragged onto an enemy and let go there: Gauge_Pressed sees the release while it is still pressed.
+	// The first icon is dragged onto the target and let go there: Gauge_Pressed sees the release while it is still pressed.
+	static void DragTheGaugeSkillOnto(GameObject target)
+	{
 		GameObject icon = GameObject.Find("UI Root/Container_Gauge/Anchor_Bottom/Gauge/Skill1_Sprite");
-		GameObject target = Units("Enemy")[0].gameObject;
 		Input.SetPointer(Vector3.zero, icon);
 		Input.SetButton(true);
 		icon.SendMessage("OnPress", true);
@@ -190,6 +186,21 @@ public class BattleTests : GameTest
 		Input.SetButton(false);
 		PlayerLoop.Step();
 		icon.SendMessage("OnPress", false);
+	}
+
+	[Fact]
+	public void AGaugeSkillDraggedOntoTheEnemiesSpendsTheGaugeAndTauntsThem()
+	{
+		StartBattle("1,1,1,2");
+		Manager_Gauge gauge = Manager().GetComponent<Manager_Gauge>();
+		Interpreter_Battle interpreter = Manager().GetComponent<Interpreter_Battle>();
+		// The dwarf's skill is a taunt, a common mask's.
+		GameObject dwarf = GameObject.Find("DWARF01_Character01(Clone)");
+		FillTheGaugeFor(dwarf);
+		TweenWidth fill = gauge.gaugeSprite.GetComponent<TweenWidth>();
+		int points = fill.to;
+
+		DragTheGaugeSkillOnto(Units("Enemy")[0].gameObject);
 		// A common mask's skill takes one level of the gauge (244 points) at once; the taunt comes with the skill's animation.
 		Assert.Equal(points - 244, fill.to);
 		Run("wait 3");
@@ -199,6 +210,44 @@ public class BattleTests : GameTest
 			Assert.Equal(dwarf, Behaviour(enemy, SkillBehaviour.SB_TAUNT).caster);
 		}
 		Assert.NotEqual(dwarf, interpreter.GetCurrentUnit());
+	}
+
+	// The damage labels shown so far: one for each hit.
+	int Hits()
+	{
+		return Run("show").Split("/LabelDamage(Clone): -").Length - 1;
+	}
+
+	[Fact]
+	public void TheHumansGroupAttackBringsOneTeamMateAndTheBattleGoesOn()
+	{
+		StartBattle("1,1,1,2");
+		GameObject human = Units("Ally").Find(a => a.GetSkillMaskType() == SkillMaskType.SMT_MASK_AMBUSH_CC).gameObject;
+		FillTheGaugeFor(human);
+		List<Char> enemies = Units("Enemy");
+		enemies.Sort((x, y) => Health(y).CompareTo(Health(x)));
+		Char target = enemies[0];
+		int hits = Hits();
+
+		DragTheGaugeSkillOnto(target.gameObject);
+		for (int i = 0; i < 60 && Manager().GetComponent<Interpreter_Battle>().GetCurrentUnit() == human; i++)
+		{
+			Run("wait 0.1");
+		}
+
+		// When the turn passes on: the human's own hit and one team mate's, as the skill counts two attackers.
+		Assert.NotEqual(human, Manager().GetComponent<Interpreter_Battle>().GetCurrentUnit());
+		Assert.Equal(hits + 2, Hits());
+		Drag(AllyWaitingForTheDrag(), Units("Enemy")[0].gameObject);
+		Run("wait 3");
+	}
+
+	[Fact]
+	public void TheEnemiesTakeTheMapsElement()
+	{
+		// Map 1,1,1,1 is one of fire.
+		StartBattle("1,1,1,1");
+		Assert.True(Units("Enemy").TrueForAll(e => e.GetUnit().mask.cBaseEquipment.element == (int)ElementType.ET_FIRE));
 	}
 
 	[Fact]
