@@ -1266,6 +1266,9 @@ public class FuseMaskMenu_Manager : MonoBehaviour {
 		
 		panel_HomeMenu.transform.FindChild("Container_Menus").gameObject.SetActive(false);
 		
+		RemoveSourceMask();
+		RemoveIngredientMask();
+		InitFuseMask();
 		StartCoroutine("EnableFuseMaskPanels", 0.0f);
 	}
 	

@@ -84,6 +84,14 @@ public class EquipTests : GameTest
 		PressItem<FuseMaskMenu_Buttons_Pressed>("Grid_MaskList", equipmentID, b => b.selectedEquipment);
 	}
 
+	// The campfire's fuse panel, with the source and the ingredient picked in its list.
+	void PickForFuse(string source, string ingredient)
+	{
+		Run("tap SELMETEC_CampfireScene_W1_01_campfire02 MainMenu_Home_Buttons_Pressed", "wait 2", "press Sprite_FuseMask", "wait 1");
+		PressFuseItem(source);
+		PressFuseItem(ingredient);
+	}
+
 	void PressSellItem(string list, string equipmentID)
 	{
 		PressItem<ListAndSell_Buttons_Pressed>(list, equipmentID, b => b.equipment);
@@ -205,9 +213,7 @@ public class EquipTests : GameTest
 		int resource = Stored().cPlayer.resource;
 		Restart();
 
-		Run("tap SELMETEC_CampfireScene_W1_01_campfire02 MainMenu_Home_Buttons_Pressed", "wait 2", "press Sprite_FuseMask", "wait 1");
-		PressFuseItem(human.maskID);
-		PressFuseItem(ingredient);
+		PickForFuse(human.maskID, ingredient);
 		string cost = Run("show Label_FuseCost");
 		string confirm = Run("press Sprite_FuseButton", "wait 1", "show Container_FuseConfirm");
 		string played = Run("press Sprite_ConfirmButton", "wait 12", "show FuseSummary", "show TopUIIcons_Currencies");
@@ -231,6 +237,22 @@ public class EquipTests : GameTest
 	}
 
 	[Fact]
+	public void AFusedAwayMaskLeavesListAndSellAndTheGridOfItsRace()
+	{
+		CUnit human = StoredUnit(RaceType.RT_HUMAN);
+		string dwarfMask = AddMask(Equipment_SubType.ES_DWARF01_MaskFire001_RR001, SkillMaskType.SMT_MASK_AMBUSH_CC, 1, 1);
+		Restart();
+
+		PickForFuse(human.maskID, dwarfMask);
+		Run("press Sprite_FuseButton", "wait 1", "press Sprite_ConfirmButton", "wait 12", "press Button_ResetToBack", "wait 1",
+			"press Button_BackToHomeFromFuseMask", "wait 1", "press ButtonBack", "wait 2", "press Button_ListAndSell", "wait 1");
+		Assert.DoesNotContain("Dwarf Fire Mask (Rare)", ItemNames("Grid_Mask"));
+
+		Run("press BackToHomeMenu", "wait 1", "tap geo_Unit_001 MainMenu_Home_Buttons_Pressed", "wait 2");
+		Assert.Equal(new List<string> { "Dwarf Stone Mask (Common)" }, ItemNames("ScrollView_2/Grid_Mask"));
+	}
+
+	[Fact]
 	public void FuseStopsAtSkillLevelTen()
 	{
 		string source = AddMask(Equipment_SubType.ES_HUMAN01_MaskStone001_CC001, SkillMaskType.SMT_MASK_AMBUSH_CC, 9, 1);
@@ -238,9 +260,7 @@ public class EquipTests : GameTest
 		int resource = Stored().cPlayer.resource;
 		Restart();
 
-		Run("tap SELMETEC_CampfireScene_W1_01_campfire02 MainMenu_Home_Buttons_Pressed", "wait 2", "press Sprite_FuseMask", "wait 1");
-		PressFuseItem(source);
-		PressFuseItem(ingredient);
+		PickForFuse(source, ingredient);
 		// The cost of all three levels of the ingredient: 3 * (120 + 100 * (9 - 1)).
 		Assert.Contains("/Label_FuseCost: 2760\n", Run("show Label_FuseCost"));
 		Assert.True(resource < 2760);
@@ -265,10 +285,8 @@ public class EquipTests : GameTest
 		CUnit human = StoredUnit(RaceType.RT_HUMAN);
 		string source = AddMask(Equipment_SubType.ES_HUMAN01_MaskStone001_CC001, SkillMaskType.SMT_MASK_AMBUSH_CC, 1, 1);
 		Restart();
-		Run("tap SELMETEC_CampfireScene_W1_01_campfire02 MainMenu_Home_Buttons_Pressed", "wait 2", "press Sprite_FuseMask", "wait 1");
 
-		PressFuseItem(source);
-		PressFuseItem(human.maskID);
+		PickForFuse(source, human.maskID);
 
 		Assert.Equal(0, Game.FindActive("Container_IngrediantMask/Sprite_MaskSlotIngredient").transform.childCount);
 		Assert.Contains("/Label_FuseCost: 0\n", Run("show Label_FuseCost"));

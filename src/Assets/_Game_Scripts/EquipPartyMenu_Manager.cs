@@ -1916,8 +1916,6 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
         else if (updatedEquipment.cBaseEquipment.category == EquipmentCategory.EC_ELF)
             grid = equipmentScrollViews[0].transform.FindChild("Grid_Mask").gameObject;
 
-        GameObject buttonToDestroy = null;
-
         for (int i = 0; i < grid.transform.childCount; i++ )
         {
             GameObject button = grid.transform.GetChild(i).gameObject;
@@ -1925,18 +1923,9 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
             {
                 button.transform.FindChild("Sprite_Level").transform.FindChild("Label_Level").GetComponent<UILabel>().text = updatedEquipment.cEquipment.level.ToString();
             }
-            if (button.GetComponent<EquipPartyMenu_Buttons_Pressed>().equipment == removedEquipment)
-            {
-                buttonToDestroy = button;
-            }
         }
 
-        if (buttonToDestroy != null)
-        {
-            buttonToDestroy.transform.parent = GameObject.Find("UI Root").transform;
-            Destroy(buttonToDestroy);
-            grid.GetComponent<UIGrid>().Reposition();
-        }
+        UpdateSoldEquipments(removedEquipment);
         player.RemoveEquipment(removedEquipment.cEquipment.equipmentID);
     }
 

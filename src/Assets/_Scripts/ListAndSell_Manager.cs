@@ -39,6 +39,7 @@ public class ListAndSell_Manager : MonoBehaviour
 	void Start()
 	{
 		player = GameObject.Find("Player").GetComponent<Player>();	
+		greenColor = buttonSell.transform.FindChild("Sprite_ButtonBack").GetComponent<UISprite>().color;
 		
 		InitListAndSell();
 	}
@@ -51,8 +52,6 @@ public class ListAndSell_Manager : MonoBehaviour
 	public void InitListAndSell()
 	{
 		System.Collections.ArrayList playerEquipments = player.GetEquipments();
-
-		greenColor = buttonSell.transform.FindChild("Sprite_ButtonBack").GetComponent<UISprite>().color;
 
 		for (int i = 0; i < equipmentGrids.Length; i++)
 		{
@@ -1288,6 +1287,7 @@ public class ListAndSell_Manager : MonoBehaviour
 
 	public void EnableListAndSellPanel()
 	{
+		InitListAndSell();
 		StartCoroutine("EnableListAndSellPanels", 0.0f);
 	}
 
