@@ -206,18 +206,21 @@ public class CraftTests : GameTest
 		Assert.Null(Game.FindActive("Sprite_CraftEquipmentWeaponShield_Crafting(Clone)"));
 	}
 
+	// The two missing materials cost 6 gold: 4 is more than their count but less than their price.
 	[Fact]
-	public void BuyingWithoutEnoughGoldChangesNothing()
+	public void BuyingWithFewerGoldThanThePriceSaysSoAndChangesNothing()
 	{
 		ServerPlayer poor = Stored();
-		poor.cPlayer.hardCurrency = 5;
-		poor.cPlayer.hardCurrencyFree = 5;
+		poor.cPlayer.hardCurrency = 4;
+		poor.cPlayer.hardCurrencyFree = 4;
 		Server().Save(poor);
+		GameObject.Find("Player").GetComponent<GARNOREN.MotM.Player>().GetCPlayer().hardCurrency = 4;
 
-		Run("tap geo_Craft", "wait 1", "press " + WeaponPanel + "/Container_Sozai3/Sprite_BuyButton", "wait 1");
+		string output = Run("tap geo_Craft", "wait 1", "press " + WeaponPanel + "/Container_Sozai3/Sprite_BuyButton", "wait 1", "show MsgBox");
 
 		CPlayer after = Stored().cPlayer;
-		Assert.Equal(5, after.hardCurrency);
+		Assert.Contains("/MsgBox/PurchaseBox/Caption: NOT ENOUGH GOLD COINS!\n", output);
+		Assert.Equal(4, after.hardCurrency);
 		Assert.Equal(poor.cPlayer.ingredients, after.ingredients);
 		Assert.Contains("/Container_Sozai3/Label_Amount: 0 / 2\n", Run("show " + WeaponPanel + "/Container_Sozai3"));
 	}

@@ -1555,7 +1555,7 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 				player.tutorialManager.Sprite_Sozai4_Pressed();
 		}
 		
-		if(this.player.GetHardCurrency() >= _cost) // if enough money to buy
+		if(this.player.GetHardCurrency() >= _cost * RecipeSozaiSprite_Names.GetBuyPrice((SozaiType)_itemIndex)) // if enough money to buy
 		{
 			Ingredient ingredient = new Ingredient();
 			ingredient.type = (SozaiType)_itemIndex;
