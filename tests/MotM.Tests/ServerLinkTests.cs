@@ -77,7 +77,7 @@ public class ServerLinkTests : IDisposable
 	}
 
 	[Fact]
-	public void AnswerWithWrongSignGoesBackToPlayerLogin()
+	public void AnswerWithWrongSignGoesBackToPlayerLoginWithoutReachingItsCaller()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -99,11 +99,11 @@ public class ServerLinkTests : IDisposable
 		UnityPlayer.Levels.Register();
 
 		Register("Hero");
-		PlayerLoop.Step();
+		RunFrames();
 		forger.Close();
 
 		Assert.Equal("PlayerLogin", Application.loadedLevelName);
-		Assert.Empty(PlayerLoop.Exceptions);
+		Assert.Empty(answers);
 	}
 
 	[Fact]

@@ -93,7 +93,8 @@ namespace ServerCom{
 				if(main_json["data"].val == null || main_json["sign"].val == null)
 				{
 					Tools.General.DebugLog("missing received fields");
-					yield return null;
+					ProcessNextRequest();
+					yield break;
 				}
 				
 				string data = main_json["data"].str;
@@ -135,7 +136,8 @@ namespace ServerCom{
 						{
 							Tools.General.DebugLog("received data sign is invalid");
 							Application.LoadLevel("PlayerLogin");
-							yield return null;
+							ProcessNextRequest();
+							yield break;
 						}
 					}
 				}				
