@@ -203,6 +203,7 @@ namespace UnityPlayer
 			GameObject presentNotifier = level.Hidden(gift, "PresentNotifier");
 			level.Child(presentNotifier, "Label", "UILabel");
 			GameObject buttonOptions = level.Child(mainMenu, "Button_Options", "BoxCollider", "SimpleButton");
+			level.Child(mainMenu, "Button Reset", "BoxCollider", "MainMenu_Home_Buttons_Pressed");
 
 			// The campfire view (MainMenu_Home_Buttons_Pressed: ButtonBack, Sprite_CreateMask, Sprite_FuseMask).
 			GameObject shamanPanel = level.Hidden(uiRoot, "Shaman_Panel", "UIPanel");

@@ -26,6 +26,20 @@ public class LoginTests : GameTest
 	}
 
 	[Fact]
+	public void ResetAtHomeRemovesThePlayerAndANewNameRegistersANewOne()
+	{
+		Login();
+		string removed = Stored().playerID;
+		Run("press \"Button Reset\"", "wait 2");
+
+		Assert.Empty(StoredPlayers());
+		Assert.Equal("PlayerLogin", Application.loadedLevelName);
+		Login("Bob");
+		Assert.Equal("bob", Stored().userName);
+		Assert.NotEqual(removed, Stored().playerID);
+	}
+
+	[Fact]
 	public void EmptyNameRegistersNothing()
 	{
 		Run("type Input_LoginName   ", "press Button_Login Login_Buttons_Pressed", "wait 3");
