@@ -158,8 +158,27 @@ public class UIProgressBar : UIWidgetContainer
 	}
 }
 
+// NGUI's slider takes a touch on itself: pressed or dragged, its value is where the pointer is along its bar (the widget on it,
+// or the first one below it), from the bar's left edge (0) to its right edge (1).
 public class UISlider : UIProgressBar
 {
+	void OnPress(bool pressed)
+	{
+		value = ScreenToValue(Input.mousePosition);
+	}
+
+	void OnDrag(Vector2 delta)
+	{
+		value = ScreenToValue(Input.mousePosition);
+	}
+
+	// The widget's pivot is its centre.
+	float ScreenToValue(Vector3 screenPos)
+	{
+		UIWidget bar = NGUITools.FindInChildren<UIWidget>(gameObject);
+		Vector3 local = NGUITools.WorldToLocal(bar.transform, screenPos * (1f / Input.PixelsPerUnit));
+		return local.x / bar.width + 0.5f;
+	}
 }
 
 // A text field: the value is filtered by the validation and cut to characterLimit; the label shows it

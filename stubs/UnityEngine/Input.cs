@@ -22,6 +22,9 @@ namespace UnityEngine
 
 	public static class Input
 	{
+		// Simulation: nothing is drawn, so a screen position is a world x, y in pixels, this many to a world unit.
+		public const float PixelsPerUnit = 100f;
+
 		static Vector3 s_Position;
 		static Vector3 s_FrameStartPosition;
 		static Vector3 s_FrameDelta;

@@ -64,7 +64,7 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		internal Vector3 TransformPoint(Vector3 local)
+		public Vector3 TransformPoint(Vector3 local)
 		{
 			return position + rotation * Vector3.Scale(lossyScale, local);
 		}

@@ -145,9 +145,6 @@ namespace UnityPlayer
 		// The frame in which a touch's messages are delivered, inside the frame as Unity's input is.
 		const float Frame = 1f / 30f;
 
-		// The drag's pointer moves in pixels: a world unit is this many.
-		const float PixelsPerUnit = 100f;
-
 		// NGUI's touch on a button: OnPress(true), a frame, OnPress(false), OnClick.
 		void Press(string args, StringBuilder output)
 		{
@@ -182,8 +179,9 @@ namespace UnityPlayer
 				output.Append("drag: FROM and TO expected (quote a name with spaces)\n");
 				return;
 			}
-			GameObject from = FindActive(names[0]);
-			GameObject to = FindActive(names[1]);
+			float[] across = new float[2];
+			GameObject from = FindActive(PointOn(names[0], out across[0]));
+			GameObject to = FindActive(PointOn(names[1], out across[1]));
 			if (from == null || to == null)
 			{
 				output.Append("drag: no active object ").Append(from == null ? names[0] : names[1]).Append('\n');
@@ -194,8 +192,8 @@ namespace UnityPlayer
 				return;
 			}
 			// Nothing is drawn: an object's screen position is its world x, y in pixels (kept apart, so that the pointer moves).
-			Vector3 start = new Vector3(from.transform.position.x, from.transform.position.y, 0f) * PixelsPerUnit;
-			Vector3 end = new Vector3(to.transform.position.x, to.transform.position.y, 0f) * PixelsPerUnit;
+			Vector3 start = ScreenPoint(from, across[0]);
+			Vector3 end = ScreenPoint(to, across[1]);
 			if (Vector3.Distance(start, end) < 1f)
 			{
 				end.x += 10f;
@@ -219,6 +217,29 @@ namespace UnityPlayer
 			Input.SetButton(false);
 			PlayerLoop.Step(Frame);
 			PlayerLoop.Step(Frame, delegate { to.SendMessage("OnDrop", from); from.SendMessage("OnPress", false); });
+		}
+
+		// NAME@F is the point F of the way across the widget on NAME (0 its left edge, 1 its right edge); NAME alone is its middle.
+		static string PointOn(string name, out float across)
+		{
+			int mark = name.LastIndexOf('@');
+			if (mark > 0 && float.TryParse(name.Substring(mark + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out across))
+			{
+				return name.Substring(0, mark);
+			}
+			across = 0.5f;
+			return name;
+		}
+
+		// The screen position of that point of the object (a widget's pivot is its centre).
+		static Vector3 ScreenPoint(GameObject go, float across)
+		{
+			Vector3 point = go.transform.position;
+			if (across != 0.5f)
+			{
+				point = go.transform.TransformPoint(new Vector3((across - 0.5f) * go.GetComponentsInChildren<UIWidget>(true)[0].width, 0f, 0f));
+			}
+			return new Vector3(point.x, point.y, 0f) * Input.PixelsPerUnit;
 		}
 
 		// Puts TEXT (the rest of the line) in the UIInput on NAME (or the first one under it).

@@ -383,7 +383,7 @@ namespace UnityPlayer
 				options.GetComponent<OptionsMenu_Manager>().SetBackGroundMusicVolume, options.GetComponent<OptionsMenu_Manager>().SetNotificationOnOff };
 			for (int i = 0; i < sliders.Length; i++)
 			{
-				GameObject slider = level.Child(settings, "Slider_" + sliders[i].Substring(6), "BoxCollider", "UISlider");
+				GameObject slider = level.Child(settings, "Slider_" + sliders[i].Substring(6), "BoxCollider", "UISprite", "UISlider");
 				slider.GetComponent<UISlider>().onChange.Add(new EventDelegate(onChange[i]));
 				level.Set(options, sliders[i], slider);
 			}

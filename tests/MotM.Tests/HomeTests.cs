@@ -112,12 +112,8 @@ public class HomeTests : GameTest
 	[Fact]
 	public void OptionsSetTheVolumesShowTheNewsAndGenerateATransferCode()
 	{
-		Run("press Button_Options", "wait 1");
-		// A drag on a slider sets its value, as NGUI's UISlider does (the stand-in's slider takes no touch).
-		GameObject.Find("Slider_Sound").GetComponent<UISlider>().value = 0.25f;
-		GameObject.Find("Slider_BGM").GetComponent<UISlider>().value = 0.5f;
-
-		string output = Run("press Button_Notifications", "show Container_Notifications",
+		string output = Run("press Button_Options", "wait 1", "drag Slider_Sound@1 Slider_Sound@0.25", "drag Slider_BGM@1 Slider_BGM@0.5",
+			"press Button_Notifications", "show Container_Notifications",
 			"press Button_DeviceChange", "press Button_GenerateKey", "press Button_Generate", "wait 2",
 			"show Container_DeviceChangeGenerateKey", "press BackButton", "wait 1");
 
@@ -130,6 +126,12 @@ public class HomeTests : GameTest
 		Assert.Contains("/Sprite_Notification_Event(Clone)/Label_Title: FIRE FESTIVAL\n", output);
 		Assert.Contains("/Label_GeneratedKey: " + Stored().transferCode + "\n", output);
 		Assert.Null(Game.FindActive("Panel_Options"));
+
+		// A new start on this device logs in and sets the slider from the settings.
+		game.Stop();
+		StartOn("device");
+		Run("wait 3");
+		Assert.Equal(0.25f, GameObject.Find("OptionsMenu_Manager").GetComponent<OptionsMenu_Manager>().sliderSound.GetComponent<UISlider>().value);
 	}
 
 	[Fact]
