@@ -118,7 +118,8 @@ namespace UnityPlayer
 			level.Finish();
 		}
 
-		// The older home layout of Ours/Menu (Menu_Controller's Panel_MainMenu_*), loaded only by WaveScreen_Pressed "Button End".
+		// The older home layout of Ours/Menu (Menu_Controller's Panel_MainMenu_*), loaded only by WaveScreen_Pressed "Button End", on a
+		// wave-end screen that nothing shows: only the start's `level MainMenu` opens it.
 		static void MainMenu()
 		{
 			LevelBuilder level = new LevelBuilder("MainMenu");
@@ -128,17 +129,6 @@ namespace UnityPlayer
 			MsgBox(level, uiRoot);
 			level.Root("Timers", "Timers");
 			GameObject menu = level.Root("Menu_Controller", "Menu_Controller");
-
-			// The PvP log (Menu_Controller.panel_PvPLog), opened by no script: PvPLog_Controller fills its grid with five log items
-			// when it shows; each item has Button_Replay and Button_Revenge, the panel Button_BackToHomeScreen (PvPLog_Buttons_Pressed).
-			GameObject pvpLog = level.Hidden(uiRoot, "Panel_PvPLog", "UIPanel", "TweenAlpha", "PvPLog_Controller");
-			GameObject logItem = (GameObject)Resources.Load("Prefabs/pvpLogItem_PreFab");
-			level.Child(logItem, "Button_Replay", "BoxCollider", "PvPLog_Buttons_Pressed");
-			level.Child(logItem, "Button_Revenge", "BoxCollider", "PvPLog_Buttons_Pressed");
-			level.Set(pvpLog, "pvpLogItem_PreFab", logItem);
-			level.Set(pvpLog, "pvpLog_Grid", level.Child(pvpLog, "Scroll View/Grid", "UIGrid"));
-			level.Child(pvpLog, "Button_BackToHomeScreen", "BoxCollider", "PvPLog_Buttons_Pressed");
-			level.Set(menu, "panel_PvPLog", pvpLog);
 
 			// The home panel shown first, with MainMenu_Equipment_Button (MainMenu_Home_Buttons_Pressed), which opens
 			// Panel_MainMenu_Equipment: edit party, equipment list, sell (Panel_Equipment) and back (MainMenu_Equpment_Buttons_Pressed).
@@ -1267,7 +1257,8 @@ namespace UnityPlayer
 			return craft;
 		}
 
-		// Loaded only by MainMenu_Home_Buttons_Pressed "MainMenu_Units_Button": the craft screens on their own.
+		// Loaded only by MainMenu_Home_Buttons_Pressed "MainMenu_Units_Button", which is on no level: the craft screens on their own,
+		// opened by the start's `level CraftEquipments`.
 		static void CraftEquipments()
 		{
 			LevelBuilder level = new LevelBuilder("CraftEquipments");

@@ -189,22 +189,6 @@ public class FriendsTests : GameTest
 		}
 	}
 
-	// The older home layout's PvP log, shown as its panel would be: five log items, and back to the home panel.
-	[Fact]
-	public void PvPLogShowsItsItemsAndGoesBackHome()
-	{
-		Device("alice");
-		Run("level MainMenu");
-		GameObject pvpLog = GameObject.Find("UI Root").transform.FindChild("Panel_PvPLog").gameObject;
-
-		pvpLog.SetActive(true);
-		Assert.Equal(5, FindActive("Panel_PvPLog/Scroll View/Grid").transform.childCount);
-		Run("press Button_BackToHomeScreen", "wait 1");
-
-		Assert.False(pvpLog.activeSelf);
-		Assert.Equal("Panel_MainMenu_Home", GameObject.Find("Menu_Controller").GetComponent<Menu_Controller>().currentPanelName);
-	}
-
 	static GameObject FindActive(string name)
 	{
 		return Game.FindActive(name);

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityPlayer;
 using Xunit;
 
-// The older home layout (MainMenu level, Menu_Controller) as the start reaches it: its equipment button opens the equipment
-// panel, whose sell button opens the equipment list in sell mode.
+// The older home layout (MainMenu level, Menu_Controller), which nothing a player sees loads, as the start's `level MainMenu`
+// opens it: its equipment button opens the equipment panel, whose sell button opens the equipment list in sell mode.
 [Collection("PlayerLoop")]
 public class OtherVersionTests : GameTest
 {
