@@ -3303,7 +3303,7 @@ public class Char : MonoBehaviour {
             
             if(managerBattle.GetComponent<Interpreter_Battle>().bAutoAttack || CharType==Char_Types.CA_ENEMY) {
                 GameObject[] units = null;
-                if(CharType==Char_Types.CA_ENEMY) {
+                if(CharType==Char_Types.CA_ENEMY || CharType==Char_Types.CT_OPPONENT) {
                     units = GameObject.FindGameObjectsWithTag("Enemy");
                 }
                 if(CharType==Char_Types.CT_ALLY) {

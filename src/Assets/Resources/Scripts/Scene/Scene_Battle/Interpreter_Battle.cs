@@ -111,7 +111,7 @@ public class Interpreter_Battle : MonoBehaviour
 		
 
 		
-		if(unit.CharType == Char_Types.CA_ENEMY)
+		if(unit.CharType == Char_Types.CA_ENEMY || unit.CharType == Char_Types.CT_OPPONENT)
 		{
 			EnableGauge(false);
 			StartNextUnit();
