@@ -16,6 +16,9 @@ public partial class GameServer
 	// How many opponents the arena lists.
 	private const int ArenaOpponentCount = 10;
 
+	// The open battle (ServerPlayer.battleMapID) of an arena battle, which has no map.
+	private const string ArenaBattle = "arena";
+
 	// Friends and sent requests together may not pass (level - 1) * 2 + 10, as the friend screen counts them.
 	private static bool HasFriendRoom(ServerPlayer player)
 	{
@@ -114,12 +117,14 @@ public partial class GameServer
 		return answer;
 	}
 
+	// Starts the arena battle against that player, kept as the open battle.
 	// {"name", "units": [CUnit] of the opponent's team, "equipments": [CEquipment] those units wear}.
 	private Hashtable RequestPVPEnemy(ServerPlayer player, Hashtable prms)
 	{
 		ServerPlayer enemy = OtherPlayer(player, prms["enemy_id"] as string);
 		if (enemy == null)
 			throw new ServerError("player_not_found");
+		player.battleMapID = ArenaBattle;
 		ArrayList units = new ArrayList();
 		ArrayList equipments = new ArrayList();
 		foreach (CUnit unit in TeamUnits(enemy))

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 
-// The battle started last (InitiliaseMap) until it is ended: its map, the roulette slice it stops at, whether it was respun;
-// and the best stars of each map cleared.
+// The battle started last (InitiliaseMap; RequestPVPEnemy's is ArenaBattle) until it is ended: its map, the roulette slice it
+// stops at, whether it was respun; and the best stars of each map cleared.
 public partial class ServerPlayer
 {
 	public string battleMapID;
