@@ -162,7 +162,10 @@ namespace GARNOREN.MotM
 			}
 			if (Application.loadedLevelName == "HomeMenu")
 			{
-				GameObject.Find("ArenaMenu_Manager").GetComponent<ArenaMenu_Manager>().InitializeFriendList();
+				ArenaMenu_Manager arenaMenuManager = GameObject.Find("ArenaMenu_Manager").GetComponent<ArenaMenu_Manager>();
+				arenaMenuManager.InitializeFriendList();
+				// The loading panel that EnableOpponentSelectionPanel added, on the list that may not be shown yet.
+				NGUITools.Destroy(arenaMenuManager.panel_OpponentChoose.transform.FindChild("Anchor_Right/Scroll View/LoadingPanel(Clone)").gameObject);
 			}
 		}
 

@@ -28,7 +28,7 @@ public class ArenaMenu_Buttons_Pressed: MonoBehaviour {
 					arenaMenuManager.DisableArenaPanel();
 					break;
 				case "Sprite_Battle":
-					arenaMenuManager.LightBackColors(index, false);
+					arenaMenuManager.LightBackColors(opponentButtonIndex, false);
 					arenaMenuManager.SetSelectedOpponentInformation(opponentButtonIndex);
 					arenaMenuManager.EnableBattleConfirmationPanel();
 					break;
@@ -84,7 +84,7 @@ public class ArenaMenu_Buttons_Pressed: MonoBehaviour {
 			switch (transform.name) {
 			
 				case "Sprite_Battle":
-					arenaMenuManager.LightBackColors(index, false);
+					arenaMenuManager.LightBackColors(opponentButtonIndex, false);
 					break;
 				case "Sprite_BattleConfirm":
 					arenaMenuManager.LightBattleConfirmButtonBackColors(transform, false);
@@ -116,7 +116,7 @@ public class ArenaMenu_Buttons_Pressed: MonoBehaviour {
 			switch (transform.name) {
 			
 				case "Sprite_Battle":
-					arenaMenuManager.LightBackColors(index, true);
+					arenaMenuManager.LightBackColors(opponentButtonIndex, true);
 					break;
 				case "Sprite_BattleConfirm":
 					arenaMenuManager.LightBattleConfirmButtonBackColors(transform, true);
