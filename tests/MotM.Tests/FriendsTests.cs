@@ -145,17 +145,26 @@ public class FriendsTests : GameTest
 		Assert.Empty(Stored(aliceID).friendRequestsReceived);
 	}
 
+	// The opponents' masks are at level 20, bob's at 1: they have the first turns and win. On auto the battle runs until
+	// bob's team has fallen; its paid continue is charged on the server and revives the team.
 	[Fact]
-	public void ArenaOpponentChosenIsFoughtInTheBattleLevel()
+	public void ArenaOpponentChosenIsFoughtInTheBattleLevelOnAutoAndItsContinueIsPaid()
 	{
-		Device("alice");
-		Device("carol");
+		string[] others = { Device("alice").GetPlayerFriendID(), Device("carol").GetPlayerFriendID() };
 		Player bob = Device("bob");
+		GameServer server = new GameServer(ServerDir);
+		foreach (string id in others)
+		{
+			ServerPlayer other = server.Load(id);
+			other.equipments.ForEach(e => e.level = 20);
+			server.Save(other);
+		}
 
 		string output = Run("tap geo_Arena", "wait 1", "press ArenaEnterButton_Easy", "wait 1", "press Sprite_Popup_Button_OK", "wait 1",
 			"show Panel_OpponentChoose");
 		Assert.Equal(2, bob.GetRandomPlayersArray().Count);
 		Assert.DoesNotContain("Label_PlayerName: bob\n", output);
+		Assert.Null(FindActive("LoadingPanel(Clone)"));
 
 		// The second row's battle button, then the confirmation.
 		PlayerShortDesc chosen = (PlayerShortDesc)bob.GetRandomPlayersArray()[1];
@@ -163,6 +172,8 @@ public class FriendsTests : GameTest
 		GameObject battle = grid.transform.GetChild(1).FindChild("Sprite_Battle").gameObject;
 		battle.SendMessage("OnPress", true);
 		PlayerLoop.Step();
+		Assert.True(grid.transform.GetChild(1).FindChild("Sprite_BackLight").gameObject.activeSelf);
+		Assert.False(grid.transform.GetChild(0).FindChild("Sprite_BackLight").gameObject.activeSelf);
 		battle.SendMessage("OnPress", false);
 		output = Run("wait 1", "show Panel_ArenaBattleConfirmation");
 		Assert.Contains("/Opponent_Information/Label_PlayerName: " + chosen.UserName + "\n", output);
@@ -187,6 +198,20 @@ public class FriendsTests : GameTest
 			Assert.Contains(enemy.GetUnit(i), opponents);
 			Assert.Equal(chosen.PlayerID, enemy.GetUnit(i).cUnit.playerID);
 		}
+
+		// By hand: the opponents' first turns are played, bob's team is hit.
+		Assert.Contains(GameObject.FindGameObjectsWithTag("Ally"), a => a.GetComponent<Char>().GetUnit().mask.cEquipment.health < a.GetComponent<Char>().HP_Capacity);
+		Run("press Button_AutoAttack Battle_ButtonMenu_Pressed");
+		Manager_Battle manager = GameObject.Find("Manager").GetComponent<Manager_Battle>();
+		for (int i = 0; i < 60 && !manager.panel_paidContinue.activeSelf; i++)
+		{
+			Run("wait 2");
+		}
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Ally"));
+		int hardCurrency = Stored(bob.GetPlayerFriendID()).cPlayer.hardCurrency;
+		Run("press ReviveButton", "wait 0.5");
+		Assert.Equal(hardCurrency - GameServer.PaidContinuePrice, Stored(bob.GetPlayerFriendID()).cPlayer.hardCurrency);
+		Assert.Equal(3, GameObject.FindGameObjectsWithTag("Ally").Length);
 	}
 
 	// The older home layout's PvP log, shown as its panel would be: five log items, and back to the home panel.
