@@ -91,6 +91,21 @@ public class QuestTests : GameTest
 	}
 
 	[Fact]
+	public void AWorldThreeMapIsListedAndItsBossDialogueStartsTheBattle()
+	{
+		Login("Alice");
+		Player().RequestUnlock(1);
+		string maps = Run("wait 1", "tap geo_Quest", "wait 1", "press Element60", "wait 2", "show Panel_Map");
+		Assert.Contains("/0/LabelTitle: World 3 Area 4 - 21\n", maps);
+		Assert.Contains("/0/LabelCost: STAMINA COST 8\n", maps);
+
+		Run("press 0", "wait 1", "press SpriteBattle", "wait 1", "press FriendInfoButtonItem(Clone)", "wait 3");
+
+		Assert.Equal("Battle_3_4", Application.loadedLevelName);
+		ReadDialogue();
+	}
+
+	[Fact]
 	public void TooLittleEnergyRefusesTheMap()
 	{
 		Login("Alice");
