@@ -243,6 +243,19 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void AShieldsRaiseDefenceSkillHoldsOnItsWearerFromItsSpawn()
+	{
+		// The skill a crafted shield carries (the roulette's); Char.Start checks it once, as its wearer spawns.
+		Unit unit = player.GetTeamUnit(0);
+		unit.shield.skill = new Skill();
+		unit.shield.skill.subType = (int)SkillShieldType.SST_INC_DEF;
+		StartBattle("1,1,1,2");
+		Char wearer = Units("Ally").Find(a => a.GetUnit() == unit);
+		Assert.Equal(EquipmentType.ET_SHIELD, Behaviour(wearer, SkillBehaviour.SB_INC_DEF).equipmentType);
+		Assert.Null(Behaviour(Units("Ally").Find(a => a.GetUnit() != unit), SkillBehaviour.SB_INC_DEF));
+	}
+
+	[Fact]
 	public void TheEnemiesTakeTheMapsElement()
 	{
 		// Map 1,1,1,1 is one of fire.
