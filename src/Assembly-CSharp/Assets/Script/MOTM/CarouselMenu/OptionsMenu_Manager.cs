@@ -96,7 +96,7 @@ public class OptionsMenu_Manager : MonoBehaviour
 		Hashtable serviceObject = new Hashtable();
 			serviceObject.Add("soundVolume",player.GetSoundManager().GetVolume(SoundType.Sfx));
 			serviceObject.Add("backGroundVolume",player.GetSoundManager().GetVolume(SoundType.Music));
-			serviceObject.Add("notificationOnOff",0.0f);
+			serviceObject.Add("notificationOnOff",sliderNotification.GetComponent<UISlider>().value);
 		
 			String serviceString = NGUIJson.jsonEncode(serviceObject);
 			Tools.General.WriteFile("Settings",serviceString,false);
@@ -380,6 +380,7 @@ public class OptionsMenu_Manager : MonoBehaviour
 			if(player.transferCode == "ENTER PLAYER NAME HERE....")
 			{
 				messageBox.GetComponent<MsgBox>().ShowMessageBox("TRANSFER ERROR","TRANSFER CODE CAN NOT BE BLANK !",MessageButtons.MB_OKCancel,this.gameObject,"TransferBlank");
+				return;
 			}
 			else
 			{
