@@ -861,7 +861,7 @@ public class Char : MonoBehaviour {
                     units = GameObject.FindGameObjectsWithTag("Enemy");
                 }
                 foreach(GameObject go in units) {
-                    string elementalStatus = getElementalAdvantage(gameObject, target, Char_Types.CT_ALLY);
+                    string elementalStatus = getElementalAdvantage(gameObject, go, Char_Types.CT_ALLY);
                     int nofTurns = managerBattle.player.localizationManager.GetSkillBehaviourNofTurns(subTypeStr, SkillBehaviour.SB_AOE_INC_ATK, elementalStatus, skillLevel);
                     
                     Char char_ = go.GetComponent<Char>();
@@ -1028,7 +1028,7 @@ public class Char : MonoBehaviour {
 
                 float newSpeed = target.GetComponent<Char>().GetUnit().mask.cEquipment.speed;
                 if(target.GetComponent<Char>().GetUnit().weapon!=null) {
-                    newSpeed+=unit.weapon.cBaseEquipment.speed;
+                    newSpeed+=target.GetComponent<Char>().GetUnit().weapon.cBaseEquipment.speed;
                 }
                 newSpeed = newSpeed + newSpeed*percent*0.01f;
                 
@@ -1058,7 +1058,7 @@ public class Char : MonoBehaviour {
                 
                 float newSpeed = target.GetComponent<Char>().GetUnit().mask.cEquipment.speed;
                 if(target.GetComponent<Char>().GetUnit().weapon!=null) {
-                    newSpeed+=unit.weapon.cBaseEquipment.speed;
+                    newSpeed+=target.GetComponent<Char>().GetUnit().weapon.cBaseEquipment.speed;
                 }
                 newSpeed = newSpeed + newSpeed*percent*0.01f;
                 
@@ -1390,7 +1390,7 @@ public class Char : MonoBehaviour {
                 float percent = managerBattle.player.localizationManager.GetSkillBehaviourParameter(subTypeStr, SkillBehaviour.SB_HEAL, elementalStatus, skillLevel);
                 if(managerBattle.GetComponent<Interpreter_Battle>().bAutoAttack || CharType==Char_Types.CA_ENEMY) {
                     GameObject[] units = null;
-                    if(CharType==Char_Types.CA_ENEMY) {
+                    if(CharType==Char_Types.CA_ENEMY || CharType==Char_Types.CT_OPPONENT) {
                         units = GameObject.FindGameObjectsWithTag("Enemy");
                     }
                     if(CharType==Char_Types.CT_ALLY) {
@@ -1752,7 +1752,7 @@ public class Char : MonoBehaviour {
                 ArrayList removeList = new ArrayList();
 
                 foreach(ActiveSkillBehaviour debuffEffect in chr.activeSkillBehaviours) {
-                    SkillCategoryType sct = managerBattle.player.localizationManager.GetSkillCategoryType(subTypeStr);
+                    SkillCategoryType sct = managerBattle.player.localizationManager.GetSkillCategoryType(debuffEffect.skillEquipmentType);
                     if(sct==SkillCategoryType.SCT_DEBUFF) {
                         removeList.Add(debuffEffect);
                     }
@@ -1903,7 +1903,7 @@ public class Char : MonoBehaviour {
                 int random = UnityEngine.Random.Range(0,101);
                 if(random<percentage) {
                     if(CharType==Char_Types.CT_ALLY) {
-                        spawner.StartCoroutine("ShowEndContainer_Coroutine", 0.0);
+                        spawner.StartCoroutine("ShowEndContainer_Coroutine", 0.0f);
                     }
                     if(CharType==Char_Types.CA_ENEMY) {
                         managerBattle.Show_FailContainer();
@@ -2561,7 +2561,7 @@ public class Char : MonoBehaviour {
                 chr.enemy = gameObject;
                 chr.bReflectAttacking=true;
                 if(chr.bRanged==false && bRanged==false) {
-                    chr.StartCoroutine("StartHit", 0.0);
+                    chr.StartCoroutine("StartHit", 0.0f);
                 }
                 if(chr.bRanged==false && bRanged==true) {
                     chr.Attack(this.gameObject, false);
@@ -2994,6 +2994,7 @@ public class Char : MonoBehaviour {
     }
     
     public bool UpdateActiveBehaviours() {
+        bCurseApplied=false;
         for(int i=0;i<activeSkillBehaviours.Count;i++) {
             ActiveSkillBehaviour asb=(ActiveSkillBehaviour)activeSkillBehaviours[i];
             if(asb.skillBehaviour==SkillBehaviour.SB_AOE_DOT_HP) {
@@ -3477,7 +3478,7 @@ public class Char : MonoBehaviour {
 				Char chr2 = null;
 				foreach(GameObject go in masters) {
 					Char chr = go.GetComponent<Char>();
-					if(chr!=this) {
+					if(chr!=this && chr.bAmbushAttack==false) {
 						chr2=chr;
 						break;
 					}
