@@ -162,6 +162,7 @@ public class Gauge_Pressed : MonoBehaviour
 		{
 			bPressed = false;
 			Manager.GetComponent<Interpreter_Battle>().CancelGaugeFeetColors();
+			controls.GetComponent<Controls_Battle>().bGaugeDragging = false;
 			if (selectedChar)
             {
 				controls.GetComponent<Controls_Battle>().bGaugeDragging = false;
