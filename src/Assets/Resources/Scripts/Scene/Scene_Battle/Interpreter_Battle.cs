@@ -111,12 +111,12 @@ public class Interpreter_Battle : MonoBehaviour
 		
 
 		
+		isPlaying = false;
 		if(unit.CharType == Char_Types.CA_ENEMY || unit.CharType == Char_Types.CT_OPPONENT)
 		{
 			EnableGauge(false);
 			StartNextUnit();
 		}
-		isPlaying = false;
 	}
 	
 	public void SetNextCurrentUnit(GameObject gameobject)
@@ -379,8 +379,7 @@ public class Interpreter_Battle : MonoBehaviour
 		float delta = 0;
 		foreach(var speed in unitSpeedList)
 		{
-			GameObject key = FindKeyInDictionary(dictionary, speed);
-			if (key == gameObject)
+			if (dictionary.ContainsKey(gameObject) && Mathf.Abs(dictionary[gameObject] - speed) < 0.000001f)
 			{
 				delta = newSpeed - (totalSpeed/gameObject.GetComponent<Char>().speedMagnitude);
 				totalSpeed = totalSpeed + delta;
