@@ -312,7 +312,7 @@ public class Char_Enemy : Char
 
             Char charAlly = ally.GetComponent<Char>();
             float damage = ComputeDamage(ally);
-            if (damage > charAlly.GetUnit().mask.cEquipment.health)
+            if (!charAlly.bDyingState && damage > charAlly.GetUnit().mask.cEquipment.health)
             {
                 return ally;
             }
