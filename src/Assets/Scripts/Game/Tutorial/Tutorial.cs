@@ -526,6 +526,7 @@ public class Tutorial : MonoBehaviour {
 
 		if ( cBaseMap == null )
 		{
+			cBaseMap = new CBaseMap();
 			cBaseMap.world = 1;
 			cBaseMap.area = 1;
 			cBaseMap.elementType = 1;
@@ -778,7 +779,7 @@ public class Tutorial : MonoBehaviour {
 			pt.y -= ( Screen.height * 0.5f ) * pixelDifY;
 			
 			handIcon.SetActive( true );
-			handIcon.transform.position = pt;
+			handIcon.transform.localPosition = pt;
 			return;
 		}
 
