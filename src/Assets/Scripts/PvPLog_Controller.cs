@@ -18,6 +18,11 @@ public class PvPLog_Controller : MonoBehaviour {
 	}
 
 	void SetPvPLogItems() {
+		for (int i = pvpLog_Grid.transform.childCount - 1; i >= 0; i--){
+			Transform oldItem = pvpLog_Grid.transform.GetChild(i);
+			oldItem.parent = null;
+			Destroy(oldItem.gameObject);
+		}
 		for (int i = 0; i < 5; i++){
 			GameObject pvpLogItem = Instantiate(pvpLogItem_PreFab, pvpLog_Grid.transform.position, Quaternion.identity) as GameObject;
 			pvpLogItem.transform.parent = pvpLog_Grid.transform;
