@@ -85,6 +85,8 @@ public class QuestTests : GameTest
 		Assert.Equal("Battle_1_1", Application.loadedLevelName);
 		Assert.Equal(6, Application.loadedLevel);
 		Assert.Equal(20 - map.energyCost, Stored("Alice").cPlayer.energy);
+		// Energy was full: its refill timer starts.
+		Assert.True(Player().GetAPRemainingTime() > 0);
 		Assert.Equal("1,1,1,1", Stored("Alice").battleMapID);
 		Assert.Equal(map.waveCount, Player().getCurrentBattle().GetNumOfWaves());
 		Assert.Equal(map.waves.Split('|')[0].Split(';').Length, GameObject.FindGameObjectsWithTag("Enemy").Length);

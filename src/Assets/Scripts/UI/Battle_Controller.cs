@@ -197,7 +197,7 @@ public class Battle_Controller : MonoBehaviour {
 	public void LoadMap(string _mapID, bool _isPlayable){
 		// Add Loading panel
 		GameObject loadingPanel = ((GameObject)Resources.Load("Prefabs/LoadingPanel"));
-		NGUITools.AddChild(GameObject.Find("UI Root"), loadingPanel);
+		GameObject loadingInstance = NGUITools.AddChild(GameObject.Find("UI Root"), loadingPanel);
 
 		int energy = player.GetEnergy();
 		CBaseMap baseMapTemp = ((CBaseMap)player.GetBaseMap(_mapID));
@@ -218,6 +218,7 @@ public class Battle_Controller : MonoBehaviour {
 				t.ResetToBeginning();
 				t.enabled = true;
 				StartCoroutine("DisableMessage_Coroutine", 1f);
+				Destroy(loadingInstance);
 				return;
 			}
 
@@ -250,7 +251,7 @@ public class Battle_Controller : MonoBehaviour {
 
 			MainMenu_Controller mainMenuController = GameObject.Find("HomeMenu_Manager").GetComponent<MainMenu_Controller>();
 
-			if(player.GetEnergy() ==  player.GetMaxEnergy()){
+			if(energy ==  player.GetMaxEnergy()){
 				player.SetApRemainingtime(180);
 				mainMenuController.StartAPTimer();
 			}
@@ -273,6 +274,7 @@ public class Battle_Controller : MonoBehaviour {
 			t.ResetToBeginning();
 			t.enabled = true;
 			StartCoroutine("DisableMessage_Coroutine", 1f);
+			Destroy(loadingInstance);
 		}
 	} 
 
