@@ -559,7 +559,7 @@ public class QuestMenu_Controller : MonoBehaviour {
 
     public void EnableAreaButtons(int _worldID, string _zoom)
     {
-        GameObject[] worldAreaButtons = null;
+        GameObject[] worldAreaButtons = new GameObject[0];
         Vector3 toScale = new Vector3(0, 0, 0);
         Vector3 fromScale = new Vector3(0, 0, 0);
         if (_zoom == "out")
@@ -616,7 +616,7 @@ public class QuestMenu_Controller : MonoBehaviour {
 
     public void DisableAreaButtons(int _worldID, string _zoom)
     {
-        GameObject[] worldAreaButtons = null;
+        GameObject[] worldAreaButtons = new GameObject[0];
         Vector3 toScale = new Vector3(0, 0, 0);
         Vector3 fromScale = new Vector3(0, 0, 0);
         if (_zoom == "out")
