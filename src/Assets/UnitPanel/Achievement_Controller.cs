@@ -17,8 +17,10 @@ public class Achievement_Controller : MonoBehaviour
 		GameObject.Find("HomeMenu_Manager").GetComponent<MainMenu_Controller>().EnableCampfireColliders(false);
 		panel_Achievement.SetActive(true);
 
-		foreach (Transform item in gridAchievements.transform)
+		for (int i = gridAchievements.transform.childCount - 1; i >= 0; i--)
 		{
+			Transform item = gridAchievements.transform.GetChild(i);
+			item.parent = null;
 			Destroy(item.gameObject);
 		}
 		foreach (AchievementType type in System.Enum.GetValues(typeof(AchievementType)))
