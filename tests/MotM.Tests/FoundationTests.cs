@@ -56,6 +56,7 @@ public class FoundationTests
 		weaponBase.equipmentType = (int)Equipment_Type.eET_Weapon;
 		weaponBase.attack = 10; weaponBase.attackMax = 69;
 		weaponBase.faith = 5; weaponBase.faithMax = 50; weaponBase.speed = 7;
+		weaponBase.growFac = 1;
 		Equipment weapon = new Equipment();
 		weapon.cBaseEquipment = weaponBase;
 		weapon.cEquipment.level = 30;

@@ -20,7 +20,6 @@ public class Equipment {
 
 	/* static function */
 	public static float CalcParam(int nLevel, float fGrowFactor, float fMin, float fMax) {
-        fGrowFactor = 1.0f;
         int nMaxLevel = 60;
         float fGrowTemp = Mathf.Pow(((float)nLevel - 1.0f) / ((float)nMaxLevel - 1.0f), fGrowFactor);
         float fParam = fMin + ((fMax - fMin) * fGrowTemp);
