@@ -172,7 +172,7 @@ class Controls_Battle : MonoBehaviour
 	{
 		float axis = Input.GetAxis ("Mouse X");
 		float axis2 = Input.GetAxis ("Mouse Y");
-		if (axis > 0.3f || axis2 > 0.3f) {
+		if (Mathf.Abs (axis) > 0.3f || Mathf.Abs (axis2) > 0.3f) {
 			if (this.bFingerPressed && this.skillInfoObj == null) {
 				this.bSkillShowDenied = true;
 				base.StopCoroutine ("CharacterSelected_Coroutine");
@@ -203,9 +203,9 @@ class Controls_Battle : MonoBehaviour
 			}
 		}
 		if (Input.GetMouseButtonUp (0)) {
+			base.StopCoroutine ("CharacterSelected_Coroutine");
+			this.bCharacterSelected_CoroutineRunning = false;
 			if (this.skillInfoObj != null) {
-				base.StopCoroutine ("CharacterSelected_Coroutine");
-				this.bCharacterSelected_CoroutineRunning = false;
 				NGUITools.Destroy (this.skillInfoObj);
 				this.skillInfoObj = null;
 			}
