@@ -202,8 +202,9 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
             GameObject arrow = weaponButton.transform.FindChild("Sprite_ParameterIncreaseBack").FindChild("Sprite_IncreaseArrow").gameObject;
             arrow.SetActive(true);
 
-            float parameterIncrease = equipment.cBaseEquipment.attack - selectedUnit.weapon.cBaseEquipment.attack;
-			if (equipment.cBaseEquipment.attack < selectedUnit.weapon.cBaseEquipment.attack) {
+            Unit weaponUnit = player.GetTeamUnit(equipment.cBaseEquipment.category == EquipmentCategory.EC_BOW ? RaceType.RT_ELF : (equipment.cBaseEquipment.category == EquipmentCategory.EC_AXE ? RaceType.RT_DWARF : RaceType.RT_HUMAN));
+            float parameterIncrease = equipment.cBaseEquipment.attack - weaponUnit.weapon.cBaseEquipment.attack;
+			if (equipment.cBaseEquipment.attack < weaponUnit.weapon.cBaseEquipment.attack) {
 				arrow.transform.eulerAngles = new Vector3 (0f, 0f, 180f);
 				parameterIncrease *= -1;
 			}
@@ -1480,6 +1481,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
                 arrow.SetActive(true);
 
                 float parameterIncrease = childEquipment.cBaseEquipment.attack - unit.weapon.cBaseEquipment.attack;
+                arrow.transform.eulerAngles = new Vector3(0f, 0f, 0f);
                 if (childEquipment.cBaseEquipment.attack < unit.weapon.cBaseEquipment.attack) 
                 {
                     arrow.transform.eulerAngles = new Vector3(0f, 0f, 180f);
@@ -1525,6 +1527,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
                 arrow.SetActive(true);
 
                 float parameterIncrease = childEquipment.cBaseEquipment.defence - unit.shield.cBaseEquipment.defence;
+                arrow.transform.eulerAngles = new Vector3(0f, 0f, 0f);
                 if (childEquipment.cBaseEquipment.defence < unit.shield.cBaseEquipment.defence)
                 {
                     arrow.transform.eulerAngles = new Vector3(0f, 0f, 180f);
