@@ -333,7 +333,7 @@ public class ListAndSell_Manager : MonoBehaviour
 					equipmentID == player.GetTeamUnit(2).shield.cEquipment.equipmentID)
 				{
 					GameObject.Find("MsgBox").GetComponent<MsgBox>().ShowMessageBox("EQUIPED ITEM", "You can not sell equiped items.", MessageButtons.MB_OK, null, string.Empty);
-					break;
+					return;
 				}
 			}
 			player.SellEquipments(equipmentIDs);
