@@ -34,7 +34,7 @@ public class Job : ThreadedJob
             System.Collections.Hashtable hash = NGUIJson.jsonDecode(decryptedData) as System.Collections.Hashtable;
             if(hash != null)
             {
-                if(hash["error"].ToString() == "session_has_expired")
+                if(hash["error"] != null && hash["error"].ToString() == "session_has_expired")
                 {
                     wwwRequest.SendCurrentState(ServerCom.WWWSystemState.SessionExpired);
                 }
