@@ -1255,6 +1255,7 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 		GameObject tempTwo = null;
 		Equipment equipment_Two = null;
 		
+		this.recipeList.Clear();
 		for(int i=0;i<this.grid_MaskRecipeList.transform.childCount;i++)
 		{
 			this.recipeList.Add(this.grid_MaskRecipeList.transform.GetChild(i).gameObject);
@@ -1272,8 +1273,8 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 				{
 					if(equipment_One.cBaseEquipment.rarity > equipment_Two.cBaseEquipment.rarity)
 					{
-						temp = (GameObject)this.recipeList[i];
-						this.recipeList[i] = this.recipeList[j];
+						temp = (GameObject)this.recipeList[j+1];
+						this.recipeList[j+1] = this.recipeList[j];
 						this.recipeList[j] = temp;
 						temp = null;	
 					}
@@ -1292,8 +1293,8 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 				{
 					if(equipment_One.cBaseEquipment.category > equipment_Two.cBaseEquipment.category)
 					{
-						temp = (GameObject)this.recipeList[i];
-						this.recipeList[i] = this.recipeList[j];
+						temp = (GameObject)this.recipeList[j+1];
+						this.recipeList[j+1] = this.recipeList[j];
 						this.recipeList[j] = temp;
 						temp = null;		
 					}	
@@ -1302,8 +1303,8 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 				{
 					if(equipment_One.cBaseEquipment.equipmentID > equipment_Two.cBaseEquipment.equipmentID)
 					{
-						temp = (GameObject)this.recipeList[i];
-						this.recipeList[i] = this.recipeList[j];
+						temp = (GameObject)this.recipeList[j+1];
+						this.recipeList[j+1] = this.recipeList[j];
 						this.recipeList[j] = temp;
 						temp = null;		
 					}	
@@ -1410,6 +1411,7 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 		
 		if(this.selectedTab == this.weaponAndShieldTabs[0])
 		{
+			this.recipeList_Weapons.Clear();
 			for(int i=0;i<this.grid_WeaponList.transform.childCount;i++)
 			{
 				this.recipeList_Weapons.Add(this.grid_WeaponList.transform.GetChild(i).gameObject);
@@ -1427,8 +1429,8 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 					{
 						if(equipment_One.cBaseEquipment.attack > equipment_Two.cBaseEquipment.attack)
 						{
-							temp = (GameObject)this.recipeList_Weapons[i];
-							this.recipeList_Weapons[i] = this.recipeList_Weapons[j];
+							temp = (GameObject)this.recipeList_Weapons[j+1];
+							this.recipeList_Weapons[j+1] = this.recipeList_Weapons[j];
 							this.recipeList_Weapons[j] = temp;
 							temp = null;	
 						}
@@ -1437,8 +1439,8 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 					{
 						if(equipment_One.cBaseEquipment.critAtk > equipment_Two.cBaseEquipment.critAtk)
 						{
-							temp = (GameObject)this.recipeList_Weapons[i];
-							this.recipeList_Weapons[i] = this.recipeList_Weapons[j];
+							temp = (GameObject)this.recipeList_Weapons[j+1];
+							this.recipeList_Weapons[j+1] = this.recipeList_Weapons[j];
 							this.recipeList_Weapons[j] = temp;
 							temp = null;		
 						}	
@@ -1457,8 +1459,8 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 					{
 						if(equipment_One.cBaseEquipment.equipmentID > equipment_Two.cBaseEquipment.equipmentID)
 						{
-							temp = (GameObject)this.recipeList_Weapons[i];
-							this.recipeList_Weapons[i] = this.recipeList_Weapons[j];
+							temp = (GameObject)this.recipeList_Weapons[j+1];
+							this.recipeList_Weapons[j+1] = this.recipeList_Weapons[j];
 							this.recipeList_Weapons[j] = temp;
 							temp = null;		
 						}	
@@ -1474,6 +1476,7 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 		}
 		else
 		{
+			this.recipeList_Shields.Clear();
 			for(int i=0;i<this.grid_ShieldList.transform.childCount;i++)
 			{
 				this.recipeList_Shields.Add(this.grid_ShieldList.transform.GetChild(i).gameObject);
