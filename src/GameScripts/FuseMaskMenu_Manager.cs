@@ -490,7 +490,7 @@ public class FuseMaskMenu_Manager : MonoBehaviour {
 
 		if (selected_SourceMaskButton != null && selected_IngrediantMaskButton != null) 
 		{
-			if(fuseCost > this.player.GetSoftCurrency() || selected_SourceMaskButton.GetComponent<FuseMaskMenu_Buttons_Pressed>().selectedEquipment.cEquipment.skillLevel == 10)
+			if(fuseCost == 0 || fuseCost > this.player.GetSoftCurrency() || selected_SourceMaskButton.GetComponent<FuseMaskMenu_Buttons_Pressed>().selectedEquipment.cEquipment.skillLevel == 10)
 			{
 				button_Fuse.transform.GetComponent<BoxCollider>().enabled = false;
 				button_Fuse.transform.FindChild("Sprite_ButtonBack").GetComponent<UISprite>().color = Color.gray;
