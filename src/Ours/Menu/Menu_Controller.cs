@@ -200,7 +200,7 @@ public class Menu_Controller : MonoBehaviour {
 		GameObject g = GameObject.Find("Button_BackToEditParty");
 		Transform t = g.transform.FindChild("Label");
 		
-		t.tag = "Back to Edit Party";
+		t.GetComponent<UILabel>().text = "Back to Edit Party";
 
 	}
 
@@ -216,7 +216,7 @@ public class Menu_Controller : MonoBehaviour {
 		GameObject g = GameObject.Find("Button_BackToEditParty");
 		Transform t = g.transform.FindChild("Label");
 		
-		t.tag = "Back to Unit Screen";
+		t.GetComponent<UILabel>().text = "Back to Unit Screen";
 		
 	}
 	
