@@ -182,7 +182,7 @@ public class LocalizationManager : MonoBehaviour {
         }
         Hashtable lvHash = strengths["Lv"+level] as Hashtable;
         string ratio = lvHash["ActivateRate"].ToString();
-        float fRatio = float.Parse(ratio);
+        float fRatio = float.Parse(ratio, System.Globalization.CultureInfo.InvariantCulture);
         return fRatio;
     }
     
@@ -236,7 +236,7 @@ public class LocalizationManager : MonoBehaviour {
         string totalValue = lvHash["Total"].ToString();
         string[] totalList = totalValue.Split(',');
         string totalStr = totalList[skillIndex];
-        float result = float.Parse(totalStr);
+        float result = float.Parse(totalStr, System.Globalization.CultureInfo.InvariantCulture);
         return result;
     }
 
