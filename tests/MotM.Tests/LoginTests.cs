@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -46,5 +47,23 @@ public class LoginTests : GameTest
 
 		Assert.Empty(StoredPlayers());
 		Assert.Equal("PlayerLogin", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void AFailedAutomaticLoginKeepsTheStoredAccountForTheNextStart()
+	{
+		Login();
+		string file = Path.Combine(dir, "server", "players", Stored().playerID + ".json");
+		File.Move(file, file + ".away");
+		game.Stop();
+		game.Start(Path.Combine(dir, "server"));
+		Run("wait 3");
+		Assert.Equal("PlayerLogin", Application.loadedLevelName);
+
+		File.Move(file + ".away", file);
+		game.Stop();
+		game.Start(Path.Combine(dir, "server"));
+		Run("wait 3");
+		Assert.Equal("HomeMenu", Application.loadedLevelName);
 	}
 }

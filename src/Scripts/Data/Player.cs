@@ -136,9 +136,9 @@ namespace GARNOREN.MotM
 			Hashtable json = DecodeAnswer(jsonData);
 			if (json == null)
 			{
-				// The stored player is gone (removed or taken over elsewhere): the login screen registers a new one.
+				// The login did not succeed: the stored ids stay for the next try, and the login screen can register a new player.
 				bLoggingIn = false;
-				ForgetAccountIds();
+				wwwRequest.UpdateParams(string.Empty, string.Empty, string.Empty);
 				return;
 			}
 			KeepAccountIds(json);
