@@ -74,10 +74,10 @@ public class FriendsPanelTabManager : MonoBehaviour {
 					NGUITools.SetActive(Tab4, false);
 					break;
 				case 5:
-					Tab5.transform.FindChild("Sprite_TabSelected").gameObject.SetActive(false);
+					NGUITools.SetActive(Tab5, false);
 					break;
 				case 6:
-					Tab6.transform.FindChild("Sprite_TabSelected").gameObject.SetActive(false);
+					NGUITools.SetActive(Tab6, false);
 					break;
 				default:
 					Tools.General.DebugLog("ERROR: Could not close Tab: " + tabcode + ".");
