@@ -237,6 +237,8 @@ public class CraftRolette_Manager : MonoBehaviour
                 {
                      string spriteName =  player.localizationManager.GetSkillSpriteName( weaponType.ToString() );
 
+                     skillSpirtes[i].SetActive(true);
+
                      skillSpirtes[i].transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = spriteName;
 
                       skillSpirtes[i].GetComponent<Skill_Information_Pressed>().weaponShieldSkillType = weaponType.ToString();
@@ -254,6 +256,8 @@ public class CraftRolette_Manager : MonoBehaviour
                 if (skillType != 0)
                 {
                     string spriteName =  player.localizationManager.GetSkillSpriteName( shieldType.ToString() );
+
+                    skillSpirtes[i].SetActive(true);
 
                      skillSpirtes[i].transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = spriteName;
 
