@@ -67,7 +67,7 @@ public class Encryption
 			cipher.Mode = CipherMode.CBC;
 			cipher.BlockSize = 128;
 			cipher.Padding = PaddingMode.PKCS7;
-			ICryptoTransform CryptoTransform = cipher.CreateDecryptor(cipher.Key, IV);
+			ICryptoTransform CryptoTransform = cipher.CreateDecryptor(cipher.Key, cipherIV);
 			using (MemoryStream msDecrypt = new MemoryStream(realCipher))
 	        {
 	            using (CryptoStream csEncrypt = new CryptoStream(msDecrypt, CryptoTransform, CryptoStreamMode.Read))
