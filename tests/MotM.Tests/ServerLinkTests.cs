@@ -77,6 +77,19 @@ public class ServerLinkTests : IDisposable
 	}
 
 	[Fact]
+	public void AFailedRequestLetsTheNextOneGo()
+	{
+		string host = Environment.GetEnvironmentVariable("MOTM_SERVER_HOST");
+		Environment.SetEnvironmentVariable("MOTM_SERVER_HOST", "127.0.0.1:1");
+		Register("Lost");
+		Environment.SetEnvironmentVariable("MOTM_SERVER_HOST", host);
+		Register("Second");
+		RunFrames();
+
+		Assert.Equal("Second", server.Load((string)Json(Assert.Single(answers))["player_id"]).userName);
+	}
+
+	[Fact]
 	public void AnswerWithWrongSignGoesBackToPlayerLoginWithoutReachingItsCaller()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);

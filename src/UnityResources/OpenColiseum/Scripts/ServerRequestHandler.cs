@@ -158,6 +158,11 @@ namespace ServerCom{
 				ProcessNextRequest();
 				callback(decryptedData);
 			}
+			else
+			{
+				Tools.General.DebugLog("request failed or empty response");
+				ProcessNextRequest();
+			}
 		}
 
 	  	public void PushRequestToQueue(ServerRequestHandler Callback, Methods Method, bool bShowLoadScreen, params CParam[] Parameters)
