@@ -1035,7 +1035,7 @@ public class Manager_Battle : MonoBehaviour
 						remainingXpPercent = 1;
 						StartCoroutine(Max_ReachedCoroutine(tweenWidth.duration + tweenWidth.delay, unitSprite));
 					}
-					nofLevels = 0;
+					nofLevels = Mathf.Max(0, 20 - unit.mask.cEquipment.level);
 				}
 			}
 			else if(unit.mask.cBaseEquipment.rarity == 2) //Level Limit for Rare level 40
@@ -1047,7 +1047,7 @@ public class Manager_Battle : MonoBehaviour
 						remainingXpPercent = 1;
 						StartCoroutine(Max_ReachedCoroutine(tweenWidth.duration + tweenWidth.delay, unitSprite));
 					}
-					nofLevels = 0;
+					nofLevels = Mathf.Max(0, 40 - unit.mask.cEquipment.level);
 				}
 			}
 			else if(unit.mask.cBaseEquipment.rarity == 3) //Level Limit for Super Rare level 60
@@ -1059,7 +1059,7 @@ public class Manager_Battle : MonoBehaviour
 						remainingXpPercent = 1;
 						StartCoroutine(Max_ReachedCoroutine(tweenWidth.duration + tweenWidth.delay, unitSprite));
 					}
-					nofLevels = 0;
+					nofLevels = Mathf.Max(0, 60 - unit.mask.cEquipment.level);
 				}
 			}
 			
@@ -1189,7 +1189,7 @@ public class Manager_Battle : MonoBehaviour
 
 			
 		if((unit1.mask.cBaseEquipment.element != unit2.mask.cBaseEquipment.element) && (unit1.mask.cBaseEquipment.element != unit3.mask.cBaseEquipment.element) && 
-		   (unit1.mask.cBaseEquipment.element != currentFriend.mask.cBaseEquipment.element) &&
+		   currentFriend != null && (unit1.mask.cBaseEquipment.element != currentFriend.mask.cBaseEquipment.element) &&
 		   (unit2.mask.cBaseEquipment.element != unit3.mask.cBaseEquipment.element) && (unit2.mask.cBaseEquipment.element != currentFriend.mask.cBaseEquipment.element) &&
 		   (unit3.mask.cBaseEquipment.element != currentFriend.mask.cBaseEquipment.element))
 		{
@@ -1197,13 +1197,13 @@ public class Manager_Battle : MonoBehaviour
 		}
 
 		if(unit1.mask.cBaseEquipment.rarity == 2 && unit2.mask.cBaseEquipment.rarity == 2 && 
-			unit3.mask.cBaseEquipment.rarity == 2 && currentFriend.mask.cBaseEquipment.rarity == 2 )
+			unit3.mask.cBaseEquipment.rarity == 2 && currentFriend != null && currentFriend.mask.cBaseEquipment.rarity == 2 )
 		{
 			player.achievementManager.SetAchievement(AchievementType.AT_RareTeam, 1);
 		}
 
 		if(unit1.mask.cBaseEquipment.rarity == 3 && unit2.mask.cBaseEquipment.rarity == 3 && 
-			unit3.mask.cBaseEquipment.rarity == 3 && currentFriend.mask.cBaseEquipment.rarity == 3 )
+			unit3.mask.cBaseEquipment.rarity == 3 && currentFriend != null && currentFriend.mask.cBaseEquipment.rarity == 3 )
 		{
 			player.achievementManager.SetAchievement(AchievementType.AT_SuperRareTeam, 1);
 		}
@@ -1213,7 +1213,7 @@ public class Manager_Battle : MonoBehaviour
 			if(unit1.mask.cBaseEquipment.element == 3 &&
 				unit2.mask.cBaseEquipment.element == 3 &&
 				unit3.mask.cBaseEquipment.element == 3 &&
-				currentFriend.mask.cBaseEquipment.element == 3)
+				currentFriend != null && currentFriend.mask.cBaseEquipment.element == 3)
 			{
 				player.achievementManager.SetAchievement(AchievementType.AT_MaskallianceLife, 1);
 			}
@@ -1224,7 +1224,7 @@ public class Manager_Battle : MonoBehaviour
 			if(unit1.mask.cBaseEquipment.element == 1 &&
 				unit2.mask.cBaseEquipment.element == 1 &&
 				unit3.mask.cBaseEquipment.element == 1 &&
-				currentFriend.mask.cBaseEquipment.element == 1)
+				currentFriend != null && currentFriend.mask.cBaseEquipment.element == 1)
 			{
 				player.achievementManager.SetAchievement(AchievementType.AT_MaskallianceFire, 1);
 			}
@@ -1235,7 +1235,7 @@ public class Manager_Battle : MonoBehaviour
 			if(unit1.mask.cBaseEquipment.element == 2 &&
 				unit2.mask.cBaseEquipment.element == 2 &&
 				unit3.mask.cBaseEquipment.element == 2 &&
-				currentFriend.mask.cBaseEquipment.element == 2)
+				currentFriend != null && currentFriend.mask.cBaseEquipment.element == 2)
 			{
 				player.achievementManager.SetAchievement(AchievementType.AT_MaskallianceWater, 1);
 			}
@@ -1246,7 +1246,7 @@ public class Manager_Battle : MonoBehaviour
 			if(unit1.mask.cBaseEquipment.element == 4 &&
 				unit2.mask.cBaseEquipment.element == 4 &&
 				unit3.mask.cBaseEquipment.element == 4 &&
-				currentFriend.mask.cBaseEquipment.element == 4)
+				currentFriend != null && currentFriend.mask.cBaseEquipment.element == 4)
 			{
 				player.achievementManager.SetAchievement(AchievementType.AT_MaskallianceStone, 1);
 			}
