@@ -1237,7 +1237,11 @@ public class Battle_Spawner : MonoBehaviour {
 		if(player.tutorialManager.bTutorial3_Battle2){
 			teamSize = 2;
 		}
-		for ( int i = 0; i < teamSize-1; i++ ) {
+		int nofPlaced = teamSize-1;
+		if ( allyUnit == null && !player.tutorialManager.bTutorial1_Battle && !player.tutorialManager.bTutorial3_Battle2 ) {
+			nofPlaced = teamSize;
+		}
+		for ( int i = 0; i < nofPlaced; i++ ) {
 			
 			GameObject ally = gameobjects[i];
 			Unit unit = player.GetTeamUnit(i);
