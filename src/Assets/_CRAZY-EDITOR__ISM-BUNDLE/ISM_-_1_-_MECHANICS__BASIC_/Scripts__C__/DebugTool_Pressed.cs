@@ -37,7 +37,7 @@ public class DebugTool_Pressed : MonoBehaviour {
 				containerPlayer.SetActive(true);
 			}
 			if (this.gameObject.name == "Button_Win") {
-				GameObject.Find("Spawner").GetComponent<Battle_Spawner>().StartCoroutine("ShowEndContainer_Coroutine",0d);
+				GameObject.Find("Spawner").GetComponent<Battle_Spawner>().StartCoroutine("ShowEndContainer_Coroutine",0f);
 				containerPlayer.SetActive(false);
 			}
 
