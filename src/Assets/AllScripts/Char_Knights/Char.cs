@@ -1731,8 +1731,8 @@ public class Char : MonoBehaviour {
                         }
                     }
                     
-                    foreach(ActiveSkillBehaviour tte in removeList) {
-                        char_.RemoveActiveSkillBehaviour(tte);
+                    foreach(ActiveSkillBehaviour debuffEffect in removeList) {
+                        char_.RemoveActiveSkillBehaviour(debuffEffect);
                     }
                     
                     removeList.Clear();
@@ -1765,21 +1765,21 @@ public class Char : MonoBehaviour {
                 else {
                     units = GameObject.FindGameObjectsWithTag("Enemy");
                 }
-                foreach(ActiveSkillBehaviour tte in removeList) {
-                    chr.RemoveActiveSkillBehaviour(tte);
+                foreach(ActiveSkillBehaviour debuffEffect in removeList) {
+                    chr.RemoveActiveSkillBehaviour(debuffEffect);
 
                     foreach(GameObject go in units) {
                         string elementalStatus = getElementalAdvantage(gameObject, go, Char_Types.CT_ALLY);
                         
-                        int nofTurns = managerBattle.player.localizationManager.GetSkillBehaviourNofTurns(tte.skillEquipmentType, tte.skillBehaviour, elementalStatus, tte.skillLevel);
+                        int nofTurns = managerBattle.player.localizationManager.GetSkillBehaviourNofTurns(debuffEffect.skillEquipmentType, debuffEffect.skillBehaviour, elementalStatus, debuffEffect.skillLevel);
                         Char char_ = go.GetComponent<Char>();
                         
                         ActiveSkillBehaviour asb = new ActiveSkillBehaviour();
-                        asb.init(tte.skillEquipmentType, tte.skillBehaviour, nofTurns, tte.skillLevel, gameObject, go, equipmentType, elementalStatus);
+                        asb.init(debuffEffect.skillEquipmentType, debuffEffect.skillBehaviour, nofTurns, debuffEffect.skillLevel, gameObject, go, equipmentType, elementalStatus);
                         char_.AddToActiveSkillBehaviours(asb);
                         
                         if(equipmentType != EquipmentType.ET_SHIELD) {
-                            string statusSpriteName = managerBattle.player.localizationManager.GetSkillBehaviorStatusSprite(tte.skillBehaviour.ToString());
+                            string statusSpriteName = managerBattle.player.localizationManager.GetSkillBehaviorStatusSprite(debuffEffect.skillBehaviour.ToString());
                             AddStatusIcon(go, statusSpriteName);
                         }
                     }
@@ -2269,13 +2269,13 @@ public class Char : MonoBehaviour {
             bCriticalHit_Label = false;
         }
         
-        float weaponDefence = 0.0f;
+        float shieldDefence = 0.0f;
         if(unitEnemy.shield !=null) {
-            weaponDefence = unitEnemy.shield.cBaseEquipment.defence;
+            shieldDefence = unitEnemy.shield.cBaseEquipment.defence;
         }
         float maskDefence = unitEnemy.mask.cEquipment.defence;
         
-        float totalDefence = weaponDefence + maskDefence;
+        float totalDefence = shieldDefence + maskDefence;
         
         for(int i=0;i<chr.activeSkillBehaviours.Count;i++) {
             ActiveSkillBehaviour asb=(ActiveSkillBehaviour)chr.activeSkillBehaviours[i];
@@ -2296,13 +2296,13 @@ public class Char : MonoBehaviour {
             }
         }
         float critDef=1.0f;
-        float weaponCritDef = unitEnemy.mask.cEquipment.critDef;
-        float maskCritDef=0.0f;
+        float maskCritDef = unitEnemy.mask.cEquipment.critDef;
+        float shieldCritDef=0.0f;
         if(unitEnemy.shield !=null) {
-            maskCritDef = unitEnemy.shield.cBaseEquipment.critDef;
+            shieldCritDef = unitEnemy.shield.cBaseEquipment.critDef;
         }
         
-        float totalCritDef = weaponCritDef + maskCritDef;
+        float totalCritDef = maskCritDef + shieldCritDef;
         
         for(int i=0;i<chr.activeSkillBehaviours.Count;i++) {
             ActiveSkillBehaviour asb=(ActiveSkillBehaviour)chr.activeSkillBehaviours[i];
@@ -2771,16 +2771,16 @@ public class Char : MonoBehaviour {
                 }
             }
 
-            foreach(ActiveSkillBehaviour cos in castedSkillBehaviours) {
-                ArrayList lab=cos.target.GetComponent<Char>().activeSkillBehaviours;
+            foreach(ActiveSkillBehaviour castedSkill in castedSkillBehaviours) {
+                ArrayList targetSkills=castedSkill.target.GetComponent<Char>().activeSkillBehaviours;
                 ArrayList removeLater2 = new ArrayList();
-                foreach(ActiveSkillBehaviour tempSkill2 in lab) {
+                foreach(ActiveSkillBehaviour tempSkill2 in targetSkills) {
                     if(tempSkill2.caster==this.gameObject) {
                         removeLater2.Add(tempSkill2);
                     }
                 }
                 foreach(ActiveSkillBehaviour tempSkill2 in removeLater2) {
-                    lab.Remove((object)tempSkill2);
+                    targetSkills.Remove((object)tempSkill2);
                 }
             }
             
@@ -3243,16 +3243,16 @@ public class Char : MonoBehaviour {
         
         bool bAvailableHpReduction = (managerBattle.player.localizationManager.IsBehaviourAvailable(subTypeStr, SkillBehaviour.SB_DMG_REDUCTION, skillLevel));
         if(bAvailableHpReduction) {
-            BehaviourAttackType batInotc = managerBattle.player.localizationManager.GetBehaviourAttackType(subTypeStr, SkillBehaviour.SB_DMG_REDUCTION, skillLevel);
+            BehaviourAttackType batDmgReduction = managerBattle.player.localizationManager.GetBehaviourAttackType(subTypeStr, SkillBehaviour.SB_DMG_REDUCTION, skillLevel);
             
-            if(batInotc==bat) {
+            if(batDmgReduction==bat) {
                 if(CharType==Char_Types.CA_ENEMY) {
                 
 							GameObject[] enemyArray=GameObject.FindGameObjectsWithTag("Enemy");
 							if(enemyArray.Length>1) {
 								Char selectedChr = null;
 								float hpRatioMin = 101.0f;
-								GameObject go22=null;
+								GameObject go2=null;
 								foreach(GameObject go in enemyArray) {
 									Char chr=go.GetComponent<Char>();
 									float currentHealth = chr.GetUnit().mask.cEquipment.health;
@@ -3272,7 +3272,7 @@ public class Char : MonoBehaviour {
 									if(hpRatio<hpRatioMin && ((100.0f-((currentHealth/chr.HP_Capacity)*100.0f))>50.0f)) {
 										hpRatioMin = hpRatio;
 										selectedChr=chr;
-										go22=go;
+										go2=go;
 									}
 								}
 						
