@@ -3429,14 +3429,12 @@ public class Char : MonoBehaviour {
                 }
             }
             
-            ActionType at = ActionType.AT_GAUGE_ATTACK;
-            lastActionType=at;
+            lastActionType=ActionType.AT_GAUGE_ATTACK;
             
             UseGaugeSkill(1, enemy);
         }
         else if(bHealthAvailable) {
-            ActionType at = ActionType.AT_NORMAL_ATTACK;
-            lastActionType=at;
+            lastActionType=ActionType.AT_NORMAL_ATTACK;
             
             MakeAttack();
         }
