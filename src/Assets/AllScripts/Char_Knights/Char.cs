@@ -391,7 +391,7 @@ public class Char : MonoBehaviour {
 
         unit.Model3D_Object = gameObject;
         
-        skillWeaponType = (SkillWeaponType)0;
+        skillWeaponType = SkillWeaponType.SWT_NONE;
         skillShieldType = (SkillShieldType)0;
         skillMaskType = (SkillMaskType)unit.mask.skill.subType;
         
