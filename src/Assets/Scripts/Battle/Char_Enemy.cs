@@ -417,12 +417,12 @@ public class Char_Enemy : Char
             }
         }
 
-        int cellIndex = unit.mask.cEquipment.skillLevel;
-        bool bCardCustomBehaviors = managerBattle.player.localizationManager.IsBehaviourAvailable(
+        int skillLevel = unit.mask.cEquipment.skillLevel;
+        bool bGroupAttack = managerBattle.player.localizationManager.IsBehaviourAvailable(
             skillMaskType.ToString(),
             SkillBehaviour.SB_GROUP_ATTACK,
-            cellIndex);
-        if (bCardCustomBehaviors)
+            skillLevel);
+        if (bGroupAttack)
         {
             if (enemy != null)
             {
