@@ -253,8 +253,7 @@ public class Char_Enemy : Char
 
     public override float ComputeDamage(GameObject enemy)
     {
-        float damage = base.ComputeDamage(enemy);
-        return damage;
+        return base.ComputeDamage(enemy);
     }
 
     public override bool TakeDamage(GameObject enemy, float damage)
