@@ -280,13 +280,13 @@ public class Char_Enemy : Char
             if ((e.enemyType >= EnemyType.ET_T4_M1))
                 tierType = "Tier4";
 
-            if (allyChar.GetUnit().mask.cBaseEquipment.element == 1)
+            if (allyChar.GetUnit().mask.cBaseEquipment.element == (int)ElementType.ET_FIRE)
                 Instantiate(Resources.Load("Prefabs/Effects/Elemental/Fire/Elemental_Fire_ENEMY_" + tierType + "_Recieve_L00" + allyChar.GetUnit().mask.cBaseEquipment.rarity), pos, Quaternion.identity);
-            if (allyChar.GetUnit().mask.cBaseEquipment.element == 2)
+            if (allyChar.GetUnit().mask.cBaseEquipment.element == (int)ElementType.ET_WATER)
                 Instantiate(Resources.Load("Prefabs/Effects/Elemental/Water/Elemental_Water_ENEMY_" + tierType + "_Recieve_L00" + allyChar.GetUnit().mask.cBaseEquipment.rarity), pos, Quaternion.identity);
-            if (allyChar.GetUnit().mask.cBaseEquipment.element == 3)
+            if (allyChar.GetUnit().mask.cBaseEquipment.element == (int)ElementType.ET_LIFE)
                 Instantiate(Resources.Load("Prefabs/Effects/Elemental/Life/Elemental_Life_ENEMY_" + tierType + "_Recieve_L00" + allyChar.GetUnit().mask.cBaseEquipment.rarity), pos, Quaternion.identity);
-            if (allyChar.GetUnit().mask.cBaseEquipment.element == 4)
+            if (allyChar.GetUnit().mask.cBaseEquipment.element == (int)ElementType.ET_STONE)
                 Instantiate(Resources.Load("Prefabs/Effects/Elemental/Stone/Elemental_Stone_ENEMY_" + tierType + "_Recieve_L00" + allyChar.GetUnit().mask.cBaseEquipment.rarity), pos, Quaternion.identity);
         }
 
