@@ -150,14 +150,14 @@ public class Char_Ally : Char {
             position.y = 0.01f;
 
             string racestr = string.Empty;
-            Unit enemy_unit = GetUnit();
-            if (enemy_unit.cUnit.race == (int)RaceType.RT_DWARF) {
+            Unit myUnit = GetUnit();
+            if (myUnit.cUnit.race == (int)RaceType.RT_DWARF) {
                 racestr = "DWARF01";
             }
-            if (enemy_unit.cUnit.race == (int)RaceType.RT_ELF) {
+            if (myUnit.cUnit.race == (int)RaceType.RT_ELF) {
                 racestr = "ELF01";
             }
-            if (enemy_unit.cUnit.race == (int)RaceType.RT_HUMAN) {
+            if (myUnit.cUnit.race == (int)RaceType.RT_HUMAN) {
                 racestr = "HUMAN01";
             }
 
@@ -304,8 +304,8 @@ public class Char_Ally : Char {
 
         if (managerBattle.GetComponent<Interpreter_Battle>().bAutoAttack) {
             int level = unit.mask.cEquipment.skillLevel;
-            bool isAllAttach = managerBattle.player.localizationManager.IsBehaviourAvailable(skillMaskType.ToString(), SkillBehaviour.SB_GROUP_ATTACK, level);
-            if (isAllAttach) {
+            bool isGroupAttack = managerBattle.player.localizationManager.IsBehaviourAvailable(skillMaskType.ToString(), SkillBehaviour.SB_GROUP_ATTACK, level);
+            if (isGroupAttack) {
                 if (enemy != null) {
                     target = enemy;
                 }
