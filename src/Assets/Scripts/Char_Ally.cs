@@ -115,8 +115,7 @@ public class Char_Ally : Char {
     }
 
     public override float ComputeDamage(GameObject enemy) {
-        float dmg = base.ComputeDamage(enemy);
-        return dmg;
+        return base.ComputeDamage(enemy);
     }
 
     public override bool TakeDamage(GameObject enemy, float damage) {
@@ -292,8 +291,7 @@ public class Char_Ally : Char {
 
                 if (copyAllys.Count > 0) {
                     int index = Random.Range(0, copyAllys.Count);
-                    GameObject randomTargetObj = (GameObject)copyAllys[index];
-                    target = randomTargetObj;
+                    target = (GameObject)copyAllys[index];
                 }
                 else {
                     StartCoroutine("AllyReturnCoroutine", 1.0f);
