@@ -130,7 +130,7 @@ public class Interpreter_Battle : MonoBehaviour
 		GameObject[] characters;
 		circleBlue.SetActive(false);
 		
-		Char currentT1 = currentUnit.GetComponent<Char>();
+		Char currentChar = currentUnit.GetComponent<Char>();
 		
 		bool bEnemyFeetColored = false;
 		bool bAllyFeetColored = false;
@@ -215,18 +215,18 @@ public class Interpreter_Battle : MonoBehaviour
 
 			Char charScript = character.GetComponent<Char>();
 			
-			float turmpt = 0;
+			float barWidth = 0;
 			if (character == currentUnit)
 			{
-				turmpt = 200;
+				barWidth = 200;
 			}
 			else
 			{
-				turmpt = (200.0f / alliesEnemies.Count) * (alliesEnemies.Count - nextTurn);
+				barWidth = (200.0f / alliesEnemies.Count) * (alliesEnemies.Count - nextTurn);
 			}
 
 			
-			int roundedWidthValue = (int)System.Math.Round(turmpt, 0);
+			int roundedWidthValue = (int)System.Math.Round(barWidth, 0);
 			int to = (int) roundedWidthValue;
 			int from = (int) charScript.SpeedBar.transform.FindChild("Sprite").GetComponent<UISprite>().width;
 			int fromWhite = (int) charScript.SpeedBar.transform.FindChild("SpriteWhite").GetComponent<UISprite>().width;
@@ -258,7 +258,7 @@ public class Interpreter_Battle : MonoBehaviour
 			
 			
 			
-			float ratio = turmpt/200;
+			float ratio = barWidth/200;
 			float damageAmount = 0;
 			if (ratio > 0)
 			{
