@@ -226,10 +226,9 @@ public class Interpreter_Battle : MonoBehaviour
 			}
 
 			
-			int roundedWidthValue = (int)System.Math.Round(barWidth, 0);
-			int to = (int) roundedWidthValue;
-			int from = (int) charScript.SpeedBar.transform.FindChild("Sprite").GetComponent<UISprite>().width;
-			int fromWhite = (int) charScript.SpeedBar.transform.FindChild("SpriteWhite").GetComponent<UISprite>().width;
+			int to = (int)System.Math.Round(barWidth, 0);
+			int from = charScript.SpeedBar.transform.FindChild("Sprite").GetComponent<UISprite>().width;
+			int fromWhite = charScript.SpeedBar.transform.FindChild("SpriteWhite").GetComponent<UISprite>().width;
 				
 			TweenWidth tween = charScript.SpeedBar.transform.FindChild("Sprite").GetComponent<TweenWidth>();
 			tween.enabled = false;
