@@ -35,7 +35,7 @@ public class Rulet_Init : MonoBehaviour {
 		
 		if (Screen.width >= 1024) {
 			float physicalAspect = (float)Screen.width / (float)Screen.height;
-			float dev_phyAspect = ((physicalAspect / (float)1.3333333f) - 1);
+			float dev_phyAspect = ((physicalAspect / 1.3333333f) - 1);
 			
 			float required_Rulet_Height = 100 - 324.67532f * dev_phyAspect;
 			float required_Rulet_Scale = required_Rulet_Height / 500f;

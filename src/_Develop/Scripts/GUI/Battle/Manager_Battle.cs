@@ -517,7 +517,7 @@ public class Manager_Battle : MonoBehaviour
 		GameObject levelLabel = Container_Score.transform.FindChild("Anchor_Top").FindChild("ResultSpriteBack").FindChild("Sprite_LevelBack").FindChild("Label_Level").gameObject;
 		
 		m_FillAmount.GetComponent<FillAmount>().delayTime = 0;
-		StartCoroutine("RunningAnim2_Started", (int)0);
+		StartCoroutine("RunningAnim2_Started", 0);
 		StartCoroutine("RunningAnim2_Finished", 0.0f + m_FillAmount.GetComponent<FillAmount>().myAnimationDuration);
 		
 		if(nofLevelups > 0)
