@@ -259,10 +259,10 @@ public class Manager_Battle : MonoBehaviour
 			var elemental = Equipment_Element_Sprite_Names.GetName(equip.element);
 			friend.transform.FindChild("Element").GetComponent<UISprite>().spriteName = elemental;
 			SkillMaskType skillmask1 = (SkillMaskType)shortDesc.MaskSkill;
-			var skillname = player.localizationManager.GetSkillSpriteName(skillmask1.ToString());
-			friend.transform.FindChild("SkillBorder").GetChild(0).GetComponent<UISprite>().spriteName = skillname;
-			var skilname = player.localizationManager.GetSkillName(skillmask1.ToString());
-			friend.transform.FindChild("SkillName").GetComponent<UILabel>().text = skilname;
+			var skillSpriteName = player.localizationManager.GetSkillSpriteName(skillmask1.ToString());
+			friend.transform.FindChild("SkillBorder").GetChild(0).GetComponent<UISprite>().spriteName = skillSpriteName;
+			var skillName = player.localizationManager.GetSkillName(skillmask1.ToString());
+			friend.transform.FindChild("SkillName").GetComponent<UILabel>().text = skillName;
 			var renderer = friend.transform.FindChild("RenderToTexture").GetComponent<RenderToTexture>();
 			renderer.SetBaseEquipment(equip);
 			FriendRequestPanel.SetActive(true);
@@ -405,7 +405,7 @@ public class Manager_Battle : MonoBehaviour
 		Container_Score.SetActive(false);
 	}
 
-	IEnumerator CoroutineWithMultipleParameters(TweenWidth tweenWidth, float startXPPercent, float remainingXpPercent, float waitTime)
+	IEnumerator AnimateXpBar_Coroutine(TweenWidth tweenWidth, float startXPPercent, float remainingXpPercent, float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
 	
@@ -425,7 +425,7 @@ public class Manager_Battle : MonoBehaviour
 		character.animation.CrossFade("idle", 0.3f);
 	}
 
-	IEnumerator CoroutineWithSingleParameters(GameObject unitSprite, Mask mask, float waitTime)
+	IEnumerator UnitLevelUp_Coroutine(GameObject unitSprite, Mask mask, float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
 
@@ -1080,10 +1080,10 @@ public class Manager_Battle : MonoBehaviour
 				int m = 1;
 				for(m = 1; m < nofLevels+1; m++)
 				{
-					StartCoroutine(CoroutineWithMultipleParameters(tweenWidth, startXPPercent, 1.0f, 1.0f * m));
-					StartCoroutine(CoroutineWithSingleParameters(unitSprite, unit.mask,1.0f * m + 1.0f));
+					StartCoroutine(AnimateXpBar_Coroutine(tweenWidth, startXPPercent, 1.0f, 1.0f * m));
+					StartCoroutine(UnitLevelUp_Coroutine(unitSprite, unit.mask,1.0f * m + 1.0f));
 				}
-				StartCoroutine(CoroutineWithMultipleParameters(tweenWidth, 0f, remainingXpPercent, 1.0f * m));
+				StartCoroutine(AnimateXpBar_Coroutine(tweenWidth, 0f, remainingXpPercent, 1.0f * m));
 			}
 			
 			unit.mask.cEquipment.totalXp += Mathf.RoundToInt(gainedXP);
