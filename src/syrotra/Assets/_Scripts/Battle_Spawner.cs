@@ -174,9 +174,9 @@ public class Battle_Spawner : MonoBehaviour {
 		};
 		foreach(string s in poolingEffects){
 			int i = int.Parse(s);
-			int ii = i % 10;
-			int iii = i /10;
-			Instantiate(Resources.Load("Prefabs/Effects/Elemental/"+s_MaskElements[iii]+"/Elemental_"+s_MaskElements[iii]+"_DWARF01_Recieve_L00"+ii),tempPos,Quaternion.identity);
+			int rarity = i % 10;
+			int element = i /10;
+			Instantiate(Resources.Load("Prefabs/Effects/Elemental/"+s_MaskElements[element]+"/Elemental_"+s_MaskElements[element]+"_DWARF01_Recieve_L00"+rarity),tempPos,Quaternion.identity);
 		}
 		
 		
@@ -1041,16 +1041,16 @@ public class Battle_Spawner : MonoBehaviour {
 		if(unit.enemyType == EnemyType.ET_T4_M1){
 			tierString = "Tier4";
 		}
-		if(unit.mask.cBaseEquipment.element==1){
+		if(unit.mask.cBaseEquipment.element==(int)ElementType.ET_FIRE){
 			maskElemString = "Fire";
 		}
-		if(unit.mask.cBaseEquipment.element==2){
+		if(unit.mask.cBaseEquipment.element==(int)ElementType.ET_WATER){
 			maskElemString = "Water";
 		}
-		if(unit.mask.cBaseEquipment.element==3){
+		if(unit.mask.cBaseEquipment.element==(int)ElementType.ET_LIFE){
 			maskElemString = "Life";
 		}
-		if(unit.mask.cBaseEquipment.element==4){
+		if(unit.mask.cBaseEquipment.element==(int)ElementType.ET_STONE){
 			maskElemString = "Stone";
 		}
 		if(unit.mask.cBaseEquipment.rarity==2){
@@ -1123,18 +1123,15 @@ public class Battle_Spawner : MonoBehaviour {
 			
 			if(unit.mask.cBaseEquipment.rarity==1){
 				tempRand = UnityEngine.Random.Range(0,nastyOnesCC3.Length);
-				int val_ = nastyOnesCC3[tempRand];
-				unit.mask.skill.subType = val_;
+				unit.mask.skill.subType = nastyOnesCC3[tempRand];
 			}
 			if(unit.mask.cBaseEquipment.rarity==2){
 				tempRand = UnityEngine.Random.Range(0,nastyOnesRR3.Length);
-				int val_ = nastyOnesRR3[tempRand];
-				unit.mask.skill.subType = val_;
+				unit.mask.skill.subType = nastyOnesRR3[tempRand];
 			}
 			if(unit.mask.cBaseEquipment.rarity==3){
 				tempRand = UnityEngine.Random.Range(0,nastyOnesSR3.Length);
-				int val_ = nastyOnesSR3[tempRand];
-				unit.mask.skill.subType = val_;
+				unit.mask.skill.subType = nastyOnesSR3[tempRand];
 			}
 		}
 		
@@ -1148,18 +1145,15 @@ public class Battle_Spawner : MonoBehaviour {
 			
 			if(unit.mask.cBaseEquipment.rarity==1){
 				tempRand = UnityEngine.Random.Range(0,nastyOnesCC3.Length);
-				int val_ = nastyOnesCC3[tempRand];
-				unit.mask.skill.subType = val_;
+				unit.mask.skill.subType = nastyOnesCC3[tempRand];
 			}
 			if(unit.mask.cBaseEquipment.rarity==2){
 				tempRand = UnityEngine.Random.Range(0,nastyOnesRR3.Length);
-				int val_ = nastyOnesRR3[tempRand];
-				unit.mask.skill.subType = val_;
+				unit.mask.skill.subType = nastyOnesRR3[tempRand];
 			}
 			if(unit.mask.cBaseEquipment.rarity==3){
 				tempRand = UnityEngine.Random.Range(0,nastyOnesSR3.Length);
-				int val_ = nastyOnesSR3[tempRand];
-				unit.mask.skill.subType = val_;
+				unit.mask.skill.subType = nastyOnesSR3[tempRand];
 			}
 		}
 		
@@ -1454,13 +1448,12 @@ public class Battle_Spawner : MonoBehaviour {
 		
 		yield return new WaitForSeconds(waitTime);
 		GameObject []gameobjects = GameObject.FindGameObjectsWithTag("Enemy");				
-		foreach (GameObject allyObj in gameobjects ) {
-			GameObject ally = allyObj;
-			Char character = ally.GetComponent<Char>();
+		foreach (GameObject enemyObj in gameobjects ) {
+			Char character = enemyObj.GetComponent<Char>();
 			if(character.CharType == Char_Types.CT_OPPONENT){
-				allyObj.GetComponent<Char_Ally>().FinishedStartPosition();
+				enemyObj.GetComponent<Char_Ally>().FinishedStartPosition();
 			}else{
-				allyObj.GetComponent<Char_Enemy>().FinishedStartPosition();
+				enemyObj.GetComponent<Char_Enemy>().FinishedStartPosition();
 			}
 		}
 
