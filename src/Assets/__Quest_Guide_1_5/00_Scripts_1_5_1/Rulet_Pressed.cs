@@ -68,8 +68,8 @@ public class Rulet_Pressed : MonoBehaviour
 		 		if(player.tutorialManager.bTutorial1_Battle)
 				{
 					player.tutorialManager.respinPressed();
-					Manager_Battle temp1 = GameObject.Find("Manager").GetComponent<Manager_Battle>();
-					Rulet_Pressed rp = temp1.Container_Rulet.transform.FindChild("Anchor_Right").FindChild("Rulet").FindChild("Rulet").GetComponent<Rulet_Pressed>();
+					Manager_Battle battleManager = GameObject.Find("Manager").GetComponent<Manager_Battle>();
+					Rulet_Pressed rp = battleManager.Container_Rulet.transform.FindChild("Anchor_Right").FindChild("Rulet").FindChild("Rulet").GetComponent<Rulet_Pressed>();
 					rp.SpinRulet(3);
 				}else{
 					Map map = player.getCurrentMap();
@@ -385,15 +385,14 @@ public class Rulet_Pressed : MonoBehaviour
         Sprite.Add(Loot_Sprite_2);
         Sprite.Add(Loot_Sprite_3);
         
-		string st = "Sozai";
-		string[] sa = {st};
+		string[] separators = {"Sozai"};
 
         for (int i = 0; i < 3; i++)
         {
-            GameObject empty1 = (GameObject)Select[i];
-            string tempName = empty1.GetComponent<UISprite>().spriteName;
+            GameObject selectedSprite = (GameObject)Select[i];
+            string tempName = selectedSprite.GetComponent<UISprite>().spriteName;
             
-			string[] tempArray = tempName.Split(sa, StringSplitOptions.None);
+			string[] tempArray = tempName.Split(separators, StringSplitOptions.None);
 			
 			if(tempArray.Length >1){
 				string Recipe_ItemName = tempArray[0];
@@ -414,13 +413,13 @@ public class Rulet_Pressed : MonoBehaviour
 				}
 	            
 				
-	            GameObject empty2 = (GameObject)Sprite[i];
-	            empty2.transform.parent.parent.FindChild("Label").GetComponent<UILabel>().text = Ingredient_ItemName;
+	            GameObject lootSprite = (GameObject)Sprite[i];
+	            lootSprite.transform.parent.parent.FindChild("Label").GetComponent<UILabel>().text = Ingredient_ItemName;
 
 			
 			}else{
-				GameObject empty2 = (GameObject)Sprite[i];
-				 empty2.transform.parent.parent.FindChild("Label").GetComponent<UILabel>().text = "Arena Ticket";
+				GameObject lootSprite = (GameObject)Sprite[i];
+				 lootSprite.transform.parent.parent.FindChild("Label").GetComponent<UILabel>().text = "Arena Ticket";
 			}
 
         }
