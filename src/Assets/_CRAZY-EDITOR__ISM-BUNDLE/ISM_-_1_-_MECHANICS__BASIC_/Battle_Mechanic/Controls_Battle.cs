@@ -251,8 +251,8 @@ class Controls_Battle : MonoBehaviour
 				}
 			}
 			Vector3 mousePosition = Input.mousePosition;
-			Vector3 vector3 = mousePosition - this.tmpMousePosition;
-			if (vector3.x != 0f || vector3.y != 0f)
+			Vector3 mouseDelta = mousePosition - this.tmpMousePosition;
+			if (mouseDelta.x != 0f || mouseDelta.y != 0f)
 			{
 				if (Input.GetMouseButtonUp(0))
 				{
@@ -356,12 +356,12 @@ class Controls_Battle : MonoBehaviour
 							from = this.Circle_Selection.GetComponent<TweenScale>().from;
 							this.Circle_Selection.transform.localScale = from;
 
-							Vector3 position2 = this.selected_char.transform.position;
-							position2.y = 0f;
-							Vector3 position3 = this.selectedEnemy.transform.position - position2;
-							position3.Normalize ();
-							Vector3 vector4 = this.selectedEnemy.transform.position - position3 * 0.3f;
-							lineRenderer.SetPosition (1, vector4);
+							Vector3 charPos = this.selected_char.transform.position;
+							charPos.y = 0f;
+							Vector3 direction = this.selectedEnemy.transform.position - charPos;
+							direction.Normalize ();
+							Vector3 lineEnd = this.selectedEnemy.transform.position - direction * 0.3f;
+							lineRenderer.SetPosition (1, lineEnd);
 
 							this.selectedEnemy.GetComponent<Char>().Selected_By_User();
 							if (Circle_Selection_Ground)
@@ -416,41 +416,41 @@ class Controls_Battle : MonoBehaviour
 					}
 				}
 			}
-			this.tmpMousePosition = vector3;
+			this.tmpMousePosition = mouseDelta;
 			if (this.bStickToEnemy && this.selectedEnemy != null && this.selected_char != null)
 			{
-				Vector3 position4 = this.selectedEnemy.transform.position;
-				position4.y = 0f;
-				Vector3 position5 = this.selected_char.transform.position;
-				position5.y = 0f;
-				Vector3 vector5 = position4 - position5;
-				vector5.Normalize();
+				Vector3 targetPos = this.selectedEnemy.transform.position;
+				targetPos.y = 0f;
+				Vector3 charPos = this.selected_char.transform.position;
+				charPos.y = 0f;
+				Vector3 direction = targetPos - charPos;
+				direction.Normalize();
 				GameObject selected_circle_widget = this.selectedEnemy.GetComponent<Char>().GetCircleWidget();
 				float radius = selected_circle_widget.transform.localScale.x * 0.5f;
-				Vector3 vector6 = position4 - vector5 * radius * 0.65f;
+				Vector3 lineEnd = targetPos - direction * radius * 0.65f;
 				if (this.Circle_Selection_Enemy.activeSelf)
 				{
-					this.Circle_Selection_Enemy.transform.position = position4;
+					this.Circle_Selection_Enemy.transform.position = targetPos;
 				}
-				lineRenderer.SetPosition (1, vector6);
+				lineRenderer.SetPosition (1, lineEnd);
 
 			}
 			if (this.bStickToAlly && this.selectedEnemy != null)
 			{
-				Vector3 position6 = this.selectedEnemy.transform.position;
-				position6.y = 0f;
-				Vector3 position7 = this.selected_char.transform.position;
-				position7.y = 0f;
-				Vector3 vector7 = position6 - position7;
-				vector7.Normalize();
+				Vector3 targetPos = this.selectedEnemy.transform.position;
+				targetPos.y = 0f;
+				Vector3 charPos = this.selected_char.transform.position;
+				charPos.y = 0f;
+				Vector3 direction = targetPos - charPos;
+				direction.Normalize();
 				GameObject selected_circle_widget = this.selectedEnemy.GetComponent<Char>().GetCircleWidget();
 				float radius = selected_circle_widget.transform.localScale.x * 0.5f;
-				Vector3 vector8 = position6 - vector7 * radius * 0.65f;
+				Vector3 lineEnd = targetPos - direction * radius * 0.65f;
 				if (this.Circle_Selection_Enemy.activeSelf)
 				{
-					this.Circle_Selection_Enemy.transform.position = position6;
+					this.Circle_Selection_Enemy.transform.position = targetPos;
 				}
-				lineRenderer.SetPosition (1, vector8);
+				lineRenderer.SetPosition (1, lineEnd);
 
 			}
 		}
