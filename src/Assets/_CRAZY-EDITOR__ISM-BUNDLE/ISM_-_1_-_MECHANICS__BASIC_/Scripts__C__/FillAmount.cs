@@ -29,8 +29,7 @@ public class FillAmount : MonoBehaviour {
 	}
 
 	public void SetAnimationDuration(float animDurNew) {
-		float tNew = t * animDurNew / myAnimationDuration;
-		t = tNew;
+		t = t * animDurNew / myAnimationDuration;
 		myAnimationDuration = animDurNew;
     }
 
