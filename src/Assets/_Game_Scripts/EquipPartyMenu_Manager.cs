@@ -117,7 +117,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
         if (equipment.cBaseEquipment.category == EquipmentCategory.EC_ROUNDSHIELD)
             gridShield = equipmentScrollViews[2].transform.FindChild("Grid_Shield").gameObject;
 
-        if (equipment.cBaseEquipment.equipmentType == 1)
+        if (equipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_MASK)
         {
             #region UPDATE MASK EQUIPMENT SCROOLVIEW
 
@@ -148,9 +148,9 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
 
             #region EQUIP DEQUIP CODE FOR MASK
             int index = 0;
-            ArrayList playerMasks = player.GetEquipments();
+            ArrayList playerEquipments = player.GetEquipments();
 
-            foreach (Equipment _equipment in playerMasks)
+            foreach (Equipment _equipment in playerEquipments)
             {
                 if (equipment == _equipment)
                 {
@@ -164,7 +164,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
 
             #endregion UPDATE MASK EQUIPMENT SCROOLVIEW
         }
-        else if (equipment.cBaseEquipment.equipmentType == 2)
+        else if (equipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_WEAPON)
         {
             #region UPDATE WEAPON SCROOLVIEW
             if (equipment.cEquipment.isAvailable == 0)
@@ -177,15 +177,15 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
             weaponButton.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
             weaponButton.GetComponent<EquipPartyMenu_Buttons_Pressed>().equipManager = this;
 
-            RenderToTexture rndMask = weaponButton.transform.FindChild("RenderToTexture").GetComponent<RenderToTexture>();
-            rndMask.SetBaseEquipment(equipment.cBaseEquipment);
+            RenderToTexture rndWeapon = weaponButton.transform.FindChild("RenderToTexture").GetComponent<RenderToTexture>();
+            rndWeapon.SetBaseEquipment(equipment.cBaseEquipment);
             weaponButton.transform.FindChild("RenderToTexture").gameObject.SetActive(true);
 
             #region EQUIP DEQUIP CODE FOR WEAPON
             int index = 0;
-            ArrayList playerMasks = player.GetEquipments();
+            ArrayList playerEquipments = player.GetEquipments();
 
-            foreach (Equipment _equipment in playerMasks)
+            foreach (Equipment _equipment in playerEquipments)
             {
                 if (equipment == _equipment)
                 {
@@ -212,7 +212,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
 
             #endregion PARAMETERSINCREASE
         }
-        else if (equipment.cBaseEquipment.equipmentType == 3)
+        else if (equipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_SHIELD)
         {
             #region UPDATE SHIELD SCROOLVIEW
             if (equipment.cEquipment.isAvailable == 0)
@@ -225,15 +225,15 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
             shieldButton.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
             shieldButton.GetComponent<EquipPartyMenu_Buttons_Pressed>().equipManager = this;
 
-            RenderToTexture rndMask = shieldButton.transform.FindChild("RenderToTexture").GetComponent<RenderToTexture>();
-            rndMask.SetBaseEquipment(equipment.cBaseEquipment);
+            RenderToTexture rndShield = shieldButton.transform.FindChild("RenderToTexture").GetComponent<RenderToTexture>();
+            rndShield.SetBaseEquipment(equipment.cBaseEquipment);
             shieldButton.transform.FindChild("RenderToTexture").gameObject.SetActive(true);
 
             #region EQUIP DEQUIP CODE FOR SHIELD
             int index = 0;
-            ArrayList playerMasks = player.GetEquipments();
+            ArrayList playerEquipments = player.GetEquipments();
 
-            foreach (Equipment _equipment in playerMasks)
+            foreach (Equipment _equipment in playerEquipments)
             {
                 if (equipment == _equipment)
                 {
@@ -271,9 +271,9 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
     private void UpdateMaskList()
     {
 
-        ArrayList playerMasks = player.GetEquipments();
+        ArrayList playerEquipments = player.GetEquipments();
 
-        for (int i = 0; i < playerMasks.Count; i++)
+        for (int i = 0; i < playerEquipments.Count; i++)
         {
             foreach (Transform button in gridMask.transform)
             {
@@ -444,8 +444,8 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
                         equipedWeaponButton.Add(weaponButton);
                     }
 
-                    RenderToTexture rndMask = weaponButton.transform.FindChild("RenderToTexture").GetComponent<RenderToTexture>();
-                    rndMask.SetBaseEquipment(equipment.cBaseEquipment);
+                    RenderToTexture rndWeapon = weaponButton.transform.FindChild("RenderToTexture").GetComponent<RenderToTexture>();
+                    rndWeapon.SetBaseEquipment(equipment.cBaseEquipment);
                     weaponButton.transform.FindChild("RenderToTexture").gameObject.SetActive(true);
 
 			        #region PARAMETERSINCREASE
@@ -488,8 +488,8 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
                         equipedShieldWeapon.Add(shieldButton);
                     }
 
-                    RenderToTexture rndMask = shieldButton.transform.FindChild("RenderToTexture").GetComponent<RenderToTexture>();
-                    rndMask.SetBaseEquipment(equipment.cBaseEquipment);
+                    RenderToTexture rndShield = shieldButton.transform.FindChild("RenderToTexture").GetComponent<RenderToTexture>();
+                    rndShield.SetBaseEquipment(equipment.cBaseEquipment);
                     shieldButton.transform.FindChild("RenderToTexture").gameObject.SetActive(true);
 
 			        #region PARAMETERSINCREASE
@@ -1088,7 +1088,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
         selectedEquipment = _equipment;
         if (_equipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_MASK)
         {
-            Equipment equipment = (Equipment)selectedEquipment;
+            Equipment equipment = selectedEquipment;
             UpdateSkillInfo(equipment, true);
             if (selectedMaskIndex == _itemIndex)
             {
@@ -1151,7 +1151,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
         }
         else if (_equipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_WEAPON)
         {
-            Equipment equipment = (Equipment)selectedEquipment;
+            Equipment equipment = selectedEquipment;
             UpdateSkillInfo(equipment, false);
             if (selectedWeaponIndex == _itemIndex)
             {
@@ -1196,7 +1196,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
         }
         else if (_equipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_SHIELD)
         {
-            Equipment equipment = (Equipment)selectedEquipment;
+            Equipment equipment = selectedEquipment;
             UpdateSkillInfo(equipment, false);
             if (selectedShieldIndex == _itemIndex)
             {
@@ -1339,11 +1339,11 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
                 return;
             }
 
-            SkillWeaponType shieldType = (SkillWeaponType)_equipment.skill.cBaseSkill.subType;
-            string skillName = player.localizationManager.GetSkillName(shieldType.ToString());
-            string skillDesc = player.localizationManager.GetSkillDesc(shieldType.ToString());
-            string skillSprite = player.localizationManager.GetSkillSpriteName(shieldType.ToString());
-            string skillParameter = player.localizationManager.GetSkillParameter(shieldType.ToString(), "Medium", _equipment.cEquipment.skillLevel);
+            SkillWeaponType weaponType = (SkillWeaponType)_equipment.skill.cBaseSkill.subType;
+            string skillName = player.localizationManager.GetSkillName(weaponType.ToString());
+            string skillDesc = player.localizationManager.GetSkillDesc(weaponType.ToString());
+            string skillSprite = player.localizationManager.GetSkillSpriteName(weaponType.ToString());
+            string skillParameter = player.localizationManager.GetSkillParameter(weaponType.ToString(), "Medium", _equipment.cEquipment.skillLevel);
             string[] parameters = skillParameter.Split(',');
             for (int i = 0; i < parameters.Length; i++)
             {
@@ -1385,15 +1385,15 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
         Equipment equipment = null;
         if (selectedEquipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_MASK)
         {
-			player.SetUnitEquipment (unit.cUnit.unitID, selectedEquipment.cEquipment.equipmentID, 1);
+			player.SetUnitEquipment (unit.cUnit.unitID, selectedEquipment.cEquipment.equipmentID, (int)EquipmentType.ET_MASK);
         }
         else if (selectedEquipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_WEAPON)
         {
-            player.SetUnitEquipment(unit.cUnit.unitID, selectedEquipment.cEquipment.equipmentID, 2);
+            player.SetUnitEquipment(unit.cUnit.unitID, selectedEquipment.cEquipment.equipmentID, (int)EquipmentType.ET_WEAPON);
         }
         else if (selectedEquipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_SHIELD)
         {
-			player.SetUnitEquipment (unit.cUnit.unitID, selectedEquipment.cEquipment.equipmentID, 3);
+			player.SetUnitEquipment (unit.cUnit.unitID, selectedEquipment.cEquipment.equipmentID, (int)EquipmentType.ET_SHIELD);
 		}
     }
 
@@ -1403,7 +1403,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
 		Equipment equipment = null;
 		if (selectedEquipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_MASK)
 		{
-			equipment = (Equipment)selectedEquipment;
+			equipment = selectedEquipment;
             unit.mask = (Mask)equipment;
             selectedMaskIndex = -1;
 			selectedItemButton.transform.FindChild ("Sprite_New").gameObject.SetActive (false);
@@ -1448,7 +1448,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
 		}
 		else if (selectedEquipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_WEAPON)
 		{
-			equipment = (Equipment)selectedEquipment;
+			equipment = selectedEquipment;
 			unit.weapon = (Weapon)equipment;
 			selectedWeaponIndex = -1;
 			selectedItemButton.transform.FindChild ("Sprite_Selected_Equiped_BAck").gameObject.SetActive (true);
@@ -1496,7 +1496,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
         }
 		else if (selectedEquipment.cBaseEquipment.equipmentType == (int)EquipmentType.ET_SHIELD)
 		{
-			equipment = (Equipment)selectedEquipment;
+			equipment = selectedEquipment;
 			unit.shield = (Shield)equipment;
 			selectedShieldIndex = -1;
 			selectedItemButton.transform.FindChild ("Sprite_Selected_Equiped_BAck").gameObject.SetActive (true);
@@ -1544,18 +1544,18 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
 
     private void SetUnitProfile(Unit _unit)
     {
-        int multiplayer = 0;
+        int levelLimit = 0;
         if (_unit.mask.cBaseEquipment.rarity == 1)
         {
-            multiplayer = 20;
+            levelLimit = 20;
         }
         else if (_unit.mask.cBaseEquipment.rarity == 2)
         {
-            multiplayer = 40;
+            levelLimit = 40;
         }
         else if (_unit.mask.cBaseEquipment.rarity == 3)
         {
-            multiplayer = 60;
+            levelLimit = 60;
         }
         
         string hp = _unit.mask.cEquipment.health.ToString("F2");
@@ -1565,7 +1565,7 @@ public class EquipPartyMenu_Manager : MonoBehaviour  {
         string critDef = (_unit.mask.cEquipment.critDef + _unit.shield.cBaseEquipment.critDef).ToString("F2") + "%";
         string faith = (_unit.mask.cEquipment.faith + _unit.shield.cBaseEquipment.faith).ToString("F2") + "%";
         string speed = (_unit.mask.cEquipment.speed + _unit.weapon.cBaseEquipment.speed).ToString("F2");
-        label_ProfileLevel.GetComponent<UILabel>().text = _unit.mask.cEquipment.level + "/" + multiplayer;
+        label_ProfileLevel.GetComponent<UILabel>().text = _unit.mask.cEquipment.level + "/" + levelLimit;
         label_ProfileHP.GetComponent<UILabel>().text = hp;
         label_ProfileAttack.GetComponent<UILabel>().text = attack;
         label_ProfileDefence.GetComponent<UILabel>().text = defence;
