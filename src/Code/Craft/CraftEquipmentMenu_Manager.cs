@@ -637,7 +637,7 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 
 			GameObject skillButton = maskSkills[i];
 
-			skillButton.GetComponent<Skill_Information_Pressed>().Init((int)recipe.cBaseEquipment.equipmentType, (int)skillType_Mask);
+			skillButton.GetComponent<Skill_Information_Pressed>().Init(recipe.cBaseEquipment.equipmentType, (int)skillType_Mask);
 
 			UISprite sprite = skillButton.transform.FindChild("Sprite").GetComponent<UISprite>();
 			sprite.spriteName = skillSprite;
@@ -688,7 +688,7 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 		{
 			Ingredient ingredient = (Ingredient)list[i];
 			
-			int count_Sozai_Total = (int)ingredient.count;
+			int count_Sozai_Total = ingredient.count;
 			
 			Ingredient playerSozai = this.player.GetIngrediant(ingredient.type);
 			
@@ -696,13 +696,13 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 			int buyPrice_Sozai = 0;
 			
 			if(playerSozai != null)
-				count_Sozai_Current = (int)playerSozai.count;
+				count_Sozai_Current = playerSozai.count;
 			
 			buyPrice_Sozai = RecipeSozaiSprite_Names.GetBuyPrice(ingredient.type);
 			
 			
 			requiredSozaiContainers[i].transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = RecipeSozaiSprite_Names.GetName(ingredient.type).ToString();
-			requiredSozaiContainers[i].transform.FindChild("Label_Amount").GetComponent<UILabel>().text = count_Sozai_Current+" / " +(int)ingredient.count;
+			requiredSozaiContainers[i].transform.FindChild("Label_Amount").GetComponent<UILabel>().text = count_Sozai_Current+" / " +ingredient.count;
 			
 			if(count_Sozai_Total > count_Sozai_Current)
 				enableCraft = false; // block the craft
@@ -847,7 +847,7 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 		{
 			Ingredient ingredient = (Ingredient)list[i];
 			
-			int count_Sozai_Total = (int)ingredient.count;
+			int count_Sozai_Total = ingredient.count;
 			
 			Ingredient playerSozai = this.player.GetIngrediant(ingredient.type);
 			
@@ -855,13 +855,13 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 			int buyPrice_Sozai = 0;
 			
 			if(playerSozai != null)
-				count_Sozai_Current = (int)playerSozai.count;
+				count_Sozai_Current = playerSozai.count;
 			
 			buyPrice_Sozai = RecipeSozaiSprite_Names.GetBuyPrice(ingredient.type);
 			
 			
 			requiredSozaiContainersMaskAndShield[i].transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = RecipeSozaiSprite_Names.GetName(ingredient.type).ToString();
-			requiredSozaiContainersMaskAndShield[i].transform.FindChild("Label_Amount").GetComponent<UILabel>().text = count_Sozai_Current+" / " +(int)ingredient.count;
+			requiredSozaiContainersMaskAndShield[i].transform.FindChild("Label_Amount").GetComponent<UILabel>().text = count_Sozai_Current+" / " +ingredient.count;
 			
 			Tools.General.DebugLog ("name : "+ requiredSozaiContainersMaskAndShield[i].transform.FindChild("Sprite").GetComponent<UISprite>().spriteName);
 			
@@ -983,7 +983,7 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 		if(craftingManager.craftingMaskItems.Count >= 4)
 			return;
 		
-		Recipe equipment = this.selectedRecipeMask;
+		Recipe recipe = this.selectedRecipeMask;
 		
 		int nofMaskTimedObject = 0; 
 		int maxRemainTime = 0;
@@ -999,9 +999,8 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 		
 		if(craftingManager.craftingMaskItems.Count < 4)
 		{
-			this.player.Send_CraftNewEquipment(equipment.targetEquipment.equipmentID);
-			Equipment newEquip = equipment;
-			this.player.pushNotificationManager.SetCraftingPushNotification(newEquip, maxRemainTime+equipment.targetEquipment.productionTime);
+			this.player.Send_CraftNewEquipment(recipe.targetEquipment.equipmentID);
+			this.player.pushNotificationManager.SetCraftingPushNotification(recipe, maxRemainTime+recipe.targetEquipment.productionTime);
 		}
 	}
 	public void CraftWeaponAndShield()
@@ -1562,7 +1561,7 @@ public class CraftEquipmentMenu_Manager : MonoBehaviour {
 		{
 			Ingredient ingredient = new Ingredient();
 			ingredient.type = (SozaiType)_itemIndex;
-			ingredient.count = (int)_cost;
+			ingredient.count = _cost;
 			
 			ArrayList buyList = new ArrayList();
 			buyList.Add(ingredient);
