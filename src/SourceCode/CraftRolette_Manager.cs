@@ -101,7 +101,7 @@ public class CraftRolette_Manager : MonoBehaviour
                 SkillWeaponType weaponType;
                 SkillShieldType shieldType;
 
-                string type = string.Empty;
+                string description = string.Empty;
                 string displayName = string.Empty;
                 string spriteName = string.Empty;
 
@@ -112,7 +112,7 @@ public class CraftRolette_Manager : MonoBehaviour
                 if (equipment.cBaseEquipment.equipmentType == (int)EquipmentOption.EQO_LAYER_MASK)
                 {
                     maskType = (SkillMaskType)skillType;
-                    type = player.localizationManager.GetSkillDesc(maskType.ToString());
+                    description = player.localizationManager.GetSkillDesc(maskType.ToString());
                     displayName = player.localizationManager.GetSkillName(maskType.ToString());
                     spriteName = player.localizationManager.GetSkillSpriteName(maskType.ToString());
                     paramStr = player.localizationManager.GetSkillParameter(maskType.ToString(), "Medium", 1);
@@ -120,7 +120,7 @@ public class CraftRolette_Manager : MonoBehaviour
                 else if (equipment.cBaseEquipment.equipmentType == (int)EquipmentOption.EQO_LAYER_WEAPON)
                 {
                     weaponType = (SkillWeaponType)skillType;
-                    type = player.localizationManager.GetSkillDesc(weaponType.ToString());
+                    description = player.localizationManager.GetSkillDesc(weaponType.ToString());
                     displayName = player.localizationManager.GetSkillName(weaponType.ToString());
                     spriteName = player.localizationManager.GetSkillSpriteName(weaponType.ToString());
                     paramStr = player.localizationManager.GetSkillParameter(weaponType.ToString(), "Medium", 1);
@@ -128,7 +128,7 @@ public class CraftRolette_Manager : MonoBehaviour
                 else if (equipment.cBaseEquipment.equipmentType == (int)EquipmentOption.EQO_LAYER_SHIELD)
                 {
                     shieldType = (SkillShieldType)skillType;
-                    type = player.localizationManager.GetSkillDesc(shieldType.ToString());
+                    description = player.localizationManager.GetSkillDesc(shieldType.ToString());
                     displayName = player.localizationManager.GetSkillName(shieldType.ToString());
                     spriteName = player.localizationManager.GetSkillSpriteName(shieldType.ToString());
                     paramStr = player.localizationManager.GetSkillParameter(shieldType.ToString(), "Medium", 1);
@@ -140,13 +140,13 @@ public class CraftRolette_Manager : MonoBehaviour
                 {
                     string pCode = "(p" + (k + 1) + ")";
 
-                    if (type.Contains(pCode))
+                    if (description.Contains(pCode))
                     {
-                        type = type.Replace(pCode, eachSkillParam[k]);
+                        description = description.Replace(pCode, eachSkillParam[k]);
                     }
                 }
             
-                objSlot.transform.FindChild("Label_Desc").GetComponent<UILabel>().text = type;
+                objSlot.transform.FindChild("Label_Desc").GetComponent<UILabel>().text = description;
                 objSlot.transform.FindChild("Label_SkillName").GetComponent<UILabel>().text = displayName;
                 objSlot.transform.FindChild("Sprite_Skill_Border").FindChild("Sprite").GetComponent<UISprite>().spriteName = spriteName;
 
