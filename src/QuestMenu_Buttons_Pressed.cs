@@ -111,8 +111,8 @@ public class QuestMenu_Buttons_Pressed : MonoBehaviour {
 					player.lastSelectedFriend = playerDesc;
 					if (player.bPressedQUESTorPVP == BattleType.BT_Quest)
 					{
-						MainMenu_Controller questMenuController = GameObject.Find("HomeMenu_Manager").GetComponent<MainMenu_Controller>();
-						questMenuController.RemoveFriendFromList(player.lastSelectedFriend.PlayerID);
+						MainMenu_Controller mainMenuController = GameObject.Find("HomeMenu_Manager").GetComponent<MainMenu_Controller>();
+						mainMenuController.RemoveFriendFromList(player.lastSelectedFriend.PlayerID);
 						
 						string mapID = GameObject.Find("QuestMenu_Manager").GetComponent<QuestMenu_Controller>().GetSelectedMapID();
 					
