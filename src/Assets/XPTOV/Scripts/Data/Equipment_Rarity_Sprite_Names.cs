@@ -7,7 +7,7 @@ public class Equipment_Rarity_Sprite_Names {
         "RarityRare",
         "RaritySuperRare",
     };
-    public static string GetName(int _elementType) {
-        return Names[_elementType];
+    public static string GetName(int _rarity) {
+        return Names[_rarity];
     }
 }
