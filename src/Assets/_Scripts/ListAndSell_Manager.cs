@@ -974,12 +974,12 @@ public class ListAndSell_Manager : MonoBehaviour
 			
 			for (int i = 0; i< player.GetIngredients().GetNumOfIngredients(); i++)
 			{
-				totalIngredients += (int)player.GetIngredients().GetIngredient(i).count;
+				totalIngredients += player.GetIngredients().GetIngredient(i).count;
 			}
 
 			if (selectedIngredient != null)
 			{
-				sellTotal = (int)selectedMaterialSellCount * (int)RecipeSozaiSprite_Names.GetSellPrice(selectedIngredient.type);
+				sellTotal = selectedMaterialSellCount * RecipeSozaiSprite_Names.GetSellPrice(selectedIngredient.type);
 				selectedGO.GetComponent<UILabel>().text = selectedMaterialSellCount.ToString();
 				totalCostGO.GetComponent<UILabel>().text = sellTotal.ToString();
 				totalPossessionGO.GetComponent<UILabel>().text = totalIngredients.ToString() + " / " + player.GetCPlayer().maxIngredientLimit;
