@@ -1036,14 +1036,14 @@ public class FuseMaskMenu_Manager : MonoBehaviour {
 			{
 				labelName = "Success";
 				labelColor = Color.green;
-				labelPercent = fuseSuccessPercentages[rarity-1, (int)fuseStartLevel + succedLevel-1 ].ToString();
+				labelPercent = fuseSuccessPercentages[rarity-1, fuseStartLevel + succedLevel-1 ].ToString();
 				succedLevel++;
 			}
 			else if (fuseProccessList[i].ToString() == "fail")
 			{
 				labelName = "Failed";
 				labelColor = Color.red;
-				labelPercent = fuseSuccessPercentages[rarity-1, (int)fuseStartLevel + succedLevel-1].ToString();
+				labelPercent = fuseSuccessPercentages[rarity-1, fuseStartLevel + succedLevel-1].ToString();
 			}
 			
 			label.transform.FindChild("Label_Result").GetComponent<UILabel>().text = labelName;
