@@ -744,10 +744,10 @@ public class FuseMaskMenu_Manager : MonoBehaviour {
 
 		averageRate /= resultingSkillLevel;
 
-		GameObject fuseSummary = container_FuseConfirm.transform.FindChild("Label_Description").gameObject;
+		GameObject summaryLabel = container_FuseConfirm.transform.FindChild("Label_Description").gameObject;
 		int finalSkillLevel = sourceMaskLevel+resultingSkillLevel;
 		string message = "[" + skillString + "] WILL LEVEL UP \n FROM LEVEL " + sourceMaskLevel + " to " + finalSkillLevel + " WITH "+ averageRate + "%";
-		fuseSummary.GetComponent<UILabel>().text = message;
+		summaryLabel.GetComponent<UILabel>().text = message;
 		StartCoroutine("FuseButton_Arrived", 0.35f);
 	}
 
@@ -1157,10 +1157,10 @@ public class FuseMaskMenu_Manager : MonoBehaviour {
 	void UpdateMaskGrid(int _filterIndex)
 	{
 		GameObject currentMask = null;
-		Equipment currentSelectedEquipment = null;
+		Equipment iEquipment = null;
 		
 		GameObject ingredientMask = null;
-		Equipment ingredientSelectedEquipment = null;
+		Equipment jEquipment = null;
 		
 		maskList.Clear();
 		for (int i=0; i<grid_MaskList.transform.childCount; i++)
@@ -1173,12 +1173,12 @@ public class FuseMaskMenu_Manager : MonoBehaviour {
 		{
 			for (int j = i+1; j<maskList.Count; j++)
 			{
-				currentSelectedEquipment = ((GameObject)maskList[i]).transform.GetComponent<FuseMaskMenu_Buttons_Pressed>().selectedEquipment;
-				ingredientSelectedEquipment = ((GameObject)maskList[j]).transform.GetComponent<FuseMaskMenu_Buttons_Pressed>().selectedEquipment;
+				iEquipment = ((GameObject)maskList[i]).transform.GetComponent<FuseMaskMenu_Buttons_Pressed>().selectedEquipment;
+				jEquipment = ((GameObject)maskList[j]).transform.GetComponent<FuseMaskMenu_Buttons_Pressed>().selectedEquipment;
 
 				if (filterIndex==1)//Rarity Filter
 				{
-					if(currentSelectedEquipment.cBaseEquipment.rarity > ingredientSelectedEquipment.cBaseEquipment.rarity )
+					if(iEquipment.cBaseEquipment.rarity > jEquipment.cBaseEquipment.rarity )
 					{
 						GameObject temp = (GameObject)maskList[i];
 						maskList[i] = (GameObject)maskList[j];
@@ -1188,7 +1188,7 @@ public class FuseMaskMenu_Manager : MonoBehaviour {
 				}
 				else if (filterIndex==2)//Element Filter
 				{
-					if(currentSelectedEquipment.cBaseEquipment.element > ingredientSelectedEquipment.cBaseEquipment.element )
+					if(iEquipment.cBaseEquipment.element > jEquipment.cBaseEquipment.element )
 					{
 						GameObject temp = (GameObject)maskList[i];
 						maskList[i] = (GameObject)maskList[j];
@@ -1198,7 +1198,7 @@ public class FuseMaskMenu_Manager : MonoBehaviour {
 				}
 				else if (filterIndex==3)//Category Filter
 				{
-					if(currentSelectedEquipment.cBaseEquipment.category > ingredientSelectedEquipment.cBaseEquipment.category )
+					if(iEquipment.cBaseEquipment.category > jEquipment.cBaseEquipment.category )
 					{
 						GameObject temp = (GameObject)maskList[i];
 						maskList[i] = (GameObject)maskList[j];
@@ -1208,7 +1208,7 @@ public class FuseMaskMenu_Manager : MonoBehaviour {
 				}
 				else if (filterIndex==4)//Level Filter
 				{
-					if(currentSelectedEquipment.cBaseEquipment.level < ingredientSelectedEquipment.cBaseEquipment.level )
+					if(iEquipment.cBaseEquipment.level < jEquipment.cBaseEquipment.level )
 					{
 						GameObject temp = (GameObject)maskList[i];
 						maskList[i] = (GameObject)maskList[j];
