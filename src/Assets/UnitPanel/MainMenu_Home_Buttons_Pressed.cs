@@ -50,22 +50,22 @@ public class MainMenu_Home_Buttons_Pressed : MonoBehaviour
 			player = GameObject.Find("Player").GetComponent<Player>();
 			player.achievementManager.SetAchievement(AchievementType.AT_AsadrasPatient, 1);
 			player.achievementManager.SendAchievement();
-			GameObject gameObject = GameObject.Find("Main Camera");
-			TweenPosition component7 = gameObject.GetComponent<TweenPosition>();
-			component7.enabled = false;
-			component7.from = gameObject.transform.position;
-			component7.to = new Vector3(-13.00654f, 2.759362f, 15.75287f);
-			component7.ResetToBeginning();
-			component7.enabled = true;
-			TweenRotation component8 = gameObject.GetComponent<TweenRotation>();
-			component8.enabled = false;
-			component8.from = gameObject.transform.eulerAngles;
-			component8.to = new Vector3(12.98808f, 181.4159f, 1.047852f);
-			component8.ResetToBeginning();
-			component8.enabled = true;
-			GameObject gameObject2 = GameObject.Find("HomeMenu_Manager");
-			gameObject2.GetComponent<MainMenu_Controller>().EnableCurrencyIcons(false);
-			gameObject2.GetComponent<MainMenu_Controller>().EnableListAchievementPresentIcons(false);
+			GameObject mainCamera = GameObject.Find("Main Camera");
+			TweenPosition cameraPosition = mainCamera.GetComponent<TweenPosition>();
+			cameraPosition.enabled = false;
+			cameraPosition.from = mainCamera.transform.position;
+			cameraPosition.to = new Vector3(-13.00654f, 2.759362f, 15.75287f);
+			cameraPosition.ResetToBeginning();
+			cameraPosition.enabled = true;
+			TweenRotation cameraRotation = mainCamera.GetComponent<TweenRotation>();
+			cameraRotation.enabled = false;
+			cameraRotation.from = mainCamera.transform.eulerAngles;
+			cameraRotation.to = new Vector3(12.98808f, 181.4159f, 1.047852f);
+			cameraRotation.ResetToBeginning();
+			cameraRotation.enabled = true;
+			GameObject homeMenuManager = GameObject.Find("HomeMenu_Manager");
+			homeMenuManager.GetComponent<MainMenu_Controller>().EnableCurrencyIcons(false);
+			homeMenuManager.GetComponent<MainMenu_Controller>().EnableListAchievementPresentIcons(false);
 			Shaman.SetActive(true);
 			Shaman_Panel.SetActive(true);
 			if (player.tutorialManager.bTutorial4_MaskCreation)
@@ -78,26 +78,26 @@ public class MainMenu_Home_Buttons_Pressed : MonoBehaviour
 				GameObject btnTutorial2 = Shaman_Panel.transform.FindChild("Sprite_FuseMask").gameObject;
 				player.tutorialManager.CampFire_Compose_Pressed(btnTutorial2);
 			}
-			string text = string.Empty;
+			string playingAnimation = string.Empty;
 			foreach (AnimationState item in Shaman.animation)
 			{
 				if (item.enabled)
 				{
-					text = item.name;
+					playingAnimation = item.name;
 				}
 			}
-			if (text != "SHAMAN_UI_makingMask")
+			if (playingAnimation != "SHAMAN_UI_makingMask")
 			{
 				GameObject.Find("HomeMenu_Manager").GetComponent<MainMenu_Controller>().StopCoroutine("Disable_Shaman");
 				Shaman.animation["SHAMAN_UI_showUp"].speed = 1f;
 				Shaman.transform.eulerAngles = new Vector3(0f, 0f, 0f);
 				Shaman.animation.CrossFade("SHAMAN_UI_showUp");
 			}
-			foreach (Transform item2 in scene3D.transform.FindChild("ScaleFix").transform.FindChild("ObjectsWithCollider").transform)
+			foreach (Transform child in scene3D.transform.FindChild("ScaleFix").transform.FindChild("ObjectsWithCollider").transform)
 			{
-				if (item2.gameObject.GetComponent<BoxCollider>().gameObject.activeSelf)
+				if (child.gameObject.GetComponent<BoxCollider>().gameObject.activeSelf)
 				{
-					item2.gameObject.GetComponent<BoxCollider>().enabled = false;
+					child.gameObject.GetComponent<BoxCollider>().enabled = false;
 				}
 			}
 			GameObject.Find("geo_Unit_003").animation.CrossFade("HUMAN01_UI_lookAtShaman");
@@ -130,8 +130,8 @@ public class MainMenu_Home_Buttons_Pressed : MonoBehaviour
 		case "geo_Shop":
 		{
 			player.GetSoundManager().PlaySound("Sound/Sfx/SE_46_FrwdBtn.akb");
-			MainMenu_Controller component6 = GameObject.Find("HomeMenu_Manager").GetComponent<MainMenu_Controller>();
-			component6.currentPanel = component6.panel_MainMenu;
+			MainMenu_Controller mainMenuController = GameObject.Find("HomeMenu_Manager").GetComponent<MainMenu_Controller>();
+			mainMenuController.currentPanel = mainMenuController.panel_MainMenu;
 			GameObject.Find("Shop_Manager").GetComponent<ShopTabManager>().EnableShopPanel();
 			break;
 		}
@@ -243,38 +243,38 @@ public class MainMenu_Home_Buttons_Pressed : MonoBehaviour
 				GameObject.Find("geo_Unit_003").animation.CrossFade("HUMAN01_UI_sitIdle", 1f);
 				GameObject.Find("geo_Unit_001").animation.CrossFade("DWARF01_UI_sitIdle", 1f);
 				GameObject.Find("geo_Unit_002").animation.CrossFade("ELF01_UI_sitIdle", 1f);
-				GameObject gameObject = GameObject.Find("Main Camera");
-				TweenPosition component4 = gameObject.GetComponent<TweenPosition>();
-				component4.enabled = false;
-				Vector3 from = component4.from;
-				component4.from = component4.to;
-				component4.to = from;
+				GameObject mainCamera = GameObject.Find("Main Camera");
+				TweenPosition cameraPosition = mainCamera.GetComponent<TweenPosition>();
+				cameraPosition.enabled = false;
+				Vector3 from = cameraPosition.from;
+				cameraPosition.from = cameraPosition.to;
+				cameraPosition.to = from;
 				player = GameObject.Find("Player").GetComponent<Player>();
 				if (player.tutorialManager.bTutorial6_MaskCompose)
 				{
-					component4.SetOnFinished(CameraAnimFinished_Back);
+					cameraPosition.SetOnFinished(CameraAnimFinished_Back);
 				}
-				component4.ResetToBeginning();
-				component4.enabled = true;
-				TweenRotation component5 = gameObject.GetComponent<TweenRotation>();
-				component5.enabled = false;
-				from = component5.from;
-				component5.from = component5.to;
-				component5.to = from;
-				component5.ResetToBeginning();
-				component5.enabled = true;
-				GameObject gameObject2 = GameObject.Find("HomeMenu_Manager");
-				gameObject2.GetComponent<MainMenu_Controller>().EnableCurrencyIcons(true);
-				gameObject2.GetComponent<MainMenu_Controller>().EnableListAchievementPresentIcons(true);
-				string text2 = string.Empty;
+				cameraPosition.ResetToBeginning();
+				cameraPosition.enabled = true;
+				TweenRotation cameraRotation = mainCamera.GetComponent<TweenRotation>();
+				cameraRotation.enabled = false;
+				from = cameraRotation.from;
+				cameraRotation.from = cameraRotation.to;
+				cameraRotation.to = from;
+				cameraRotation.ResetToBeginning();
+				cameraRotation.enabled = true;
+				GameObject homeMenuManager = GameObject.Find("HomeMenu_Manager");
+				homeMenuManager.GetComponent<MainMenu_Controller>().EnableCurrencyIcons(true);
+				homeMenuManager.GetComponent<MainMenu_Controller>().EnableListAchievementPresentIcons(true);
+				string playingAnimation = string.Empty;
 				foreach (AnimationState item in Shaman.animation)
 				{
 					if (item.enabled)
 					{
-						text2 = item.name;
+						playingAnimation = item.name;
 					}
 				}
-				if (text2 != "SHAMAN_UI_makingMask")
+				if (playingAnimation != "SHAMAN_UI_makingMask")
 				{
 					Shaman.animation.CrossFade("SHAMAN_UI_disappear");
 					Shaman.transform.eulerAngles = new Vector3(0f, 0f, 0f);
@@ -282,11 +282,11 @@ public class MainMenu_Home_Buttons_Pressed : MonoBehaviour
 					GameObject.Find("HomeMenu_Manager").GetComponent<MainMenu_Controller>().StartCoroutine("Disable_Shaman", Shaman.animation["SHAMAN_UI_disappear"].length);
 				}
 				Shaman_Panel.SetActive(false);
-				foreach (Transform item2 in scene3D.transform.FindChild("ScaleFix").transform.FindChild("ObjectsWithCollider").transform)
+				foreach (Transform child in scene3D.transform.FindChild("ScaleFix").transform.FindChild("ObjectsWithCollider").transform)
 				{
-					if (item2.gameObject.GetComponent<BoxCollider>().gameObject.activeSelf)
+					if (child.gameObject.GetComponent<BoxCollider>().gameObject.activeSelf)
 					{
-						item2.gameObject.GetComponent<BoxCollider>().enabled = true;
+						child.gameObject.GetComponent<BoxCollider>().enabled = true;
 					}
 				}
 				if (player.tutorialManager.bTutorial4_MaskCreation_Finishing)
@@ -321,8 +321,8 @@ public class MainMenu_Home_Buttons_Pressed : MonoBehaviour
 			case "Button_ListAndSell":
 			{
 				player.GetSoundManager().PlaySound("Sound/Sfx/SE_46_FrwdBtn.akb");
-				ListAndSell_Manager component3 = GameObject.Find("ListAndSell_Manager").GetComponent<ListAndSell_Manager>();
-				component3.EnableListAndSellPanel();
+				ListAndSell_Manager listAndSellManager = GameObject.Find("ListAndSell_Manager").GetComponent<ListAndSell_Manager>();
+				listAndSellManager.EnableListAndSellPanel();
 				break;
 			}
 			case "Sprite_CreateMask":
