@@ -31,8 +31,7 @@ public class MainMenu_Home_Buttons_Pressed : MonoBehaviour
 		containerMainMenu.GetComponent<MainMenu_Controller>().containerTutorial.transform.FindChild("Panel_Tutorial").GetComponent<Tutorial>().FadeInEnable_Container(1f);
 		containerMainMenu.GetComponent<MainMenu_Controller>().PositionFocusForFireElement();
 		TweenAlpha component = containerMainMenu.GetComponent<MainMenu_Controller>().containerTutorial.GetComponent<TweenAlpha>();
-		EventDelegate onFinished = new EventDelegate(FadeIn_Tutorial);
-		component.RemoveOnFinished(onFinished);
+		component.RemoveOnFinished(new EventDelegate(FadeIn_Tutorial));
 	}
 
 	private void FadeOut_Tutorial()
@@ -197,8 +196,7 @@ public class MainMenu_Home_Buttons_Pressed : MonoBehaviour
 	{
 		yield return new WaitForSeconds(waitTime);
 		base.gameObject.animation.CrossFade("DWARF01_UI_lookAtCamera");
-		GameObject go = GameObject.Find("HomeMenu_Manager");
-		MainMenu_Controller HomemenuController = go.GetComponent<MainMenu_Controller>();
+		MainMenu_Controller HomemenuController = GameObject.Find("HomeMenu_Manager").GetComponent<MainMenu_Controller>();
 		HomemenuController.bInCharacterEquip = true;
 	}
 
@@ -206,8 +204,7 @@ public class MainMenu_Home_Buttons_Pressed : MonoBehaviour
 	{
 		yield return new WaitForSeconds(waitTime);
 		base.gameObject.animation.CrossFade("ELF01_UI_lookAtCamera");
-		GameObject go = GameObject.Find("HomeMenu_Manager");
-		MainMenu_Controller HomemenuController = go.GetComponent<MainMenu_Controller>();
+		MainMenu_Controller HomemenuController = GameObject.Find("HomeMenu_Manager").GetComponent<MainMenu_Controller>();
 		HomemenuController.bInCharacterEquip = true;
 	}
 
@@ -215,8 +212,7 @@ public class MainMenu_Home_Buttons_Pressed : MonoBehaviour
 	{
 		yield return new WaitForSeconds(waitTime);
 		base.gameObject.animation.CrossFade("HUMAN01_UI_lookAtCamera");
-		GameObject go = GameObject.Find("HomeMenu_Manager");
-		MainMenu_Controller HomemenuController = go.GetComponent<MainMenu_Controller>();
+		MainMenu_Controller HomemenuController = GameObject.Find("HomeMenu_Manager").GetComponent<MainMenu_Controller>();
 		HomemenuController.bInCharacterEquip = true;
 	}
 
