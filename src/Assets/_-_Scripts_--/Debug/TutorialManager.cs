@@ -298,21 +298,21 @@ public class TutorialManager : MonoBehaviour {
 		string dialogueText = player.localizationManager.GetDialogueString( keyValue );
 		string[] splittedString = dialogueText.Split( new char[1]{ '_' } );
 
-		string speakerName = string.Empty;
+		string dialogueLine = string.Empty;
 		string speakerPosition = string.Empty;
 		string character = string.Empty;
 		string chracterPosition = string.Empty;
 		string description = string.Empty;
 
 		if ( splittedString.Length == 4 ) {
-			speakerName = "...";
+			dialogueLine = "...";
 			speakerPosition = splittedString[ 0 ];
 			character = splittedString[ 1 ];
 			chracterPosition = splittedString[ 2 ];
 			description = splittedString[ 3 ];
 		}
 		if ( splittedString.Length == 5 ) {
-			speakerName = splittedString[ 0 ];
+			dialogueLine = splittedString[ 0 ];
 			speakerPosition = splittedString[ 1 ];
 			character = splittedString[ 2 ];
 			chracterPosition = splittedString[ 3 ];
@@ -325,7 +325,7 @@ public class TutorialManager : MonoBehaviour {
 		TypewriterEffect tpw = Label.AddComponent<TypewriterEffect>();
 		tpw.charsPerSecond *= 3;
 		EventDelegate.Set( tpw.onFinished, textAnimFinish );
-		tpw.StartTypeWriter( speakerName );
+		tpw.StartTypeWriter( dialogueLine );
 		bTextAnimFinished = false;
 
 		Label.SetActive( true );
@@ -1015,9 +1015,9 @@ public class TutorialManager : MonoBehaviour {
 		}
 		if ( currentKeyDialogue == "Dialogue1_3_CampFire_5_MaskCompose2" ) {
 			DeleteArrows();
-			GameObject spritePosition = GameObject.Find ( "Sprite_FuseButton" );
-			FocusObject( spritePosition );
-			GameObject arrow = CreateArrow( new Vector3( 0, -20, 0 ), spritePosition );
+			GameObject fuseButton = GameObject.Find ( "Sprite_FuseButton" );
+			FocusObject( fuseButton );
+			GameObject arrow = CreateArrow( new Vector3( 0, -20, 0 ), fuseButton );
 			Vector3 angles = arrow.transform.localEulerAngles;
 			angles.z = 180;
 			arrow.transform.localEulerAngles = angles;
@@ -1155,17 +1155,17 @@ public class TutorialManager : MonoBehaviour {
 		if ( currentKeyDialogue == "Dialogue1_1_Fire_6_Respin1" ) {
 			UnFocusObject();
 			HideDialogue();
-			GameObject arrow = GameObject.Find( "SpriteSpin" );
-			FocusObject( arrow );
-			CreateArrow( new Vector3( 0, 30, 0 ), arrow );
+			GameObject spinButton = GameObject.Find( "SpriteSpin" );
+			FocusObject( spinButton );
+			CreateArrow( new Vector3( 0, 30, 0 ), spinButton );
 			return;
 		}
 		if ( currentKeyDialogue == "Dialogue1_1_Fire_6_Respin2" ) {
 			UnFocusObject();
 			HideDialogue();
-			GameObject arrow = GameObject.Find( "Button_Collect" );
-			FocusObject( arrow );
-			CreateArrow( new Vector3( 0, 30, 0 ), arrow );
+			GameObject collectButton = GameObject.Find( "Button_Collect" );
+			FocusObject( collectButton );
+			CreateArrow( new Vector3( 0, 30, 0 ), collectButton );
 			return;
 		}
 		if ( currentKeyDialogue == "Dialogue1_1_Fire_7_Stamina1" ) {
@@ -1203,17 +1203,17 @@ public class TutorialManager : MonoBehaviour {
             GameObject[] allies = GameObject.FindGameObjectsWithTag( "Ally" );
 			allies[0].GetComponent<BoxCollider>().enabled = true;
 			
-			GameObject fireEnemy = null;
+			GameObject lifeEnemy = null;
             
             GameObject[] enemies = GameObject.FindGameObjectsWithTag( "Enemy" );
 			foreach ( GameObject enemy in enemies ) {
 				if ( enemy.GetComponent<Char_Enemy>().GetUnit().mask.cBaseEquipment.element == 3 ) {
-					fireEnemy = enemy;
+					lifeEnemy = enemy;
 				}
 			}
-			fireEnemy.GetComponent<BoxCollider>().enabled = true;
+			lifeEnemy.GetComponent<BoxCollider>().enabled = true;
 			Vector3 ally2D = Get3DObject2DPosition( GetHand(), allies[0].transform.position );
-			Vector3 enemy2D = Get3DObject2DPosition( GetHand(), fireEnemy.transform.position );
+			Vector3 enemy2D = Get3DObject2DPosition( GetHand(), lifeEnemy.transform.position );
 			ally2D.y += 50;
 			enemy2D.y += 50;
 			PositionHand( ally2D, enemy2D );
@@ -1511,9 +1511,9 @@ public class TutorialManager : MonoBehaviour {
 		}
 		if ( currentKeyDialogue == "Dialogue1_3_CampFire_5_MaskCompose4" ) {
 			HideDialogue();
-			GameObject arrow = GameObject.Find( "Button_BackToHomeFromFuseMask" );
-			CreateArrow( new Vector3( 0, 20, 0 ), arrow );
-			FocusObject( arrow );
+			GameObject backButton = GameObject.Find( "Button_BackToHomeFromFuseMask" );
+			CreateArrow( new Vector3( 0, 20, 0 ), backButton );
+			FocusObject( backButton );
 			return;
 		}
 		if ( currentKeyDialogue == "Dialogue1_3_CampFire_6_Blacksmith1" ) {
@@ -1531,8 +1531,8 @@ public class TutorialManager : MonoBehaviour {
 		}
 		if ( currentKeyDialogue == "Dialogue1_3_CampFire_7_Friend1" ) {
 			DeleteArrows();
-			GameObject goldBerg = GameObject.Find ( "Button_Achievement" );
-			GameObject arrow = CreateArrow( new Vector3( 0, -30, 0 ), goldBerg );
+			GameObject achievementButton = GameObject.Find ( "Button_Achievement" );
+			GameObject arrow = CreateArrow( new Vector3( 0, -30, 0 ), achievementButton );
 			Vector3 angles = arrow.transform.localEulerAngles;
 			angles.z = 180;
 			arrow.transform.localEulerAngles = angles;
