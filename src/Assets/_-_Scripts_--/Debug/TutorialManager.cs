@@ -173,7 +173,7 @@ public class TutorialManager : MonoBehaviour {
 		GameObject enemyLife = null;
 		for ( int i=0; i<enemies.Length; i++ ) {
 			GameObject enemy = enemies[ i ];
-			if ( enemy.GetComponent<Char_Enemy>().GetUnit().mask.cBaseEquipment.element == 3 ) {
+			if ( enemy.GetComponent<Char_Enemy>().GetUnit().mask.cBaseEquipment.element == (int)ElementType.ET_LIFE ) {
 				enemyLife = enemy;
 			}
 		}
@@ -1207,7 +1207,7 @@ public class TutorialManager : MonoBehaviour {
             
             GameObject[] enemies = GameObject.FindGameObjectsWithTag( "Enemy" );
 			foreach ( GameObject enemy in enemies ) {
-				if ( enemy.GetComponent<Char_Enemy>().GetUnit().mask.cBaseEquipment.element == 3 ) {
+				if ( enemy.GetComponent<Char_Enemy>().GetUnit().mask.cBaseEquipment.element == (int)ElementType.ET_LIFE ) {
 					lifeEnemy = enemy;
 				}
 			}
@@ -1408,7 +1408,7 @@ public class TutorialManager : MonoBehaviour {
 
 			for ( int i=0; i<teamList .Count; i++ ) {
 				Unit item = ( Unit ) teamList[ i ];
-				if ( item.cUnit.race == 3 ) {
+				if ( item.cUnit.race == (int)RaceType.RT_HUMAN ) {
 					Weapon weapon = new Weapon();
 					weapon.cBaseEquipment = item.weapon.cBaseEquipment;
 					weapon.cEquipment = item.weapon.cEquipment;
