@@ -714,7 +714,7 @@ public class Tutorial : MonoBehaviour {
 			}
 
 
-			UIRoot root = GameObject.Find( "UI Root" ).GetComponent< UIRoot >() as UIRoot;
+			UIRoot root = GameObject.Find( "UI Root" ).GetComponent< UIRoot >();
 
 			Vector3 pt = Camera.main.WorldToScreenPoint( pos );
 			float pixelDifX = ( float )root.manualWidth / ( float )Screen.width;
@@ -768,7 +768,7 @@ public class Tutorial : MonoBehaviour {
 				}
 			}
 
-			UIRoot root = GameObject.Find( "UI Root" ).GetComponent< UIRoot >() as UIRoot;
+			UIRoot root = GameObject.Find( "UI Root" ).GetComponent< UIRoot >();
 
 			Vector3 pt = Camera.main.WorldToScreenPoint( pos );
 			float pixelDifX = ( float )root.manualWidth / ( float )Screen.width;
