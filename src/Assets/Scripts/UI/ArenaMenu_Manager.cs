@@ -45,7 +45,7 @@ public class ArenaMenu_Manager : MonoBehaviour {
 		for(int i = 0; i < opponentArray.Count; i++){
 
 			GameObject currentFriend = grid_FriendList.transform.GetChild(i).gameObject;
-			int topRankingButtonIndex = (int)currentFriend.transform.FindChild("Sprite_Battle").GetComponent<ArenaMenu_Buttons_Pressed>().opponentButtonIndex;
+			int topRankingButtonIndex = currentFriend.transform.FindChild("Sprite_Battle").GetComponent<ArenaMenu_Buttons_Pressed>().opponentButtonIndex;
 
 			if(index == topRankingButtonIndex){
 				currentFriend.transform.FindChild("Sprite_BattleLight").gameObject.SetActive(bLight);
