@@ -121,7 +121,7 @@ public class Battle_Controller : MonoBehaviour {
 				currentMap.transform.parent = currentTierMapHolder.transform;
 				currentMap.transform.localScale = new Vector3(1, 1, 1);
 
-				CBaseMap currentBaseMap = player.GetBaseMap(baseMapID) as CBaseMap;
+				CBaseMap currentBaseMap = player.GetBaseMap(baseMapID);
 
 				currentMap.transform.FindChild("Background").GetComponent<UISprite>().color = Color.red;
 				currentMap.transform.FindChild("Label_Map_Number").GetComponent<UILabel>().text = mapCounter.ToString();
@@ -200,7 +200,7 @@ public class Battle_Controller : MonoBehaviour {
 		GameObject loadingInstance = NGUITools.AddChild(GameObject.Find("UI Root"), loadingPanel);
 
 		int energy = player.GetEnergy();
-		CBaseMap baseMapTemp = ((CBaseMap)player.GetBaseMap(_mapID));
+		CBaseMap baseMapTemp = player.GetBaseMap(_mapID);
 		Map _LoadedMap = player.getCurrentMap();
 		_LoadedMap.cBaseMap = baseMapTemp;
 		_LoadedMap.ParseRewardData(baseMapTemp.rewards);
