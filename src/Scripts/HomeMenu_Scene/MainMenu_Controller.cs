@@ -154,17 +154,17 @@ public class MainMenu_Controller : MonoBehaviour {
 	}
 	private IEnumerator PlayAnim_DwarfIdle(float time) {
 		yield return new WaitForSeconds(time);
-		GameObject geoUnitDwarf = GameObject.Find ("geo_Unit_001") as GameObject;
+		GameObject geoUnitDwarf = GameObject.Find ("geo_Unit_001");
 		geoUnitDwarf.animation.CrossFade ("DWARF01_UI_sitIdle", 0.5f);
 	}
 	private IEnumerator PlayAnim_HumanIdle(float time) {
 		yield return new WaitForSeconds(time);
-		GameObject geoUnitHuman = GameObject.Find ("geo_Unit_003") as GameObject;
+		GameObject geoUnitHuman = GameObject.Find ("geo_Unit_003");
 		geoUnitHuman.animation.CrossFade ("HUMAN01_UI_sitIdle", 0.5f);
 	}
 	private IEnumerator PlayAnim_ElfIdle(float time) {
 		yield return new WaitForSeconds(time);
-		GameObject geoUnitElf = GameObject.Find ("geo_Unit_002") as GameObject;
+		GameObject geoUnitElf = GameObject.Find ("geo_Unit_002");
 		geoUnitElf.animation.CrossFade ("ELF01_UI_sitIdle", 0.5f);
 	}
 	public void CreateMask_Campfire(int equipmentID) {
@@ -891,7 +891,7 @@ public class MainMenu_Controller : MonoBehaviour {
 	}
 	private IEnumerator Disable3DScene_Coroutine(float time) {
 		yield return new WaitForSeconds (time);
-		GameObject scene3D = GameObject.Find ("3DScene") as GameObject;
+		GameObject scene3D = GameObject.Find ("3DScene");
 		scene3D.SetActive (false);
 	}
 	
@@ -956,7 +956,7 @@ public class MainMenu_Controller : MonoBehaviour {
 		if( gameObject != null && player.GetEnergy() < player.GetMaxEnergy() ) {
 			CancelInvoke();
 			for( int i = 0; i < _timers.timedObjects.Count; i++ ) {
-				TimedObject timedObject = (TimedObject)_timers.timedObjects[i];
+				TimedObject timedObject = _timers.timedObjects[i];
 				if(timedObject.type == 3) {
 					_timers.timedObjects.Remove(timedObject);	
 				}
@@ -980,7 +980,7 @@ public class MainMenu_Controller : MonoBehaviour {
 		else {
 			CancelInvoke();
 			for( int i = 0; i < _timers.timedObjects.Count; i++ ) {
-				TimedObject timedObject = (TimedObject)_timers.timedObjects[i];
+				TimedObject timedObject = _timers.timedObjects[i];
 				if(timedObject.type == 3) {
 					_timers.timedObjects.Remove(timedObject);	
 				}
