@@ -818,7 +818,7 @@ public class MainMenu_Controller : MonoBehaviour {
 			
 			SkillMaskType skillMaskType = ( SkillMaskType )playerDesc.MaskSkill;
 			
-			if ( (int)skillMaskType != 0 ) {
+			if ( skillMaskType != SkillMaskType.None ) {
 				elementName = player.localizationManager.GetSkillSpriteName (skillMaskType.ToString ());
 			}
 
