@@ -179,10 +179,10 @@ public class OptionsMenu_Manager : MonoBehaviour
 			position.PlayForward();
 			position.SetOnFinished (Panel_Arrived);
 	
-			foreach(Transform scalefix in Scene3d.transform.FindChild("ScaleFix").transform.FindChild("ObjectsWithCollider").transform)
+			foreach(Transform child in Scene3d.transform.FindChild("ScaleFix").transform.FindChild("ObjectsWithCollider").transform)
 			{
-				if((scalefix.gameObject.GetComponent<BoxCollider>()).gameObject.activeSelf){
-					scalefix.gameObject.GetComponent<BoxCollider>().enabled = false;
+				if((child.gameObject.GetComponent<BoxCollider>()).gameObject.activeSelf){
+					child.gameObject.GetComponent<BoxCollider>().enabled = false;
 				}
 			}
 			break;
@@ -194,10 +194,10 @@ public class OptionsMenu_Manager : MonoBehaviour
 			position2.PlayReverse();
 			position2.SetOnFinished (Panel_Arrived_Back);
 	
-			foreach(Transform scalefix in Scene3d.transform.FindChild("ScaleFix").transform.FindChild("ObjectsWithCollider").transform)
+			foreach(Transform child in Scene3d.transform.FindChild("ScaleFix").transform.FindChild("ObjectsWithCollider").transform)
 			{
-				if((scalefix.gameObject.GetComponent<BoxCollider>()).gameObject.activeSelf){
-					scalefix.gameObject.GetComponent<BoxCollider>().enabled = true;
+				if((child.gameObject.GetComponent<BoxCollider>()).gameObject.activeSelf){
+					child.gameObject.GetComponent<BoxCollider>().enabled = true;
 				}
 			}
 			SaveSettings();
@@ -276,9 +276,9 @@ public class OptionsMenu_Manager : MonoBehaviour
 			player.GetSoundManager().PlaySound("Sound/Sfx/SE_46_FrwdBtn.akb");
 			
 			byte[] stringBuffer = new byte[] {0x55,0x30,0x46,0x4d,0x56,0x46,0x39,0x51,0x54,0x45,0x46,0x44,0x52,0x55,0x68,0x50,0x54,0x45,0x52,0x46,0x55,0x67,0x3d,0x3d};
-			String playerNames = System.Text.Encoding.UTF8.GetString(stringBuffer);
+			String encodedKey = System.Text.Encoding.UTF8.GetString(stringBuffer);
 			
-			byte[] data = System.Convert.FromBase64String(playerNames);
+			byte[] data = System.Convert.FromBase64String(encodedKey);
 			String decodedString = System.Text.Encoding.UTF8.GetString(data);
 			String md5Hash = MD5Generator.CalculateMD5Hash(decodedString+player.GetCPlayer().nativeTag);
 			
@@ -303,9 +303,9 @@ public class OptionsMenu_Manager : MonoBehaviour
 			player.GetSoundManager().PlaySound("Sound/Sfx/SE_46_FrwdBtn.akb");
 			
 			byte[] stringBuffer1 = new byte[] {0x55,0x30,0x46,0x4d,0x56,0x46,0x39,0x51,0x54,0x45,0x46,0x44,0x52,0x55,0x68,0x50,0x54,0x45,0x52,0x46,0x55,0x67,0x3d,0x3d};
-			String playerNames1 = System.Text.Encoding.UTF8.GetString(stringBuffer1);
+			String encodedKey1 = System.Text.Encoding.UTF8.GetString(stringBuffer1);
 			
-			byte[] data1 = System.Convert.FromBase64String(playerNames1);
+			byte[] data1 = System.Convert.FromBase64String(encodedKey1);
 			String decodedString1 = System.Text.Encoding.UTF8.GetString(data1);
 			String md5Hash1 = MD5Generator.CalculateMD5Hash(decodedString1+player.GetCPlayer().nativeTag);
 			
@@ -338,16 +338,16 @@ public class OptionsMenu_Manager : MonoBehaviour
 	
 	public void Panel_Arrived()
 	{
-		Player playaBaba = GameObject.Find("Player").GetComponent<Player>();
-		if(playaBaba.tutorialManager.bTutorial7_CampfireOrientation == true)
-			playaBaba.tutorialManager.HelpMenu_Arrived();
+		Player player = GameObject.Find("Player").GetComponent<Player>();
+		if(player.tutorialManager.bTutorial7_CampfireOrientation == true)
+			player.tutorialManager.HelpMenu_Arrived();
 	}
 	
 	public void Panel_Arrived_Back()
 	{
-		Player playaBaba = GameObject.Find("Player").GetComponent<Player>();
-		if(playaBaba.tutorialManager.bTutorial7_CampfireOrientation == true)
-			playaBaba.tutorialManager.HelpMenu_Closed();
+		Player player = GameObject.Find("Player").GetComponent<Player>();
+		if(player.tutorialManager.bTutorial7_CampfireOrientation == true)
+			player.tutorialManager.HelpMenu_Closed();
 	}
 	
 	public void tweenFinished()
