@@ -16,7 +16,7 @@ public class WaveScreen_Pressed : MonoBehaviour
 				stringArray[1] = "0";
 				stringArray[2] = "0";
 				stringArray[3] = "0";
-				for(int str=0; str<_player.GetNofTeamUnits(); str++) {
+				for(int i=0; i<_player.GetNofTeamUnits(); i++) {
 
 				}
 
