@@ -138,10 +138,10 @@ public class ShopManager : MonoBehaviour
     {
         PanelTweenAlphaDisable(panel_Shop);
         enablePanel = panel_MainMenu;
-		foreach(Transform mask in scene3D.transform.FindChild("ScaleFix").transform.FindChild("ObjectsWithCollider").transform)
+		foreach(Transform child in scene3D.transform.FindChild("ScaleFix").transform.FindChild("ObjectsWithCollider").transform)
 		{
-			if(mask.gameObject.GetComponent<BoxCollider>().gameObject.activeSelf)
-				mask.gameObject.GetComponent<BoxCollider>().enabled = true;
+			if(child.gameObject.GetComponent<BoxCollider>().gameObject.activeSelf)
+				child.gameObject.GetComponent<BoxCollider>().enabled = true;
 		}
     }
 
