@@ -58,14 +58,14 @@ public class PresentBox_Manager : MonoBehaviour {
 			// present description
 			presentObj.transform.FindChild("Label_Present_Title").GetComponent<UILabel>().text = PresentSenderName.Names[int.Parse(present.senderPlayerID)];
 			
-			double ServerMidnightUTC = System.Convert.ToDouble(present.createTime);        
+			double createTimeSeconds = System.Convert.ToDouble(present.createTime);        
 			
-			System.DateTime endTimeUTC = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
-			endTimeUTC = endTimeUTC.AddSeconds(ServerMidnightUTC);
+			System.DateTime createTimeUTC = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
+			createTimeUTC = createTimeUTC.AddSeconds(createTimeSeconds);
 			
-			string localtime = endTimeUTC.ToShortDateString();
+			string receivedDate = createTimeUTC.ToShortDateString();
 			
-			presentObj.transform.FindChild("Label_RecievedDate").GetComponent<UILabel>().text = localtime;
+			presentObj.transform.FindChild("Label_RecievedDate").GetComponent<UILabel>().text = receivedDate;
 
 			// set parent to present grid			
 			presentObj.transform.parent = gridPresents.transform;
