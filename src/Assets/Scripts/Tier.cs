@@ -22,8 +22,7 @@ public class Tier {
 	public Map GetMap(int index)
 	{
 		if (index >= 0 && index < maps.Count) {
-			Map ret = (Map)maps[index];
-			return ret;
+			return (Map)maps[index];
 		} else {
 			return null;	
 		}

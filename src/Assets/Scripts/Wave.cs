@@ -20,8 +20,7 @@ public class Wave
 	public WaveEnemy GetEnemy(int index)
 	{
 		if (index >= 0 && index < enemies.Count) {
-			WaveEnemy ret = (WaveEnemy)enemies[index];
-			return ret;
+			return (WaveEnemy)enemies[index];
 		} else {
 			return null;	
 		}

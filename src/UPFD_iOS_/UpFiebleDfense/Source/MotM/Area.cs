@@ -38,8 +38,7 @@ public class Area {
 	{
 		if(index >= 0 && index < tiers.Count)
 		{
-			Tier tier = (Tier) tiers[index];
-			return tier;
+			return (Tier) tiers[index];
 		}
 		return null;
 	}

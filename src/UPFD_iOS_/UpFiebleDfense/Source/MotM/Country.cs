@@ -49,8 +49,7 @@ public class Country {
 	{
 		if(index >= 0 && index < areas.Count)
 		{
-			Area area = (Area) areas[index];
-			return area;
+			return (Area) areas[index];
 		}
 		return null;
 	}
