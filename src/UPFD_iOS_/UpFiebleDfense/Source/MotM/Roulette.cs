@@ -50,11 +50,11 @@ public class Roulette : System.Object {
 	public void PopulateSlices(String rouletteData)
 	{
 		rouletteSlices.Clear ();
-		String[] rouletteSplitForJpn = rouletteData.Split(new char[]{'|'}, System.StringSplitOptions.RemoveEmptyEntries);
+		String[] sliceStrings = rouletteData.Split(new char[]{'|'}, System.StringSplitOptions.RemoveEmptyEntries);
 		{
-			if(rouletteSplitForJpn.Length == 8) {
+			if(sliceStrings.Length == 8) {
 				for(int i = 0; i < 8; i++) {
-					string[] sozaiData = rouletteSplitForJpn[i].Split(new char[]{','}, System.StringSplitOptions.RemoveEmptyEntries);
+					string[] sozaiData = sliceStrings[i].Split(new char[]{','}, System.StringSplitOptions.RemoveEmptyEntries);
 					SozaiSlice newSozaiSlice = new SozaiSlice();
 					newSozaiSlice.sozaiType = (SozaiType)(int.Parse(sozaiData[0]));
 					newSozaiSlice.value = int.Parse(sozaiData[1]);
