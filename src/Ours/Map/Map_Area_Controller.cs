@@ -29,15 +29,15 @@ public class Map_Area_Controller : MonoBehaviour {
 		
 		for (int i = 0; i < 7; i++) 
 		{
-			GameObject blob = Instantiate (areaButton_Prefab, area_Grid.transform.position, Quaternion.identity) as GameObject;
+			GameObject areaButton = Instantiate (areaButton_Prefab, area_Grid.transform.position, Quaternion.identity) as GameObject;
 			
 			
-			blob.transform.FindChild("Label").GetComponent<UILabel>().text = "Area " + (i + 1);
-			blob.transform.parent = area_Grid.transform;
-			blob.transform.localScale = new Vector3 (2.0f, 2.0f, 2.0f);
+			areaButton.transform.FindChild("Label").GetComponent<UILabel>().text = "Area " + (i + 1);
+			areaButton.transform.parent = area_Grid.transform;
+			areaButton.transform.localScale = new Vector3 (2.0f, 2.0f, 2.0f);
 			if(i != 0)
 			{
-				blob.GetComponent<BoxCollider>().enabled = false;
+				areaButton.GetComponent<BoxCollider>().enabled = false;
 			}			
 		}
 		

@@ -33,11 +33,11 @@ public class Map_Controller : MonoBehaviour {
 	{	
 		for (int i = 0; i < 5; i++) 
 		{
-			GameObject blob = Instantiate (countryButton_Prefab, country_Grid.transform.position, Quaternion.identity) as GameObject;
+			GameObject countryButton = Instantiate (countryButton_Prefab, country_Grid.transform.position, Quaternion.identity) as GameObject;
 			
-			blob.transform.FindChild("Label").GetComponent<UILabel>().text = "Country " + (i + 1);
-			blob.transform.parent = country_Grid.transform;
-			blob.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
+			countryButton.transform.FindChild("Label").GetComponent<UILabel>().text = "Country " + (i + 1);
+			countryButton.transform.parent = country_Grid.transform;
+			countryButton.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
 		}
 		
 		panel_Country.transform.gameObject.SetActive (true);
@@ -48,11 +48,11 @@ public class Map_Controller : MonoBehaviour {
 	{
 		for (int i = 0; i < 7; i++) 
 		{
-			GameObject blob = Instantiate (areaButton_Prefab, area_Grid.transform.position, Quaternion.identity) as GameObject;
+			GameObject areaButton = Instantiate (areaButton_Prefab, area_Grid.transform.position, Quaternion.identity) as GameObject;
 			
-			blob.transform.FindChild("Label").GetComponent<UILabel>().text = "Area " + (i + 1);
-			blob.transform.parent = area_Grid.transform;
-			blob.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
+			areaButton.transform.FindChild("Label").GetComponent<UILabel>().text = "Area " + (i + 1);
+			areaButton.transform.parent = area_Grid.transform;
+			areaButton.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
 		}
 		
 		panel_Area.transform.gameObject.SetActive (true);

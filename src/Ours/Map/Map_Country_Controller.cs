@@ -30,14 +30,14 @@ public class Map_Country_Controller : MonoBehaviour {
 
 		for (int i = 0; i < 5; i++) 
 		{
-			GameObject blob = Instantiate (countryButton_Prefab, country_Grid.transform.position, Quaternion.identity) as GameObject;
+			GameObject countryButton = Instantiate (countryButton_Prefab, country_Grid.transform.position, Quaternion.identity) as GameObject;
 				
-			blob.transform.FindChild("Label").GetComponent<UILabel>().text = "Country " + (i + 1);
-			blob.transform.parent = country_Grid.transform;
-			blob.transform.localScale = new Vector3 (2.0f, 2.0f, 1.0f);
+			countryButton.transform.FindChild("Label").GetComponent<UILabel>().text = "Country " + (i + 1);
+			countryButton.transform.parent = country_Grid.transform;
+			countryButton.transform.localScale = new Vector3 (2.0f, 2.0f, 1.0f);
 			if(i != 0)
 			{
-				blob.GetComponent<BoxCollider>().enabled = false;
+				countryButton.GetComponent<BoxCollider>().enabled = false;
 			}
 		}
 		
