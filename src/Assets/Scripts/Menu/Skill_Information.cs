@@ -116,11 +116,7 @@ public class Skill_Information : MonoBehaviour {
 		string sSpriteName = pManager.localizationManager.GetSkillSpriteName(_type);		
 		
 		
-		string _type1 = string.Empty;
-		
-		_type1 = _type;
-		
-		string param1 = pManager.localizationManager.GetSkillParameter(_type1.ToString(),"Medium",1);
+		string param1 = pManager.localizationManager.GetSkillParameter(_type.ToString(),"Medium",1);
 		string[] parameters1 = param1.Split(',');
 		
 		for(int s = 0; s < parameters1.Length; ++s)
