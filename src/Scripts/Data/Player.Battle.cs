@@ -57,7 +57,7 @@ namespace GARNOREN.MotM
 			enemy.enemyType = enemyType;
 			enemy.cUnit.race = (int)RaceType.RT_ENEMY;
 			int element = currentMap.cBaseMap.elementType;
-			if (element == 5)
+			if (element == (int)MapElementType.MET_ALL)
 			{
 				element = Random.Range((int)ElementType.ET_FIRE, (int)ElementType.ET_STONE + 1);
 			}
