@@ -28,7 +28,7 @@ public class RenderToTextureManager : MonoBehaviour {
 	
 	public GameObject CreateRenderToTextureUI(CBaseEquipment cBaseEquipment, ref Texture texture){
 		switch(cBaseEquipment.equipmentType){
-		case 1:
+		case (int)EquipmentType.ET_MASK:
 		{
 			counterRT_Mask-=100;
 			
@@ -46,7 +46,7 @@ public class RenderToTextureManager : MonoBehaviour {
 				cameraRT.SetActive(true);
 			}
 		}break;
-		case 2:
+		case (int)EquipmentType.ET_WEAPON:
 		{
 			counterRT_Weapon-=100;
 			counterRT_Shield-=100;
@@ -65,7 +65,7 @@ public class RenderToTextureManager : MonoBehaviour {
 				cameraRT.SetActive(true);				
 			}
 		}break;
-		case 3:
+		case (int)EquipmentType.ET_SHIELD:
 		{
 			counterRT_Weapon-=100;
 			counterRT_Shield-=100;
@@ -94,7 +94,7 @@ public class RenderToTextureManager : MonoBehaviour {
 	
 	public void CloseRenderToTextureUI(CBaseEquipment cBaseEquipment){
 		switch(cBaseEquipment.equipmentType){
-		case 1:
+		case (int)EquipmentType.ET_MASK:
 		{
 			counterRT_Mask-=100;
 			
@@ -114,7 +114,7 @@ public class RenderToTextureManager : MonoBehaviour {
 				shownCameraRTs_Counters[strMask]=counting;
 			}
 		}break;
-		case 2:
+		case (int)EquipmentType.ET_WEAPON:
 		{
 			counterRT_Weapon-=100;			
 			
@@ -132,7 +132,7 @@ public class RenderToTextureManager : MonoBehaviour {
 				shownCameraRTs_Counters[strWeapon]=counting;
 			}
 		}break;
-		case 3:
+		case (int)EquipmentType.ET_SHIELD:
 		{
 			counterRT_Shield-=100;
 			
