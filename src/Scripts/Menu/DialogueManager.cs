@@ -218,7 +218,7 @@ public class DialogueManager : MonoBehaviour {
 		} else {
 			StopCoroutine("UpdateDialogue_Coroutine");
 			if(bTextAnimFinished){
-				StartCoroutine("UpdateDialogue_Coroutine", (float) 0f);
+				StartCoroutine("UpdateDialogue_Coroutine", 0f);
 			}else{
 				GameObject dialogueTextDisplay = dialogueTexture.transform.FindChild ("Label").gameObject;
 				dialogueTextDisplay.GetComponent<TypewriterEffect> ().Finish ();
