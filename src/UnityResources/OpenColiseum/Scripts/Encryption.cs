@@ -70,9 +70,9 @@ public class Encryption
 			ICryptoTransform CryptoTransform = cipher.CreateDecryptor(cipher.Key, cipherIV);
 			using (MemoryStream msDecrypt = new MemoryStream(realCipher))
 	        {
-	            using (CryptoStream csEncrypt = new CryptoStream(msDecrypt, CryptoTransform, CryptoStreamMode.Read))
+	            using (CryptoStream csDecrypt = new CryptoStream(msDecrypt, CryptoTransform, CryptoStreamMode.Read))
 	            {
-	                using (StreamReader sr = new StreamReader(csEncrypt))
+	                using (StreamReader sr = new StreamReader(csDecrypt))
 	                {
 	                 	ret_string = sr.ReadToEnd();
 						sr.Close();
