@@ -11,8 +11,8 @@ public class RotateZ : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		Vector3 relz = transform.localEulerAngles;
-		relz.z -= speed * Time.deltaTime;
-		transform.localEulerAngles = relz;
+		Vector3 angles = transform.localEulerAngles;
+		angles.z -= speed * Time.deltaTime;
+		transform.localEulerAngles = angles;
 	}
 }
