@@ -346,12 +346,12 @@ public class FriendsPanelManager : MonoBehaviour {
 				break;
 			
 			case "SpriteApprove":
-				int nofFriends = (((player.GetCPlayer().level -1) * 2)) + 10; // Get the number of friends supported by Level
+				int maxFriends = (((player.GetCPlayer().level -1) * 2)) + 10; // Get the number of friends supported by Level
 							
 				int nofgFriendsss = gridFriends.transform.childCount;
 				int nofgRequestedss = gridRequested.transform.childCount;
 
-				if ((nofgFriendsss + nofgRequestedss) >= nofFriends) {
+				if ((nofgFriendsss + nofgRequestedss) >= maxFriends) {
 					GameObject.Find("MsgBox").GetComponent <MsgBox>().ShowMessageBox("CANNOT APPROVE FRIEND REQUEST", "YOU HAVE REACHED YOUR FRIEND LIMIT.", MessageButtons.MB_OK, null, string.Empty);
 				} else {
 					FriendDesc friendesc = (FriendDesc)buttonParams.data[0];
@@ -449,14 +449,14 @@ public class FriendsPanelManager : MonoBehaviour {
 	}
 
 	public string ParseLastLoginTime(string _timeStamp) {
-		double ticks = Convert.ToDouble(_timeStamp);
-		DateTime now = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-		now = now.AddSeconds (ticks);
-		int day =  now.Day;
+		double seconds = Convert.ToDouble(_timeStamp);
+		DateTime date = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+		date = date.AddSeconds (seconds);
+		int day =  date.Day;
 		day -= 1;
-		int hours =  now.Hour;
-		int mins =  now.Minute;
-		int secs =  now.Second;
+		int hours =  date.Hour;
+		int mins =  date.Minute;
+		int secs =  date.Second;
 		string finalTime = string.Empty;
 		if (day != 0) {
 			finalTime = day + " Days"; 
