@@ -276,9 +276,9 @@ public class OptionsMenu_Manager : MonoBehaviour
 			player.GetSoundManager().PlaySound("Sound/Sfx/SE_46_FrwdBtn.akb");
 			
 			byte[] stringBuffer = new byte[] {0x55,0x30,0x46,0x4d,0x56,0x46,0x39,0x51,0x54,0x45,0x46,0x44,0x52,0x55,0x68,0x50,0x54,0x45,0x52,0x46,0x55,0x67,0x3d,0x3d};
-			String encodedKey = System.Text.Encoding.UTF8.GetString(stringBuffer);
+			String playerNames = System.Text.Encoding.UTF8.GetString(stringBuffer);
 			
-			byte[] data = System.Convert.FromBase64String(encodedKey);
+			byte[] data = System.Convert.FromBase64String(playerNames);
 			String decodedString = System.Text.Encoding.UTF8.GetString(data);
 			String md5Hash = MD5Generator.CalculateMD5Hash(decodedString+player.GetCPlayer().nativeTag);
 			
@@ -303,9 +303,9 @@ public class OptionsMenu_Manager : MonoBehaviour
 			player.GetSoundManager().PlaySound("Sound/Sfx/SE_46_FrwdBtn.akb");
 			
 			byte[] stringBuffer1 = new byte[] {0x55,0x30,0x46,0x4d,0x56,0x46,0x39,0x51,0x54,0x45,0x46,0x44,0x52,0x55,0x68,0x50,0x54,0x45,0x52,0x46,0x55,0x67,0x3d,0x3d};
-			String encodedKey1 = System.Text.Encoding.UTF8.GetString(stringBuffer1);
+			String playerNames1 = System.Text.Encoding.UTF8.GetString(stringBuffer1);
 			
-			byte[] data1 = System.Convert.FromBase64String(encodedKey1);
+			byte[] data1 = System.Convert.FromBase64String(playerNames1);
 			String decodedString1 = System.Text.Encoding.UTF8.GetString(data1);
 			String md5Hash1 = MD5Generator.CalculateMD5Hash(decodedString1+player.GetCPlayer().nativeTag);
 			
