@@ -165,8 +165,6 @@ public class Gauge_Pressed : MonoBehaviour
 			controls.GetComponent<Controls_Battle>().bGaugeDragging = false;
 			if (selectedChar)
             {
-				controls.GetComponent<Controls_Battle>().bGaugeDragging = false;
-				
 				controls.GetComponent<Controls_Battle>().bSkipFrame = true;
 
 				GameObject unit = Manager.GetComponent<Interpreter_Battle>().GetCurrentUnit();

@@ -373,18 +373,11 @@ public class Interpreter_Battle : MonoBehaviour
 	
 	public void UpdateCharacterSpeed(GameObject gameObject, float newSpeed)
 	{
-		List<float> unitSpeedList = dictionary.Values.ToList();
-        unitSpeedList.Sort();
-		float delta = 0;
-		foreach(var speed in unitSpeedList)
+		if (dictionary.ContainsKey(gameObject))
 		{
-			if (dictionary.ContainsKey(gameObject) && Mathf.Abs(dictionary[gameObject] - speed) < 0.000001f)
-			{
-				delta = newSpeed - (totalSpeed/gameObject.GetComponent<Char>().speedMagnitude);
-				totalSpeed = totalSpeed + delta;
-				gameObject.GetComponent<Char>().speedMagnitude = (totalSpeed/newSpeed);
-				break;
-			}
+			float delta = newSpeed - (totalSpeed/gameObject.GetComponent<Char>().speedMagnitude);
+			totalSpeed = totalSpeed + delta;
+			gameObject.GetComponent<Char>().speedMagnitude = (totalSpeed/newSpeed);
 		}
 	}
 	
